@@ -1,0 +1,18 @@
+using Utils;
+
+namespace LoginNP.Login_UC {
+	public class ResponseData {
+		public ulong user_id;
+		public string host;
+		public int port;
+		public int timestamp ;
+		public string token ;
+		public int token_index;
+	    public string platform;
+	}
+
+	public class Response:cmd_res {
+        public ResponseData data;
+        public Response() : base( "login.login_to_uc") { }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class  SummonHeroUITutorialEx
+{
+    public static void ClearTutorialData(this SummonHeroUI ui)
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public class MonsterCategoryConfig
+{
+	public int id;
+	public string name;
+}

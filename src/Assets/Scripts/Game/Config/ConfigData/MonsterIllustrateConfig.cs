@@ -1,0 +1,8 @@
+public class MonsterIllustrateConfig
+{
+	public int id;
+	public string actscope;
+	public string acttype;
+	public string defense;
+	public string speed;
+}

@@ -1,0 +1,5 @@
+public class MsgDescConfig
+{
+	public int id;
+	public string content;
+}

@@ -1,0 +1,6 @@
+public class MsgErrcodeConfig
+{
+	public int errcode;
+	public string en;
+	public string ch;
+}

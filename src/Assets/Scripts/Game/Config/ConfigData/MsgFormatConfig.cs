@@ -1,0 +1,5 @@
+public class MsgFormatConfig
+{
+	public int id;
+	public string content;
+}

@@ -1,0 +1,6 @@
+public class MsgMsgConfig
+{
+	public int id;
+	public string title;
+	public string content;
+}

@@ -1,0 +1,5 @@
+public class NameFirstnameConfig
+{
+	public int id;
+	public string firstname;
+}

@@ -1,0 +1,5 @@
+public class NameLastnameConfig
+{
+	public int id;
+	public string lastname;
+}

@@ -1,0 +1,5 @@
+public class OreNpcConfig
+{
+	public int id;
+	public int limit;
+}

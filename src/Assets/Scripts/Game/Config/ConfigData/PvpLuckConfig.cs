@@ -1,0 +1,6 @@
+public class PvpLuckConfig
+{
+	public int rank;
+	public int itemid;
+	public int itemnum;
+}

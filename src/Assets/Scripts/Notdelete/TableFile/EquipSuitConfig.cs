@@ -1,0 +1,10 @@
+public class EquipSuitConfig
+{
+    // Fields
+    public EquipSuitAdditionConfig[] addition;
+    public int id;
+
+    #region constructor and destructor
+
+    #endregion
+}

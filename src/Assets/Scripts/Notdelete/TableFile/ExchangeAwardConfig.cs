@@ -1,0 +1,9 @@
+public class ExchangeAwardConfig
+{
+    #region constructor and destructor
+
+    #endregion
+
+    // Fields
+    public int type;
+}

@@ -1,0 +1,10 @@
+public class GiftGiftCondConfig
+{
+    // Fields
+    public int type;
+    public int param;
+
+    #region constructor and destructor
+
+    #endregion
+}

@@ -1,0 +1,10 @@
+public class GroupProductConfig
+{
+    // Fields
+    public string name;
+    public string group;
+
+    #region constructor and destructor
+
+    #endregion
+}

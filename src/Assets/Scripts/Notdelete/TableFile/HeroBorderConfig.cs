@@ -1,0 +1,10 @@
+public class HeroBorderConfig
+{
+    // Fields
+    public int stage;
+    public int border;
+
+    #region constructor and destructor
+
+    #endregion
+}

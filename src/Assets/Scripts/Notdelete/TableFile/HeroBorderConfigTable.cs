@@ -1,0 +1,47 @@
+public class HeroBorderConfigTable
+{
+    private System.Collections.Generic.Dictionary<int, HeroBorderConfig> m_configs =
+        new System.Collections.Generic.Dictionary<int, HeroBorderConfig>();
+
+    #region methods
+
+    public System.Collections.Generic.Dictionary<int, HeroBorderConfig> configs
+    {
+        get { return m_configs; }
+    }
+
+    #endregion
+    #region constructor and destructor
+
+    #endregion
+
+    #region base method
+
+    public object ConfigProcess(string[] row)
+    {
+        if (row.Length < 2) // skip some reserve row
+            return null;
+        var r = new RowHelper(row);
+        var param = new HeroBorderConfig();
+        {
+            param.stage = Utility.ToInt(r.Read());
+            param.border = Utility.ToInt(r.Read());
+        }
+        return param;
+    }
+
+    public void Load()
+    {
+        var cvs = new CVSReader();
+        cvs.LoadText("Config/Hero_border.txt", 1);
+        var count = cvs.GetRowCount();
+        for (var i = 0; i < count; i++)
+        {
+            var row = cvs.GetRow(i);
+            var config = ConfigProcess(row) as HeroBorderConfig;
+            configs.Add(config.stage, config);
+        }
+    }
+
+    #endregion
+}

@@ -1,0 +1,9 @@
+public class IsletInstanceWaveConfig
+{
+    // Fields
+    public int id;
+
+    #region constructor and destructor
+
+    #endregion
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class WWWResLoad:IResLoad
+{
+    public WWWResLoad(IResObject resobj):base(resobj){}
+
+    protected override void Load()
+    {
+        
+    }
+
+    public override void Dispose()
+    {
+        
+    }
+
+}

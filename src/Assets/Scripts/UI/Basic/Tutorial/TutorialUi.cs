@@ -1,0 +1,7 @@
+using UnityEngine;
+using Ini;
+
+
+// delegate
+public delegate void TutorialUiMsgWillShowDelegate(TutorialUi tutorial,TutorialStep step);
+public delegate void TutorialUiMsgClickDelegate(TutorialUi tutorial, TutorialStep step);

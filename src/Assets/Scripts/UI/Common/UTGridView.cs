@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public enum UTMode
+{
+	Comm,
+	Stop,
+}
+
+public delegate void VFunc();

@@ -1,0 +1,6 @@
+public class BagSkillbookItem : BagItem
+{
+    public BagSkillbookItem() :
+        base()
+    { }
+}

@@ -1,0 +1,5 @@
+public class MaterialConfigItem
+{
+	public ItemItemConfig itemConfig;
+	public int needCount;
+}

@@ -1,0 +1,8 @@
+public static class BattleResultUiTutorialEx
+{
+    public static void ClearTutorialData(this BattleResultUi pveBlanceUi)
+    {
+    }
+
+
+}

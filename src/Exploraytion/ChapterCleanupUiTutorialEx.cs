@@ -1,0 +1,8 @@
+public static class ChapterCleanupUiTutorialEx
+{
+    public static void ClearTutorialData(this ChapterCleanupUi ui)
+    {
+    }
+
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AchievementUi : MonoBehaviour
+{
+    public AchievementUi()
+    {
+    }
+}

@@ -1,0 +1,12 @@
+public enum PvpResultType
+{
+	Normal,
+	ORE,
+}
+
+public enum PvpType
+{
+	Rank,
+	Dobk,
+	Credits,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum SearchType
+{
+	ST_ByScene,
+	ST_ByActorMgr,
+}

@@ -1,0 +1,5 @@
+public enum TreasureItemType
+{
+		chest=1,
+		exchange,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HelpUi : MonoBehaviour {
+    public void btnClose() {
+        this.gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,20 @@
+public enum TextType
+{
+	Normal,
+	Gray,
+	NoCondition,
+	Condition,
+	LittleTitle,
+	TopTitle,
+	TitleRadio,
+	ChatSender,
+	ChatMsg,
+	ChatTime,
+	CardDetailTitle,
+	CardDetailContent,
+	EvaluationSS,
+	EvaluationS,
+	EvaluationA,
+	EvaluationB,
+	EvaluationC,
+}

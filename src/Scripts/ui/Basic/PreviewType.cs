@@ -1,0 +1,5 @@
+public enum PreviewType
+{
+	Box,
+	Gift,
+}

@@ -1,0 +1,15 @@
+public enum MissionState
+{
+    Accepted,
+    Finished,
+    End
+}
+
+public enum MissionType
+{
+    Mission,
+    Daily,
+    Novice,
+}
+
+public delegate void MissionGridViewCellDelegate(MissionGridViewCell cell);

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TreasurePageItemUi : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+
+	void Update ()
+	{
+	}
+
+
+}

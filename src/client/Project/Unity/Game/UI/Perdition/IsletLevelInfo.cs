@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class IsletLevelInfo
+{
+    public int id;
+    public int first;
+}

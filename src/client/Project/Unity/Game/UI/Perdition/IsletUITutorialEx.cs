@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class IsletUITutorialEx
+{
+    public static void ClearTutorialData(this IsletUI ui)
+    {
+
+    }
+}

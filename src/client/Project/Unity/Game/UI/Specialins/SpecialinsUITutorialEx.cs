@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class SpecialinsUITutorialEx
+{
+    public static void ClearTutorialData(this SpecialinsUI ui)
+    {
+
+    }
+}
