@@ -1,5 +1,4 @@
 using UnityEngine;
-using vellalio.DataRow;
 
 public class DayCheckinItemUi : BaseItem
 {

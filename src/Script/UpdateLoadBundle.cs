@@ -1,5 +1,4 @@
 using UnityEngine;
-using U3D;
 
 // 异步加载方式
 public enum UpdateMode

@@ -2,28 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// 引导条件类型.
-/// </summary>
-public enum TutorialCondition
-{
-    None,
-    Level,
-    Stage,
-    Task
-}
-
-/// <summary>
-/// 引导界面提示方向.
-/// </summary>
-public enum TutorialDirection
-{
-    Up,
-    Down,
-    Left,
-    Right
-}
-
-/// <summary>
 /// 新手引导相关.
 /// </summary>
 public class TutorialGuide

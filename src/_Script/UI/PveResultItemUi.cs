@@ -1,4 +1,3 @@
-using com.cfg;
 using UnityEngine;
 
 public class PveResultItemUi:MonoBehaviour
@@ -29,7 +28,7 @@ public class PveResultItemUi:MonoBehaviour
     {
         mItemId = (int) itemId;
         mNum = num;
-        com.cfg.ItemItemConfig itemConfig = null;
+        ItemItemConfig itemConfig = null;
         if (ConfigMgr.Instance.ItemItem.configs.TryGetValue((int) itemId, out itemConfig))
         {
             UIUtility.SetHeadSpriteName(sprIcon, itemId, true);

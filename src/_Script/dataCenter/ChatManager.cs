@@ -1,5 +1,4 @@
 using UnityEngine;
-using srNetwork;
 using ChatNP;
 
 public class ChatManager : MonoBehaviour

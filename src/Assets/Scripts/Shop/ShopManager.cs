@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Logic;
 
 // a shop item see data @Config.ShopShopConfig include item and gift	
 public class ShopItem

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using GameData;
-using GameMessage;
 using UnityEngine;
 public delegate void MallShopUiActionDelegate(MallShopUi shop, object item, int quantity);
 

@@ -1,5 +1,3 @@
-using GameData;
-using GameMessage;
 using UnityEngine;
 
 public enum MallGoodType

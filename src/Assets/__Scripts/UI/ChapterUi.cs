@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JaldeLio.Table;
 using UnityEngine.SceneManagement;
-using JaldeLio;
 
 public static partial class ChapterUiTutorialEx
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using JaldeLio.Table;
-using JaldeLio;
 using ChapterNP;
 using LocalNP;
 

@@ -1,5 +1,3 @@
-using Game.Events;
-using Config;
 using UnityEngine;
 
 //装备栏的chell类

@@ -1,8 +1,3 @@
-using Game.UI;
-using Game.Events;
-using Config;
-using Game.Audio;
-using Game.Network.NetBase;
 using UnityEngine;
 
 public class SlotEquipItem

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Config;
 
 public class FilterUiHelper
 {
@@ -11,17 +10,17 @@ public class FilterUiHelper
 	public static string[] GetStarItems()
 	{
 		string[] items = new string[3];
-		items[0] = Config.Utility.getDescFromDef(200091);
-		items[1] = Config.Utility.getDescFromDef(200092);
-		items[2] = Config.Utility.getDescFromDef(200093);
+		items[0] = Utility.getDescFromDef(200091);
+		items[1] = Utility.getDescFromDef(200092);
+		items[2] = Utility.getDescFromDef(200093);
 		return items;
 	}
 	
 	public static string[] GetStarItemsSkillbook()
 	{
 		string[] items = new string[2];
-		items[0] = Config.Utility.getDescFromDef(200051);
-		items[1] = Config.Utility.getDescFromDef(200052);
+		items[0] = Utility.getDescFromDef(200051);
+		items[1] = Utility.getDescFromDef(200052);
 		return items;
 	}
 
@@ -33,11 +32,11 @@ public class FilterUiHelper
 	public static string[] GetProfItems()
 	{
 		string[] items = new string[5];
-		items[0] = Config.Utility.getDescFromDef(200041);
-		items[1] = Config.Utility.getDescFromDef(200042);
-		items[2] = Config.Utility.getDescFromDef(200043);
-		items[3] = Config.Utility.getDescFromDef(200044);
-		items[4] = Config.Utility.getDescFromDef(200045);
+		items[0] = Utility.getDescFromDef(200041);
+		items[1] = Utility.getDescFromDef(200042);
+		items[2] = Utility.getDescFromDef(200043);
+		items[3] = Utility.getDescFromDef(200044);
+		items[4] = Utility.getDescFromDef(200045);
 		return items;
 	}
 	
@@ -49,10 +48,10 @@ public class FilterUiHelper
 	public static string[] GetEvaluationItems()
 	{
 		string[] items = new string[4];
-		items[0] = Config.Utility.getDescFromDef(200143);
-		items[1] = Config.Utility.getDescFromDef(200144);
-		items[2] = Config.Utility.getDescFromDef(200145);
-		items[3] = Config.Utility.getDescFromDef(200146);
+		items[0] = Utility.getDescFromDef(200143);
+		items[1] = Utility.getDescFromDef(200144);
+		items[2] = Utility.getDescFromDef(200145);
+		items[3] = Utility.getDescFromDef(200146);
 		return items;
 	}
 }

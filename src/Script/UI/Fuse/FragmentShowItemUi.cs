@@ -1,5 +1,3 @@
-using Game.Events;
-using Config;
 using UnityEngine;
 
 public class FragmentShowItemUi : BaseItem

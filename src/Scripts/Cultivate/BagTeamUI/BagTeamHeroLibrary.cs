@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Data.Item;
 
 /// <summary>
 /// 包裹背包

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data.Item;
 
 /// <summary>
 /// 组队中间的包裹英雄信息

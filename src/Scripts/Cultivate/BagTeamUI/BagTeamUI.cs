@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data.Item;
 
 /// <summary>
 /// 包裹-组队UI类

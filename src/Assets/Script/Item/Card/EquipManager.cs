@@ -1,9 +1,4 @@
 using System.Collections.Generic;
-using Game.Events;
-using Game.Network.NetBase;
-using Game.UI;
-using Game.Audio;
-using Config;
 using UnityEngine;
 
 public class EquipManager : MonoBehaviour

@@ -1,8 +1,3 @@
-using Game.UI;
-using Game.Events;
-using Game.Network.NetBase;
-using Config;
-using Game.Audio;
 using UnityEngine;
 
 // 对装备栏的管理（包括绘画初始化和更新）

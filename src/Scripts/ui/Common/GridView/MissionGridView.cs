@@ -12,4 +12,3 @@ public enum MissionType
     Novice,
 }
 
-public delegate void MissionGridViewCellDelegate(MissionGridViewCell cell);

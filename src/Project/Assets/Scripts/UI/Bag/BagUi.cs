@@ -1,16 +1,7 @@
 using System;
 using System.Text;
 using UnityEngine;
-using Logic;
-using Network;
-using Logic.Display;
-using Logic.Animation;
 using LuaInterface;
-using Logic.Database;
-using GameData;
-using Table;
-using Logic.Common;
-using Logic.Rune;
 
 public class BagUi : MonoBehaviour
 {

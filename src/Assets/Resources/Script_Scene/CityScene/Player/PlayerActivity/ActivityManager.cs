@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameNet;
 using ActivityNP;
 using System;
 using LuaInterface;

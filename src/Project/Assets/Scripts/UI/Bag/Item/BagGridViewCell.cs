@@ -1,4 +1,3 @@
-using Logic;
 
 public delegate void BagGridViewCellActionDelegate(tk2dUIGridViewCell cell);
 

@@ -1,11 +1,4 @@
-using Logic;
-using GameData;
-using Table;
-using Network;
-using Logic.Display;
-using Logic.Animation;
 using LuaInterface;
-using Logic.Database;
 
 public class BagGridViewEquipCell : BagGridViewCell
 {

@@ -1,10 +1,4 @@
-using Logic;
-using GameData;
-using Network;
-using Logic.Display;
-using Logic.Animation;
 using LuaInterface;
-using Logic.Database;
 
 public class BagGridViewPropCell : BagGridViewCell
 {

@@ -1,13 +1,4 @@
-using Logic;
-using GameData;
-using Table;
-using Network;
-using Logic.Display;
-using Logic.Animation;
 using LuaInterface;
-using Logic.Database;
-using Logic.Common;
-using Logic.Rune;
 
 public class BagGridViewSkillbookCell : BagGridViewCell
 {

@@ -1,6 +1,3 @@
-using Logic;
-using GameData;
-using Table;
 
 public class BagEquipAddtion
 {

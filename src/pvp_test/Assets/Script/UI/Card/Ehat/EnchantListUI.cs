@@ -1,7 +1,5 @@
 using UnityEngine;
-using Game.UI;
 using System.Collections.Generic;
-using Config;
 
 public class EnchantListUI : StrengthItemExpUI
 {
@@ -57,7 +55,7 @@ public class EnchantListUI : StrengthItemExpUI
 		UpdateStrength();
 		SetStar((int)msg);
 		
-		UiTransmit.msInst.GetAlertUi().Show(AlertType.MSG, Config.Utility.getMsgContentFromId(100137));		
+		UiTransmit.msInst.GetAlertUi().Show(AlertType.MSG, Utility.getMsgContentFromId(100137));		
 	}
 	
 	void OnUseItem(object msg)
@@ -104,7 +102,7 @@ public class EnchantListUI : StrengthItemExpUI
 			
 			if (ehatMaterialsList.Count == 0)
 			{
-				UiTransmit.msInst.GetAlertUi().Show(AlertType.MSG, Config.Utility.getMsgContentFromId(100139));
+				UiTransmit.msInst.GetAlertUi().Show(AlertType.MSG, Utility.getMsgContentFromId(100139));
 			}
 			else
 			{
