@@ -1,0 +1,13 @@
+// Stand-in for Unity's Ray: real maths.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 mDirection;
+        public Vector3 origin;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; mDirection = direction.normalized; }
+        public Vector3 direction { get => mDirection; set => mDirection = value.normalized; }
+        public Vector3 GetPoint(float distance) => origin + mDirection * distance;
+        public override string ToString() => "Origin: " + origin + ", Dir: " + mDirection;
+    }
+}
