@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using ConfigCmd = Config;
 using ChapterPkg = ChapterNP;
 
 public class ChapterManager : MonoBehaviour
@@ -103,7 +102,7 @@ public class ChapterManager : MonoBehaviour
 							tmpChapter.getted[j] = 1;
 						}
 						chapterRewardDict.Add(item,tmpChapter);
-						foreach(ConfigCmd.ChapterInstanceConfig config in ConfigMgr.Instance.ChapterInstance.configs.Values){
+						foreach(ChapterInstanceConfig config in ConfigMgr.Instance.ChapterInstance.configs.Values){
 							if(config.chapter == item){
 
 								if(config.box == 1){
@@ -138,7 +137,7 @@ public class ChapterManager : MonoBehaviour
 				if(res.data.chap != null && res.data.chap.Length > 0){
 					foreach(ChapterPkg.GetHistory.ChapterReward chapter in res.data.chap){
 						if(chapter.cleared == 1){
-							foreach(ConfigCmd.ChapterInstanceConfig config in ConfigMgr.Instance.ChapterInstance.configs.Values){
+							foreach(ChapterInstanceConfig config in ConfigMgr.Instance.ChapterInstance.configs.Values){
 								if(config.chapter == chapter.id){
 									if(config.box == 1){
 										EachInstance each = new EachInstance();
@@ -226,7 +225,7 @@ public class ChapterManager : MonoBehaviour
 	{
 		if (ConfigMgr.Instance.ChapterInstance.configs.ContainsKey(each.instance))
 		{
-			ConfigCmd.ChapterInstanceConfig cfg = ConfigMgr.Instance.ChapterInstance.configs[each.instance];
+			ChapterInstanceConfig cfg = ConfigMgr.Instance.ChapterInstance.configs[each.instance];
 			
 			// Query chapter history
 			ChapterItem chapter = QueryChapterHistory(cfg.chapter);
@@ -286,7 +285,7 @@ public class ChapterManager : MonoBehaviour
 	{
 		if (ConfigMgr.Instance.ChapterInstance.configs.ContainsKey(instance_id))
 		{
-			ConfigCmd.ChapterInstanceConfig instanceConfig = ConfigMgr.Instance.ChapterInstance.configs[instance_id];
+			ChapterInstanceConfig instanceConfig = ConfigMgr.Instance.ChapterInstance.configs[instance_id];
 			
 			// Query chapter history
 			ChapterItem chapter = QueryChapterHistory(instanceConfig.chapter);
@@ -312,7 +311,7 @@ public class ChapterManager : MonoBehaviour
 
 	public InstanceItem Query_Unlock_Instance(int instance_id){
 		if(ConfigMgr.Instance.ChapterInstance.configs.ContainsKey(instance_id)){
-			ConfigCmd.ChapterInstanceConfig instanceConfig = ConfigMgr.Instance.ChapterInstance.configs[instance_id];
+			ChapterInstanceConfig instanceConfig = ConfigMgr.Instance.ChapterInstance.configs[instance_id];
 
 			ChapterItem chapter = mChapter2Instances.getChapterItem(instanceConfig.chapter);
 
@@ -455,7 +454,7 @@ public class ChapterManager : MonoBehaviour
 				string detail = " ";
 				List<DropItem> itemList = chapterLibarary.rewardList[mChapterBoxIndex].rewardList;
 				for(int i = 0; i < itemList.Count; i++){
-					ConfigCmd.ItemItemConfig config = ConfigMgr.Instance.ItemItem.configs[itemList[i].id];
+					ItemItemConfig config = ConfigMgr.Instance.ItemItem.configs[itemList[i].id];
 					detail += (config.name+ "x" + itemList[i].num);
 					if(i != itemList.Count - 1){
 						detail += ",";
@@ -519,7 +518,7 @@ public class ChapterManager : MonoBehaviour
 				
 				string detail = " ";
 				for(int i = 0; i < res.data.reward.Length;i++){
-					ConfigCmd.ItemItemConfig config = ConfigMgr.Instance.ItemItem.configs[res.data.reward[i].id];
+					ItemItemConfig config = ConfigMgr.Instance.ItemItem.configs[res.data.reward[i].id];
 					detail += (config.name+ "x" + res.data.reward[i].num);
 					if(i != res.data.reward.Length - 1){
 						detail += ",";
@@ -702,9 +701,9 @@ public class ChapterManager : MonoBehaviour
 		int instanceCount = 0;
 		foreach(ChapterItem chapter in msInst.Chapter2Instances.mChapterList){
 			if(chapter.isAllPass){
-				foreach(ConfigCmd.ChapterChapterConfig config in ConfigMgr.Instance.ChapterChapter.configs.Values){
+				foreach(ChapterChapterConfig config in ConfigMgr.Instance.ChapterChapter.configs.Values){
 					if(config.prechap == chapter.id && config.difficult == 2 && config.level <= level){
-						foreach(ConfigCmd.ChapterInstanceConfig config2 in ConfigMgr.Instance.ChapterInstance.configs.Values){
+						foreach(ChapterInstanceConfig config2 in ConfigMgr.Instance.ChapterInstance.configs.Values){
 							if(config2.chapter == config.id){
 								bool isFind = false;
 								foreach(ChapterItem item in msInst.Chapter2Instances.mChapterList){
@@ -742,9 +741,9 @@ public class ChapterManager : MonoBehaviour
 			int instanceCount = 0;
 			foreach(ChapterItem chapter in msInst.Chapter2Instances.mChapterList){
 				if(chapter.isAllPass){
-					foreach(ConfigCmd.ChapterChapterConfig config in ConfigMgr.Instance.ChapterChapter.configs.Values){
+					foreach(ChapterChapterConfig config in ConfigMgr.Instance.ChapterChapter.configs.Values){
 						if(config.prechap == chapter.id && config.difficult == 2){
-							foreach(ConfigCmd.ChapterInstanceConfig config2 in ConfigMgr.Instance.ChapterInstance.configs.Values){
+							foreach(ChapterInstanceConfig config2 in ConfigMgr.Instance.ChapterInstance.configs.Values){
 								if(config2.chapter == config.id){
 									bool isFind = false;
 									foreach(ChapterItem item in msInst.Chapter2Instances.mChapterList){
@@ -809,12 +808,12 @@ public class ChapterRewardItem{
 			return chapterConfig.box[index].star;
 		}
 	}
-	public ConfigCmd.ChapterChapterConfig chapterConfig{
+	public ChapterChapterConfig chapterConfig{
 		get{
 			return ConfigMgr.Instance.ChapterChapter.configs[chapterId];
 		}
 	}
-	public ConfigCmd.ChapterAwardConfig awardConfig{
+	public ChapterAwardConfig awardConfig{
 		get{
 			return ConfigMgr.Instance.ChapterAward.configs[chapterConfig.box[index].award];
 		}
@@ -827,7 +826,7 @@ public class ChapterRewardItem{
 	public List<DropItem> rewardList{
 		get{
 			mRewardList.Clear();
-			foreach(ConfigCmd.ChapterAwardItemConfig config in ConfigMgr.Instance.ChapterAward.configs[chapterConfig.box[index].award].item){
+			foreach(ChapterAwardItemConfig config in ConfigMgr.Instance.ChapterAward.configs[chapterConfig.box[index].award].item){
 				if(config.id != 0){
 					DropItem item = new DropItem();
 					item.num = (uint)config.num;
@@ -852,7 +851,7 @@ public class ChapterRewardLibrary{
 	public void SetHistory(int chapterId){
 		mChapterId = chapterId;
 		rewardList.Clear();
-		ConfigCmd.ChapterChapterConfig config = ConfigMgr.Instance.ChapterChapter.configs[chapterId];
+		ChapterChapterConfig config = ConfigMgr.Instance.ChapterChapter.configs[chapterId];
 		for(int i = 0; i < config.box.Length; i++){
 			if(config.box[i].award != 0){
 				ChapterRewardItem item = new ChapterRewardItem();
@@ -868,7 +867,7 @@ public class ChapterRewardLibrary{
 			return ChapterManager.msInst.GetChapterStarCount(mChapterId);
 		}
 	}
-	public ConfigCmd.ChapterChapterConfig chapterConfig{
+	public ChapterChapterConfig chapterConfig{
 		get{
 			return ConfigMgr.Instance.ChapterChapter.configs[mChapterId];
 		}
@@ -928,7 +927,7 @@ public class InstanceItem
 		}
 	}
 	
-	public ConfigCmd.ChapterInstanceConfig instanceConfig {
+	public ChapterInstanceConfig instanceConfig {
 		get {
 			if (!ConfigMgr.Instance.ChapterInstance.configs.ContainsKey(id)){
 				Utility.LogError("Instance dont contain id = " + id);
@@ -938,7 +937,7 @@ public class InstanceItem
 		}
 	}
 	
-	public ConfigCmd.ChapterChapterConfig ChapterConfig {
+	public ChapterChapterConfig ChapterConfig {
 		get {
 			if(instanceConfig == null)
 				return null;
