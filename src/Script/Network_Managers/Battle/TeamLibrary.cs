@@ -98,7 +98,7 @@ public class TeamLibrary
 				if(!instanceData.iswin)
 				{
 					int step = TutorialManager.msInst.getStep("New_Battle3_Begin");
-                    TutorialConfig tutorial = ConfigMgr.Instance.TutorialStep.configs[step];
+                    TutorialStepConfig tutorial = ConfigMgr.Instance.TutorialStep.configs[step];
                     TutorialGuideConfig guideconfig = ConfigMgr.Instance.TutorialGuide.configs[tutorial.guideid];
                     if (PveManager.msInst.LastDoingInstanceId == guideconfig.condition_param )
 					{

@@ -1,0 +1,7 @@
+public class CardCardConfig
+{
+}
+
+public class CardStrengthenConfig
+{
+}
