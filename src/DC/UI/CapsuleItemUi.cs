@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ProtoBuf;
 using Object = UnityEngine.Object;
 
 public class CapsuleItemUi : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using SevenZip.Compression.LZMA;
 using SevenZip;
-using Encrypt;
 using UnityEngine;
 
 public class SecurityUtility

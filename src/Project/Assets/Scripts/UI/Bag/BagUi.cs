@@ -5,7 +5,6 @@ using Logic;
 using Network;
 using Logic.Display;
 using Logic.Animation;
-using LuaInterface;
 using Logic.Database;
 using GameData;
 using Table;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GameNet;
 using ActivityNP;
 using System;
-using LuaInterface;
 using System.Linq;
 
 public class ActivityManager : MonoBehaviour {

@@ -3,7 +3,6 @@ using GameData;
 using Network;
 using Logic.Display;
 using Logic.Animation;
-using LuaInterface;
 using Logic.Database;
 
 public class BagGridViewPropCell : BagGridViewCell

@@ -4,7 +4,6 @@ using Table;
 using Network;
 using Logic.Display;
 using Logic.Animation;
-using LuaInterface;
 using Logic.Database;
 using Logic.Common;
 using Logic.Rune;
