@@ -259,7 +259,7 @@ public class EquipManager : MonoBehaviour
 		SlotEquip(list);
 	}
 	
-	public void SelectEquip(BagEquipItem item1, EquipPosition pos)
+	public void SelectEquip(BagEquipItem item1, RunePosition pos)
 	{
 		List<BagEquipItem> list = new List<BagEquipItem>();
 		SlotEquip(list);

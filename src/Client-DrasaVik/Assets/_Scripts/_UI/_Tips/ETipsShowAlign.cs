@@ -1,0 +1,5 @@
+public enum ETipsShowAlign
+{
+	Auto,
+	TopRight,
+}

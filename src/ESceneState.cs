@@ -1,0 +1,8 @@
+// 当前加载的场景
+public enum ESceneState
+{
+	Initial,
+	Login,
+	Main,
+	Battle,
+}

@@ -1,0 +1,6 @@
+// Utility.textColor 的下标
+public enum SpecialTextColorTable
+{
+	PageRed = 2,
+	SystemText = 12,
+}

@@ -1,0 +1,6 @@
+public enum EvoType
+{
+	Star,
+	Moon,
+	Crown,
+}

@@ -1,0 +1,9 @@
+// 装备槽状态
+public enum EEquipSlotState
+{
+	NoEquip,
+	NotEquip,
+	CanEquip,
+	CanCompose,
+	Equiped,
+}

@@ -1,0 +1,5 @@
+public enum ETeamHeroState
+{
+	CanUseHero,
+	TeamFull,
+}

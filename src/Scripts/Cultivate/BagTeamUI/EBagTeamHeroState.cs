@@ -1,0 +1,7 @@
+public enum EBagTeamHeroState
+{
+	Normal,
+	UseHero,
+	OreUseHero,
+	HeroDead,
+}

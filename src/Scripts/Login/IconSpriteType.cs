@@ -1,0 +1,5 @@
+// 图标图集的类别
+public enum IconSpriteType
+{
+	Bag,
+}

@@ -1,0 +1,6 @@
+// 层名
+public enum EUIType
+{
+	UILayer,
+	Drop,
+}

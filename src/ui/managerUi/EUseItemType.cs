@@ -1,0 +1,5 @@
+public enum EUseItemType
+{
+	Money,
+	HeroExp,
+}
