@@ -39,7 +39,7 @@ public class Audio : MonoBehaviour
         AudioClip clip = Resources.Load("Sound/" + name, typeof(AudioClip)) as AudioClip;
         if (clip == null)
         {
-            Utility.LogWarning("Audio not found: " + name);
+            Debug.LogWarning("Audio not found: " + name);
         }
         return clip;
     }

@@ -60,7 +60,7 @@ public class OperationManager : MonoBehaviour
             }
             catch (Exception e)
             {
-                Utility.LogError(e.ToString());
+                Debug.LogError(e.ToString());
             }
         }
     }

@@ -50,7 +50,7 @@ public class State : MonoBehaviour
     {
         if (mLastStateList.Count == 0)
         {
-            Utility.LogWarning("PopState: no last state, " + mState);
+            Debug.LogWarning("PopState: no last state, " + mState);
             return;
         }
         enumGameState state = mLastStateList[mLastStateList.Count - 1];
@@ -78,7 +78,7 @@ public class State : MonoBehaviour
 
     private void ChangeState(enumGameState state)
     {
-        Utility.Log("State " + mState + " -> " + state);
+        Debug.Log("State " + mState + " -> " + state);
         mLastState = mState;
         mState = state;
         Notify(mLastState, enumGameStatePhase.Exit);

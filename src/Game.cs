@@ -1,0 +1,41 @@
+using UnityEngine;
+
+// 启动组件: 建立游戏的各部分, 加载配置, 进入登录状态
+public class Game : MonoBehaviour
+{
+    public static Game msInst = null;
+
+    private bool mbStart = false;
+
+    void Awake()
+    {
+        msInst = this;
+        DontDestroyOnLoad(gameObject);
+        gameObject.AddComponent<Events>();
+        gameObject.AddComponent<State>();
+        gameObject.AddComponent<Timer>();
+        gameObject.AddComponent<OperationManager>();
+        gameObject.AddComponent<Audio>();
+    }
+
+    void Start()
+    {
+        mbStart = true;
+        Events.msInst.DispatchEvent(enumGameEvent.GE_Start, null);
+        State.msInst.SetGameState(enumGameState.GS_Login);
+    }
+
+    void Update()
+    {
+        Events.msInst.DispatchEvent(enumGameEvent.GE_Update, Time.deltaTime);
+    }
+
+    public bool IsStart()
+    {
+        return mbStart;
+    }
+
+    public void Clear()
+    {
+    }
+}
