@@ -1,0 +1,97 @@
+// The start: does the Unity player's part. Sets the resources folder, makes the boot object with Game, runs the
+// player loop, and stands in for screen and touch with typed commands.
+using System;
+using System.Text;
+using UnityEngine;
+
+static class Program
+{
+    const string Help = "commands: run [N] | show | tap PATH | type PATH TEXT | quit";
+
+    static int Main(string[] args)
+    {
+        if (args.Length > 0)
+        {
+            Resources.Root = args[0];
+        }
+        new GameObject("Game").AddComponent<Game>();
+        PlayerLoop.RunFrames(10);
+        Console.WriteLine(Help);
+        string line;
+        while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0)
+            {
+                continue;
+            }
+            switch (w[0])
+            {
+                case "run":
+                    PlayerLoop.RunFrames(w.Length > 1 ? int.Parse(w[1]) : 1);
+                    break;
+                case "show":
+                    foreach (Transform root in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+                    {
+                        if (root.parent == null && root.gameObject.activeInHierarchy)
+                        {
+                            Show(root, "");
+                        }
+                    }
+                    break;
+                case "tap":
+                    tk2dUIItem item = w.Length > 1 ? Find<tk2dUIItem>(w[1]) : null;
+                    if (item != null && !item.SimulateClick())
+                    {
+                        Console.WriteLine("not tappable: " + w[1]);
+                    }
+                    PlayerLoop.RunFrames(1);
+                    break;
+                case "type":
+                    tk2dUITextInput input = w.Length > 1 ? Find<tk2dUITextInput>(w[1]) : null;
+                    if (input != null)
+                    {
+                        input.SimulateTyping(w.Length > 2 ? w[2] : "");
+                    }
+                    PlayerLoop.RunFrames(1);
+                    break;
+                case "quit":
+                    return 0;
+                default:
+                    Console.WriteLine(Help);
+                    break;
+            }
+        }
+        return 0;
+    }
+
+    static T Find<T>(string path) where T : Component
+    {
+        GameObject go = GameObject.Find(path);
+        T c = go == null ? null : go.GetComponent<T>();
+        if (c == null)
+        {
+            Console.WriteLine("no active " + typeof(T).Name + " at " + path);
+        }
+        return c;
+    }
+
+    static void Show(Transform t, string path)
+    {
+        path += "/" + t.name;
+        StringBuilder sb = new StringBuilder(path);
+        foreach (tk2dUILabel l in t.GetComponents<tk2dUILabel>()) sb.Append(" label=\"" + l.text + "\"");
+        foreach (tk2dTextMesh l in t.GetComponents<tk2dTextMesh>()) sb.Append(" text=\"" + l.text + "\"");
+        foreach (tk2dBaseSprite s in t.GetComponents<tk2dBaseSprite>()) sb.Append(" sprite=" + s.spriteName);
+        if (t.GetComponent<tk2dUIItem>() != null) sb.Append(" [tap]");
+        if (t.GetComponent<tk2dUITextInput>() != null) sb.Append(" [type]");
+        Console.WriteLine(sb);
+        for (int i = 0; i < t.childCount; i++)
+        {
+            if (t.GetChild(i).gameObject.activeSelf)
+            {
+                Show(t.GetChild(i), path);
+            }
+        }
+    }
+}
