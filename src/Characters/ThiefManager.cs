@@ -1,13 +1,10 @@
 using UnityEngine;
-using ItemNP;
 using ThiefNP.Update;
 using ThiefNP.Get;
 using Config;
 using ThiefNP.Attack;
-using PVE.Pioneer;
 using PVE.Finish;
 using ThiefNP.Result;
-using UI;
 
 public class ThiefManager : MonoBehaviour {
 

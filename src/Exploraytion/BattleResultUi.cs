@@ -1,7 +1,5 @@
 using UnityEngine;
-using ExploreNp;
 using StorageNP;
-using GoldHistoryNP;
 using ChapterNP;
 
 public class BattleResultUi : MonoBehaviour

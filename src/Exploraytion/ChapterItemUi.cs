@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 
 using ChapterNP;
-using ExploreNp;
 
 public class ChapterItemUi : BaseItem
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 
 using ChapterNP;
-using GoldHistoryNP;
 using StorageNP;
 
 public class ChapterRewardPreview : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using VT;
 
 public class NotifyManager : MonoBehaviour
 {

@@ -1,7 +1,4 @@
-using Proto;
-using VT;
 using PVE.CLT;
-using Message.RPC;
 
 
 public class PveCondition

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using PVE.CLT;
-using VT;
 
 public class PveDrop
 {

@@ -1,5 +1,4 @@
 using PVE.CLT;
-using Proto;
 
 public class PveCardData
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
-using srNetwork;
 using ChatNP;
+using Get = ChatNP.Get;
+using Post = ChatNP.Post;
 
 public class ChatManager : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ItemNP.ModifyCard;
 
 public class TeamMainUI : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ItemNP;
 
 public class ThiefItemUi : BaseItem
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PVE.Pioneer;
 
 public partial class ThiefUi : MonoBehaviour {
 

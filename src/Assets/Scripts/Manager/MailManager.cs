@@ -2,6 +2,11 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using MailNP;
+using SystemGet = MailNP.SystemGet;
+using SystemRecv = MailNP.SystemRecv;
+using FriendAccept = MailNP.FriendAccept;
+using Refuse = MailNP.Refuse;
+using FriendDel = MailNP.FriendDel;
 
 public class MailManager: MonoBehaviour{
 	

@@ -2,7 +2,7 @@ using UnityEngine;
 using JaldeLio.Table;
 using JaldeLio;
 using ChapterNP;
-using LocalNP;
+using QuickFinish = ChapterNP.QuickFinish;
 
 public class InstanceDetailItemUi : MonoBehaviour
 {

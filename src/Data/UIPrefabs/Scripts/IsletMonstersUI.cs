@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using IsletNP;
+using Log = IsletNP.Log;
+using Startbattle = IsletNP.Startbattle;
 
 public class IsletMonstersUI : MonoBehaviour 
 {

@@ -1,4 +1,5 @@
 using ChatNP;
+using Get = ChatNP.Get;
 
 public class ChatMessage
 {

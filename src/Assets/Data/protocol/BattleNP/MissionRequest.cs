@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Utils;
 
 namespace MissionNP.List {
 	public class RequestData { 

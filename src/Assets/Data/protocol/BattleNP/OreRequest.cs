@@ -1,4 +1,3 @@
-using Utils;
 
 namespace Ore.Get {
 	public class RequestData { 

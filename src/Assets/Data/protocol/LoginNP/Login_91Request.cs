@@ -1,4 +1,3 @@
-using Utils;
 
 namespace LoginNP.Login_91 {
         public class Request:cmd_req {

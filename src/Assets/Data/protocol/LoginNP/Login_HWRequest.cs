@@ -1,4 +1,3 @@
-using Utils;
 
 namespace LoginNP.Login_HW {
 	public class RequestData {

@@ -1,4 +1,3 @@
-using Utils;
 
 namespace LoginNP.Login_KY {
 	public class RequestData {

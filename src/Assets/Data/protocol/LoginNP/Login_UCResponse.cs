@@ -1,4 +1,3 @@
-using Utils;
 
 namespace LoginNP.Login_UC {
 	public class ResponseData {

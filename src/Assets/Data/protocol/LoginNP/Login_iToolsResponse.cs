@@ -1,4 +1,3 @@
-using Utils;
 
 namespace LoginNP.Login_iTools {
 	public class ResponseData {

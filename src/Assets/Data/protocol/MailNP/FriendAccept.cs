@@ -1,4 +1,3 @@
-using Utils;
 
 namespace MailNP.FriendAccept {
 	public class ResponseData {

@@ -1,4 +1,3 @@
-using Utils;
 
 namespace MailNP.Refuse {
 	public class ResponseData {

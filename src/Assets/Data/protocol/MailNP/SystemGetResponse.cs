@@ -1,4 +1,3 @@
-using Utils;
 
 namespace MailNP.SystemGet {
 	public class DropItem {

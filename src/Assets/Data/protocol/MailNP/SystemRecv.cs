@@ -1,4 +1,3 @@
-using Utils;
 
 namespace MailNP.SystemRecv {
 	public class ResponseData {

@@ -1,4 +1,3 @@
-using Utils;
 
 namespace PVE.Discovery {
 	public class RequestData {

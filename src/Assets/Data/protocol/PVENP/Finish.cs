@@ -1,4 +1,3 @@
-using Utils;
 
 namespace PVE.Finish {
 	public class RequestData {

@@ -1,4 +1,3 @@
-using Utils;
 
 namespace PVE.RecvReward {
 	public class ResponseData {

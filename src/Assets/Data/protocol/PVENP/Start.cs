@@ -1,4 +1,3 @@
-using Utils;
 
 namespace PVE.Start {
 	public class RequestData {

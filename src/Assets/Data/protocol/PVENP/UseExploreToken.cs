@@ -1,4 +1,3 @@
-using Utils;
 
 namespace PVE.UseExploreToken {
 	public class ResponseData {

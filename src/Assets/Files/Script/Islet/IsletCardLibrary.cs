@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using IsletNP.Log;
 using IsletNP.Finbattle;
 using IsletNP.Startbattle;
+using Monsters = IsletNP.Finbattle.Monsters;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using Protocol;
 using System;
 
 public static class ArenaUiTutorialEx

@@ -1,5 +1,6 @@
   using System.Collections.Generic;
   using PVE;
+  using Finish = PVE.Finish;
   using UnityEngine;
 
   /// <summary>

@@ -1,6 +1,15 @@
 using UnityEngine;
 using System.Collections.Generic;
 using IsletNP;
+using Log = IsletNP.Log;
+using Getshop = IsletNP.Getshop;
+using Exchange = IsletNP.Exchange;
+using Reset = IsletNP.Reset;
+using Getbuffshop = IsletNP.Getbuffshop;
+using BuyBuff = IsletNP.BuyBuff;
+using Startbattle = IsletNP.Startbattle;
+using Openbox = IsletNP.Openbox;
+using Finbattle = IsletNP.Finbattle;
 
 public class IsletManager : MonoBehaviour {
 	private const int MaxLevelNum = 15;

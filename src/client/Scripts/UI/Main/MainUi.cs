@@ -1,4 +1,3 @@
-using Protocol;
 using UnityEngine;
 
 public class MainUi : MonoBehaviour

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Protocol;
 using UnityEngine;
 using System;
 
@@ -100,7 +99,7 @@ public class ArenaManager:MonoBehaviour
     {
         Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
         Network.msInst.RemoveMsgListener(this, "pvp.getrival");
-        ArenaNP.Get.Response ManagerNotice = (Protocol.ArenaNP.Get.Response)msg;
+        ArenaNP.Get.Response ManagerNotice = (ArenaNP.Get.Response)msg;
         if (ManagerNotice != null)
         {
             if (ManagerNotice.errno == 0)
@@ -113,7 +112,7 @@ public class ArenaManager:MonoBehaviour
                     getCount = ManagerNotice.data.rivals.Length;
                     for (int i = 0; i < ManagerNotice.data.rivals.Length; i++)
                     {
-                        Protocol.ArenaNP.Get.ResponseItemData temp = ManagerNotice.data.rivals[i];
+                        ArenaNP.Get.ResponseItemData temp = ManagerNotice.data.rivals[i];
                         ArenaRandomItem item = mArenaRandom_ItemLibrary.getItemAtIndexWillSetData(i);
                         item.id = temp.pic;
                         item.rank = temp.rank;
@@ -179,7 +178,7 @@ public class ArenaManager:MonoBehaviour
     {
         Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
         Network.msInst.RemoveMsgListener(this, "pvp.gethistory");
-        ArenaNP.LogGet.Response ManagerNotice = (Protocol.ArenaNP.LogGet.Response)msg;
+        ArenaNP.LogGet.Response ManagerNotice = (ArenaNP.LogGet.Response)msg;
         if (ManagerNotice != null)
         {
             if (ManagerNotice.errno == 0)
@@ -233,7 +232,7 @@ public class ArenaManager:MonoBehaviour
     {
         Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
         Network.msInst.RemoveMsgListener(this, "pvp.top10");
-        ArenaNP.RankGet.Response ManagerNotice = (Protocol.ArenaNP.RankGet.Response)msg;
+        ArenaNP.RankGet.Response ManagerNotice = (ArenaNP.RankGet.Response)msg;
         if (ManagerNotice != null)
         {
             if (ManagerNotice.errno == 0)
@@ -287,7 +286,7 @@ public class ArenaManager:MonoBehaviour
     {
         Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
         Network.msInst.RemoveMsgListener(this, "pvp.lucky");
-        ArenaNP.LuckGet.Response ManagerNotice = (Protocol.ArenaNP.LuckGet.Response)msg;
+        ArenaNP.LuckGet.Response ManagerNotice = (ArenaNP.LuckGet.Response)msg;
         if (ManagerNotice != null)
         {
             if (ManagerNotice.errno == 0)
@@ -358,7 +357,7 @@ public class ArenaManager:MonoBehaviour
     {
         Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
         Network.msInst.RemoveMsgListener(this, "storage.pvpexchange");
-        ArenaNP.ShopBuy.Response ManagerNotice = (Protocol.ArenaNP.ShopBuy.Response)msg;
+        ArenaNP.ShopBuy.Response ManagerNotice = (ArenaNP.ShopBuy.Response)msg;
         if (ManagerNotice != null)
         {
             if (ManagerNotice.errno == 0)
@@ -406,7 +405,7 @@ public class ArenaManager:MonoBehaviour
     {
         Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
         Network.msInst.RemoveMsgListener(this, "storage.getpvpshop");
-        ArenaNP.ShopList.Response ManagerNotice = (Protocol.ArenaNP.ShopList.Response)msg;
+        ArenaNP.ShopList.Response ManagerNotice = (ArenaNP.ShopList.Response)msg;
         if (ManagerNotice != null)
         {
             if (ManagerNotice.errno == 0)

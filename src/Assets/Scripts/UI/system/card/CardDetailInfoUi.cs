@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CardNP.Evo;
 
 public class CardDetailInfoUi : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using UnityEngine;
 using Logic;
-using Network;
 using Logic.Display;
 using Logic.Animation;
 using LuaInterface;

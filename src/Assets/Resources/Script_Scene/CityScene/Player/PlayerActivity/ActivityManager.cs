@@ -1,7 +1,16 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameNet;
 using ActivityNP;
+using Get = ActivityNP.Get;
+using PayRecv = ActivityNP.PayRecv;
+using MonthCardRecv = ActivityNP.MonthCardRecv;
+using DayCheckinRecv = ActivityNP.DayCheckinRecv;
+using PowerRecv = ActivityNP.PowerRecv;
+using VipGift = ActivityNP.VipGift;
+using VipDaily = ActivityNP.VipDaily;
+using Login7Day = ActivityNP.Login7Day;
+using LevelGift = ActivityNP.LevelGift;
+using LevelGiftGet = ActivityNP.LevelGiftGet;
 using System;
 using LuaInterface;
 using System.Linq;
@@ -30,7 +39,7 @@ public class ActivityManager : MonoBehaviour {
     }
 
     public void Init() {
-        Network.msInst.AddMsgListener("monthticket", typeof(MonthCardData.Response), RequestMonthCardCallback, this);
+        Network.msInst.AddMsgListener("monthticket", typeof(ActivityNP.MonthCardData.Response), RequestMonthCardCallback, this);
     }  
 
     void RegisterResendRule() {
@@ -318,7 +327,7 @@ public class ActivityManager : MonoBehaviour {
 
     public void RequestMonthCardCallback(object msg)
     {
-        MonthCardData.Response resp = (MonthCardData.Response)msg;
+        ActivityNP.MonthCardData.Response resp = (ActivityNP.MonthCardData.Response)msg;
         if (resp != null)
         {
             if (resp.errno == (int)ENUM_ERROR.ERROR_SUCCESS)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BagNp;
 
 /// <summary>
 /// 替换符文信息UI

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BagNp;
 
 public class SlotRuneItemLibrary
 {

@@ -1,6 +1,5 @@
 using Logic;
 using GameData;
-using Network;
 using Logic.Display;
 using Logic.Animation;
 using LuaInterface;

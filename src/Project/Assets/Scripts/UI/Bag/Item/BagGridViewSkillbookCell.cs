@@ -1,7 +1,6 @@
 using Logic;
 using GameData;
 using Table;
-using Network;
 using Logic.Display;
 using Logic.Animation;
 using LuaInterface;
