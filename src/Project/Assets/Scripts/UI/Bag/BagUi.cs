@@ -4,7 +4,6 @@ using UnityEngine;
 using Logic;
 using Logic.Display;
 using Logic.Animation;
-using LuaInterface;
 using Logic.Database;
 using GameData;
 using Table;

@@ -12,7 +12,6 @@ using Login7Day = ActivityNP.Login7Day;
 using LevelGift = ActivityNP.LevelGift;
 using LevelGiftGet = ActivityNP.LevelGiftGet;
 using System;
-using LuaInterface;
 using System.Linq;
 
 public class ActivityManager : MonoBehaviour {
@@ -394,7 +393,7 @@ public class ActivityManager : MonoBehaviour {
         {
             foreach (MissionItem item in MissionManager.msInst.GetDailyMissions())
             {
-                if (item.state != enumMissionState.IN)
+                if (item.state != MissionState.Accepted)
                 {
                     return true;
                 }

@@ -3,7 +3,6 @@ using GameData;
 using Table;
 using Logic.Display;
 using Logic.Animation;
-using LuaInterface;
 using Logic.Database;
 using Logic.Common;
 using Logic.Rune;

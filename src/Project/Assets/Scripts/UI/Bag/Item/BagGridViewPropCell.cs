@@ -2,7 +2,6 @@ using Logic;
 using GameData;
 using Logic.Display;
 using Logic.Animation;
-using LuaInterface;
 using Logic.Database;
 
 public class BagGridViewPropCell : BagGridViewCell
