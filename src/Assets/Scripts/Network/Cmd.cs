@@ -19,8 +19,6 @@ public class cmd_res
 	public int seq;
 	public int errno;
 
-	public cmd_res() {}
-
 	public cmd_res(string api)
 	{
 		cmd = api;
