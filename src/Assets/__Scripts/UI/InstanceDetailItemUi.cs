@@ -1,6 +1,6 @@
 using UnityEngine;
 using ChapterNP;
-using LocalNP;
+using QuickFinish = ChapterNP.QuickFinish;
 
 public class InstanceDetailItemUi : MonoBehaviour
 {
