@@ -31,7 +31,7 @@ public class SkillMgr : MonoBehaviour{
 
         ISkill skill = null;
         for(int i=0;i<skpool.Count;i++){
-            if(skpool[i].GetSkillState() == enumSkillState.SST_Idle){
+            if(skpool[i].GetSkillState() == enumSkillState.ST_Idle){
                 skill = skpool[i];
                 skill.SetIdentity();
                 return skill;
@@ -711,7 +711,7 @@ public class StageAttack_FlyToTrace : IAttackStage, IThrower{
         Vector3 endpos = Scene.msInst.GetGatherArea(grid.GetRow(), grid.GetCol(), mAttacker.GetDirection(), mAC, mSkillDB.tararm);
         mEndPos.Set(endpos.x, endpos.y, endpos.z);
 
-        if(mAttacker.GetDirection() == AHeadDir.Face2Right){
+        if(mAttacker.GetDirection() == AHeadDir.Right){
             mRot = Quaternion.Euler(0, 0, 0);
         }
         else{

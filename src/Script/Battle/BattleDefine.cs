@@ -54,6 +54,9 @@ public enum enumCastFixType
 	CFT_Actor,
 	CFT_Point,
 	CFT_Dir,
+	CFT_SpurtBack,
+	CFT_SpurtLateral,
+	CFT_SpurtSkillPoint,
 }
 
 public enum enumP2PPathState

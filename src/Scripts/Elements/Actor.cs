@@ -25,6 +25,8 @@ public class Actor : Entity
     private ABuff mABuff;
 
     public Action<Actor> mListener_Die;
+    // 变身后的怪物id
+    public int mnTransId;
 
     // spine
     private Dictionary<AnimType,string> mAnims;

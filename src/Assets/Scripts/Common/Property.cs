@@ -67,6 +67,10 @@ public abstract class Property
 	public float mfMpCur = 0;
 	// 】最大魔法值
 	public float mfMpMax = 1000.0f;
+	// 最大魔法值的技能调整值
+	public float mfMpPs = 0;
+	// 魔法值初始值的技能调整值
+	public float mfIMpPs = 0;
 
 	// 暴击缺省值，初始值已经包含了【英雄阶段】和【英雄等级】的影响（普通攻击暴击概率）
 	public float mfCritBase = 0;
@@ -488,6 +492,7 @@ public abstract class Property
 			}
 			mfSpeed = mfSpeedBase + mfSpeedPs;
 			mfSpeedMax = mfSpeed + 1000;
+			mfMpMax = 1000.0f + mfMpPs;
 			mfCsCD = mfCsCDBase + mfCsCDPs;
 			
 			// pve & pvp
@@ -495,7 +500,7 @@ public abstract class Property
 				mfMpCur = 1000.0f;
 			}
 			else {
-				mfMpCur = mfMpCurBase + mfIMp; 
+				mfMpCur = mfMpCurBase + mfIMp + mfIMpPs; 
 			}
 		}
 		else if (flag == _BEFlag.ES_IncreHpPs) {
@@ -564,6 +569,13 @@ public abstract class Property
 		else if (flag == _BEFlag.ES_SpeedChg) {
 			mfSpeed = mfSpeedBase + mfSpeedPs;
 		}
+		else if (flag == _BEFlag.ES_MpChg) {
+			mfMpMax = 1000.0f + mfMpPs;
+			mfMpCur = Mathf.Min(mfMpCur, mfMpMax);
+		}
+		else if (flag == _BEFlag.ES_IMpChg) {
+			mfMpCur = Mathf.Clamp(mfMpCurBase + mfIMp + mfIMpPs, mfMpCur, mfMpMax);
+		}
 		else if (flag == _BEFlag.ES_CsCDChg) {
 			mfCsCD = mfCsCDBase + mfCsCDPs;
 		}
@@ -599,6 +611,8 @@ public abstract class Property
 		mfSpeedPs += cache.mfSpeedPs;
 		mfCsCDPs += cache.mfCsCDPs;
 		mfIMp += cache.mfIMp;
+		mfMpPs += cache.mfMpPs;
+		mfIMpPs += cache.mfIMpPs;
 	}
 
 	private void Additive(EpCache cache) {

@@ -976,7 +976,7 @@ public class BE_Heal : BuffEffect
 
 		if (add != 0f)
 		{
-            castee.Heal( mBuff.GetCaster(), false, (int)add );
+            castee.Heal( false, (int)add );
 	    }
     }
 }

@@ -647,7 +647,7 @@ public abstract class IAI
 
 	public int CheckPSkill(TPSkill tp, float param1, float param2)
 	{
-		if (tp == TPSkill.TP_HpUnder)
+		if (tp == TPSkill.Hp)
 		{
 			for (int i = 0; i < 8; ++i)
 			{
@@ -752,7 +752,7 @@ public abstract class IAI
 		{
 			if (mDSC[i].mpSkill != null
 				&& mDSC[i].mpSkill.GetIdentity() == mDSC[i].mnIdentity
-				&& mDSC[i].mpSkill.GetSkillState() != SkillState.SS_Over)
+				&& mDSC[i].mpSkill.GetSkillState() != enumSkillState.ST_Idle)
 			{
 				mDSC[i].mpSkill.SetUTMode(utm);
 			}
@@ -760,7 +760,7 @@ public abstract class IAI
 
 		if (mpSkill != null
 			&& mpSkill.GetIdentity() == mnIdentity
-			&& mpSkill.GetSkillState() != SkillState.SS_Over)
+			&& mpSkill.GetSkillState() != enumSkillState.ST_Idle)
 		{
 			mpSkill.SetUTMode(utm);
 		}
@@ -940,7 +940,7 @@ public abstract class IAI
 			if (mDSC[i].mpSkill != null)
 			{
 				if (mDSC[i].mpSkill.GetIdentity() != mDSC[i].mnIdentity
-					|| mDSC[i].mpSkill.GetSkillState() == SkillState.SS_Over)
+					|| mDSC[i].mpSkill.GetSkillState() == enumSkillState.ST_Idle)
 				{
 					mDSC[i].mpSkill = null;
 					mDSC[i].mnIdentity = 0;

@@ -329,7 +329,7 @@ public class Battle : MonoBehaviour
                 _unit.tip = _unit.go.GetComponent<TipNumUpt>();
                 _unit.tip.Set(0, false);
             }
-            else if (type == TNUType.normal)
+            else if (type == TNUType.hurt)
             {
                 _unit.go = ResPool.msInst.LoadUIByDefault("UI/Prefab/Battle/tip_hurt");
                 _unit.tip = _unit.go.GetComponent<TipNumUpt>();

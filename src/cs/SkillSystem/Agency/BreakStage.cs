@@ -20,7 +20,7 @@ public abstract class IBreakStage
         mAttacker = attacker;
         mSelActor = selActor;
         mSelPos = selPos;
-        if (mSkillDB.menumCastFixType == enumCastFixType.CFT_Selacotr)
+        if (mSkillDB.menumCastFixType == enumCastFixType.CFT_Actor)
         {
             if (mSelActor != null)
             {

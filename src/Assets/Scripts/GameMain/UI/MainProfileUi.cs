@@ -91,7 +91,7 @@ public class MainProfileUi : MonoBehaviour {
 		}
 		
 		if (headObj != null) {
-			if (currentState == enumGameState.GS_Main || currentState == enumGameState.GS_SYSTEM || currentState == enumGameState.GS_None) {
+			if (currentState == enumGameState.GS_Main || currentState == enumGameState.GS_SYSTEM || currentState == enumGameState.GS_NONE) {
 				headObj.SetActive(true);
 			} else {
 				headObj.SetActive(false);

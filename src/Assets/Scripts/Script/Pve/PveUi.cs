@@ -473,7 +473,7 @@ public class PveUi : MonoBehaviour
 				List<Actor> actors = ActorMgr.msInst.GetActors(ActorCamp.AC_SelfH);
 				for (int i = 0; i < actors.Count; ++i)
 				{
-					if (actors[i] != null && actors[i].GetPhase() != Phase.BACK)
+					if (actors[i] != null && actors[i].GetPhase() != AIPhase.Back)
 						actors[i].ForceBack();
 				}
 			}

@@ -53,7 +53,7 @@ public class StageAttack_Immediate : IAttackStage
                 {
                     mPos = pSkill.GetCastSkillStagePtr()
                                           .GetParamPos();
-                    if (mAttacker.GetDirection() == enumActorDir.AD_Left)
+                    if (mAttacker.GetDirection() == AHeadDir.Left)
                     {
                         mRot = Quaternion.Euler(0f, 0f, 0f);
                     }

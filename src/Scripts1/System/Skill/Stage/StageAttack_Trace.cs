@@ -70,7 +70,7 @@ public class StageAttack_Trace : IAttackStage, IThrower
             Vector3 pos = Scene.msInst.GetGatherArea(g.GetRow(), g.GetCol(),
                 mAttacker.GetDirection(), ac, mSkillDB.tararm);
             mEndPos.Set(pos.x, pos.y, pos.z);
-            if (mAttacker.GetDirection() == enumActorDir.AD_Left)
+            if (mAttacker.GetDirection() == AHeadDir.Left)
             {
                 mAttackPos.Set(mEndPos.x - 2 * Scene.GridEdge, mEndPos.y + 6 * Scene.GridEdge, mEndPos.z);
             }

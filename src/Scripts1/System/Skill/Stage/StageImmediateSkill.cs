@@ -69,7 +69,7 @@ public class StageImmediateSkill : IBreakStage, IFlashOver
             pos.z -= 200;
             if (mSkillDB.atkeffect == 101209)
             {
-                if (mAttacker.GetDirection() == enumActorDir.AD_Left)
+                if (mAttacker.GetDirection() == AHeadDir.Left)
                 {
                     Effect.Load(mSkillDB.atkeffect, pos, Quaternion.identity);
                 }

@@ -24,7 +24,7 @@ public class Anchor : MonoBehaviour{
     }
 
     public void SetDirection(AHeadDir dir){
-        if (dir == AHeadDir.LEFT)
+        if (dir == AHeadDir.Left)
         {
             mPos = catk.localPosition;
             mPos.Set(mPos.x, mPos.y, -1);

@@ -17,4 +17,6 @@ public class PsCache
 	public float mfSpeedPs;			//移动速度属性修正比例
 	public float mfCsCDPs;			//技能冷却时间属性修正比例
     public float mfIMp;
+    public float mfMpPs;            //最大魔法值修正
+    public float mfIMpPs;           //初始魔法值修正
 }

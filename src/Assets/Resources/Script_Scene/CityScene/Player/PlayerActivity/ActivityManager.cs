@@ -385,7 +385,7 @@ public class ActivityManager : MonoBehaviour {
         {
             foreach (MissionItem item in MissionManager.msInst.GetDailyMissions())
             {
-                if (item.state != enumMissionState.IN)
+                if (item.state != MissionState.Accepted)
                 {
                     return true;
                 }
