@@ -1,7 +1,15 @@
 using System;
 using System.Text;
 using UnityEngine;
-using LuaInterface;
+using Logic;
+using Network;
+using Logic.Display;
+using Logic.Animation;
+using Logic.Database;
+using GameData;
+using Table;
+using Logic.Common;
+using Logic.Rune;
 
 public class BagUi : MonoBehaviour
 {

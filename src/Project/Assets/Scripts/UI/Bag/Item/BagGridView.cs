@@ -1,4 +1,12 @@
-using LuaInterface;
+using Logic;
+using GameData;
+using Table;
+using Network;
+using Logic.Display;
+using Logic.Animation;
+using Logic.Database;
+using Logic.Common;
+using Logic.Rune;
 
 public class BagGridViewCardCell : BagGridViewCell
 {	

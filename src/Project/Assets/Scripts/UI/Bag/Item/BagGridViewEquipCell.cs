@@ -1,4 +1,10 @@
-using LuaInterface;
+using Logic;
+using GameData;
+using Table;
+using Network;
+using Logic.Display;
+using Logic.Animation;
+using Logic.Database;
 
 public class BagGridViewEquipCell : BagGridViewCell
 {

@@ -1,4 +1,9 @@
-using LuaInterface;
+using Logic;
+using GameData;
+using Network;
+using Logic.Display;
+using Logic.Animation;
+using Logic.Database;
 
 public class BagGridViewPropCell : BagGridViewCell
 {
