@@ -1,9 +1,7 @@
 using UnityEngine;
-using ItemNP;
 using ThiefNP.Update;
 using ThiefNP.Get;
 using ThiefNP.Attack;
-using PVE.Pioneer;
 using PVE.Finish;
 using ThiefNP.Result;
 
