@@ -142,12 +142,6 @@ public enum BuffState
 	BS_End,
 }
 
-public enum CAType
-{
-	CA_Logic = 1,
-	CA_Portr,
-}
-
 public enum enumSkillType
 {
 	ST_Proactive = 1,
@@ -180,19 +174,6 @@ public enum enumPveCond
 	HPLeft = 2,
 }
 
-public enum EMonsterRace
-{
-	shanjing = 1,
-	guizu,
-	yaozu,
-	shuizu,
-	youling,
-	emo,
-	kulou,
-	yuansu,
-	jiangshi,
-}
-
 // 岛屿/矮人购买的加成，与描述表 300103 起的顺序一致
 public enum EBuffAttriType
 {
@@ -221,11 +202,4 @@ public enum EBattleType
 	Islet = 9,
 	Thief = 12,
 	Pve_Tutorial = 999,
-}
-
-// 与 pvecond 表 wintype 一致
-public enum TrialType
-{
-	Tria_Activity = 3,
-	Tria_Endless = 5,
 }

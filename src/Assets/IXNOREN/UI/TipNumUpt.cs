@@ -36,7 +36,7 @@ public class TipNumUpt : MonoBehaviour
                     baoji.gameObject.SetActive(false);
                 }
             }
-            else if (mType == TNUType.wound)
+            else if (mType == TNUType.hurt)
             {
                 if (bcrit)
                 {
