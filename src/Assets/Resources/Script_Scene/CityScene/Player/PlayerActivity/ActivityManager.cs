@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ActivityNP;
 using System;
-using LuaInterface;
 using System.Linq;
 
 public class ActivityManager : MonoBehaviour {
