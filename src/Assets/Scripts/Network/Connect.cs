@@ -55,6 +55,19 @@ public abstract class Connect
         mTcpSocket.Connect(NetStateCB);
     }
 
+    //固定的服务器地址: 设置(环境变量, 值为 主机:端口)可改指别处
+    protected static string SrvHost(string setting, string ip)
+    {
+        string s = Environment.GetEnvironmentVariable(setting);
+        return string.IsNullOrEmpty(s) ? ip : s.Split(':')[0];
+    }
+
+    protected static int SrvPort(string setting, int port)
+    {
+        string s = Environment.GetEnvironmentVariable(setting);
+        return string.IsNullOrEmpty(s) ? port : int.Parse(s.Split(':')[1]);
+    }
+
     //发送函数： Object 直接传入包括各类信息的对象
     public void SendMsg(object msg)
     {
@@ -396,7 +409,7 @@ public class LoginConnect : Connect
         mNetPrepareCB = cb;
     }
 
-    public LoginConnect(Network net, UInt64 uid, NetPrepareCallback cb) : base("203.0.113.10", 9201)
+    public LoginConnect(Network net, UInt64 uid, NetPrepareCallback cb) : base(SrvHost("GAME_LOGIN_SERVER", "203.0.113.10"), SrvPort("GAME_LOGIN_SERVER", 9201))
     {
         mNetwork = net;
         mUserId = uid;
@@ -476,7 +489,7 @@ public class LogicConnect : Connect
         Utility.Log("1 Logic Connect " + mUserId);
     }
 
-    public LogicConnect(Network net, UInt64 uid, NetPrepareCallback cb) : base("203.0.113.11", 9620, uid)
+    public LogicConnect(Network net, UInt64 uid, NetPrepareCallback cb) : base(SrvHost("GAME_LOGIC_SERVER", "203.0.113.11"), SrvPort("GAME_LOGIC_SERVER", 9620), uid)
     {
         mNetwork = net;
         mUserId = uid;
