@@ -1,0 +1,133 @@
+// Stand-in for Unity's Application (platform, paths, LoadLevel/LoadLevelAsync from level files), AsyncOperation, WWW, Screen and SystemInfo.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public static class Application
+    {
+        static string sPersistent;
+        static string sPendingLevel;
+        static AsyncOperation sPendingOp;
+
+        public static RuntimePlatform platform
+        {
+            get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
+        }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }
+        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+        // The folder PlayerPrefs and saved files go to: UNITY_PERSISTENT_DATA_PATH, else ~/.local/share/CardGame (or the OS's local app data).
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (sPersistent == null)
+                    sPersistent = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "CardGame");
+                Directory.CreateDirectory(sPersistent);
+                return sPersistent;
+            }
+            set { sPersistent = value; }
+        }
+        public static bool quitRequested { get; private set; }
+        public static void Quit() { quitRequested = true; }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+
+        public static int loadedLevel { get; private set; }
+        public static string loadedLevelName { get; private set; } = "";
+        // The level names by index, one a line, in Levels/levels.txt under the resources folder.
+        public static string[] levelNames
+        {
+            get { string f = Path.Combine(Resources.Root, "Levels", "levels.txt"); return File.Exists(f) ? Array.FindAll(Array.ConvertAll(File.ReadAllLines(f), l => l.Trim()), l => l.Length > 0) : new string[0]; }
+        }
+        public static void LoadLevel(int index) { LoadLevelAsync(index); }
+        public static void LoadLevel(string name) { LoadLevelAsync(name); }
+        public static AsyncOperation LoadLevelAsync(int index)
+        {
+            string[] names = levelNames;
+            if (index >= 0 && index < names.Length) return LoadLevelAsync(names[index]);
+            Debug.LogError("Level " + index + " couldn't be loaded because it is not in Levels/levels.txt");
+            return new AsyncOperation { isDone = true, progress = 1f };
+        }
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            sPendingLevel = name;
+            return sPendingOp = new AsyncOperation();
+        }
+
+        // At the end of the frame: destroys the objects not kept by DontDestroyOnLoad and builds the level file's objects.
+        internal static void FinishLevelLoad()
+        {
+            if (sPendingLevel == null) return;
+            string name = sPendingLevel; AsyncOperation op = sPendingOp;
+            sPendingLevel = null; sPendingOp = null;
+            string file = Path.Combine(Resources.Root, "Levels", name + ".level");
+            if (!File.Exists(file)) Debug.LogError("Level '" + name + "' couldn't be loaded: no file " + file);
+            else
+            {
+                foreach (GameObject go in GameObject.sScene.ToArray())
+                    if (go.transform.parent == null && !go.mKeepOnLoad) go.DestroyNow();
+                loadedLevelName = name;
+                loadedLevel = Array.IndexOf(levelNames, name);
+                Time.timeSinceLevelLoad = 0f;
+                foreach (GameObject root in PrefabFile.Load(file)) root.EnterScene();
+            }
+            op.progress = 1f; op.isDone = true;
+        }
+        internal static void ResetLevels() { sPendingLevel = null; sPendingOp = null; loadedLevel = 0; loadedLevelName = ""; quitRequested = false; }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+        public float progress { get; internal set; }
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+    }
+
+    // Reads file:// URLs and local paths from disk at once; anything else fails with an error (no network here).
+    public class WWW : YieldInstruction, IDisposable
+    {
+        public string url { get; private set; }
+        public byte[] bytes { get; private set; }
+        public string error { get; private set; }
+        public bool isDone { get { return true; } }
+        public float progress { get { return 1f; } }
+        public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
+        public WWW(string url)
+        {
+            this.url = url;
+            string path = url.StartsWith("file://") ? url.Substring(7) : url.Contains("://") ? null : url;
+            try
+            {
+                if (path == null) error = "Cannot connect to destination host";
+                else bytes = File.ReadAllBytes(path);
+            }
+            catch (Exception e) { error = e.Message; }
+        }
+        public void Dispose() { }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 960;
+        public static int height { get; set; } = 640;
+        public static float dpi { get { return 96f; } }
+        public static int sleepTimeout { get; set; }
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return Environment.MachineName + "-" + Environment.UserName; } }
+        public static string deviceModel { get { return Environment.OSVersion.ToString(); } }
+        public static string deviceName { get { return Environment.MachineName; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+    }
+}

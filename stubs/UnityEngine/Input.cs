@@ -1,0 +1,23 @@
+// Stand-in for Unity's Input and TouchScreenKeyboard: plain state that the host sets (mouse position and buttons).
+namespace UnityEngine
+{
+    public static class Input
+    {
+        static bool[] sDown = new bool[3], sWasDown = new bool[3];
+        public static Vector3 mousePosition { get; set; }
+        public static int touchCount { get { return 0; } }
+        // Host side: press or release a mouse button; GetMouseButtonDown/Up report the change until the end of the frame.
+        public static void SetMouseButton(int button, bool down) { sDown[button] = down; }
+        public static bool GetMouseButton(int button) { return sDown[button]; }
+        public static bool GetMouseButtonDown(int button) { return sDown[button] && !sWasDown[button]; }
+        public static bool GetMouseButtonUp(int button) { return !sDown[button] && sWasDown[button]; }
+        internal static void EndFrame() { sDown.CopyTo(sWasDown, 0); }
+        internal static void Reset() { sDown = new bool[3]; sWasDown = new bool[3]; mousePosition = Vector3.zero; }
+    }
+
+    public class TouchScreenKeyboard
+    {
+        public static Rect area { get { return new Rect(0f, 0f, 0f, 0f); } }
+        public static bool visible { get { return false; } }
+    }
+}
