@@ -25,9 +25,10 @@ public class tk2dUIItem : MonoBehaviour
         BoxCollider box = GetComponent<BoxCollider>();
         if (!isActiveAndEnabled || (box != null && !box.enabled)) return false;
         tk2dUIManager ui = tk2dUIManager.Instance;
-        Touch = new tk2dUITouch { position = transform.position };
+        Camera cam = ui.GetUICameraForControl(gameObject);
+        ui.touchedPoint = GetBoxCenter();
+        Touch = new tk2dUITouch { position = cam != null ? cam.WorldToScreenPoint(ui.touchedPoint) : ui.touchedPoint };
         ui.PressedUIItem = this;
-        ui.touchedPoint = transform.position;
         ui.RaiseAnyPress();
         Raise(OnDown, OnDownUIItem, SendMessageOnDownMethodName);
         Raise(OnUp, OnUpUIItem, SendMessageOnUpMethodName);
@@ -88,7 +89,7 @@ public class tk2dUIManager : MonoBehaviour
 
     public Camera GetUICameraForControl(GameObject go)
     {
-        foreach (Camera c in Camera.allCameras)
+        foreach (Camera c in FindObjectsOfType(typeof(Camera)))
             if ((c.cullingMask & (1 << go.layer)) != 0) return c;
         return Camera.main;
     }

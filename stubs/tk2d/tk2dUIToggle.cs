@@ -1,7 +1,9 @@
 // Stand-in for 2D Toolkit's toggles (tk2dUIToggleButton, tk2dUIToggleControl, tk2dUIToggleButtonGroup) and the game's
 // tk2dCheckboxGroup: a tap on a toggle's uiItem flips it, or, in a group, selects it; the group keeps SelectedIndex,
-// shows each button's on/off state objects and raises OnChange (and its SendMessage target's method) on a change.
+// shows each button's on/off state objects and raises OnChange (and its SendMessage target's method) on a change; a
+// checkbox group reads and sets which of its checkboxes are on.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dUIToggleButton : MonoBehaviour
@@ -80,4 +82,16 @@ public class tk2dUIToggleButtonGroup : MonoBehaviour
 public class tk2dCheckboxGroup : MonoBehaviour
 {
     public tk2dUIToggleControl[] ToggleCheckboxs = new tk2dUIToggleControl[0];
+
+    public List<int> SelectedIndices()
+    {
+        List<int> on = new List<int>();
+        for (int i = 0; i < ToggleCheckboxs.Length; i++) if (ToggleCheckboxs[i] != null && ToggleCheckboxs[i].IsOn) on.Add(i);
+        return on;
+    }
+
+    public void SetSelectedIndices(List<int> indices)
+    {
+        for (int i = 0; i < ToggleCheckboxs.Length; i++) if (ToggleCheckboxs[i] != null) ToggleCheckboxs[i].IsOn = indices.Contains(i);
+    }
 }
