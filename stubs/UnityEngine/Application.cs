@@ -18,12 +18,9 @@ namespace UnityEngine
         {
             get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
         }
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
         // The folder PlayerPrefs and saved files go to: UNITY_PERSISTENT_DATA_PATH, else ~/.local/share/CardGame (or the OS's local app data).
         public static string persistentDataPath
         {
@@ -40,10 +37,8 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
-        public static int loadedLevel { get; private set; }
-        public static string loadedLevelName { get; private set; } = "";
         // The level names by index, one a line, in Levels/levels.txt under the resources folder.
-        public static string[] levelNames
+        internal static string[] levelNames
         {
             get { string f = Path.Combine(Resources.Root, "Levels", "levels.txt"); return File.Exists(f) ? Array.FindAll(Array.ConvertAll(File.ReadAllLines(f), l => l.Trim()), l => l.Length > 0) : new string[0]; }
         }
@@ -74,22 +69,17 @@ namespace UnityEngine
             {
                 foreach (GameObject go in GameObject.sScene.ToArray())
                     if (go.transform.parent == null && !go.mKeepOnLoad) go.DestroyNow();
-                loadedLevelName = name;
-                loadedLevel = Array.IndexOf(levelNames, name);
-                Time.timeSinceLevelLoad = 0f;
                 foreach (GameObject root in PrefabFile.Load(file)) root.EnterScene();
             }
             op.progress = 1f; op.isDone = true;
         }
-        internal static void ResetLevels() { sPendingLevel = null; sPendingOp = null; loadedLevel = 0; loadedLevelName = ""; quitRequested = false; }
+        internal static void ResetLevels() { sPendingLevel = null; sPendingOp = null; quitRequested = false; }
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     // Reads file:// URLs and local paths from disk at once; anything else fails with an error (no network here).
@@ -119,15 +109,10 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 960;
         public static int height { get; set; } = 640;
-        public static float dpi { get { return 96f; } }
-        public static int sleepTimeout { get; set; }
     }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return Environment.MachineName + "-" + Environment.UserName; } }
-        public static string deviceModel { get { return Environment.OSVersion.ToString(); } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 }

@@ -8,8 +8,8 @@ namespace UnityEngine
         internal GameObject mGameObject;
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return mGameObject?.transform; } }
+        public Animation animation { get { return mGameObject.animation; } }
         public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-        public bool CompareTag(string t) { return mGameObject.tag == t; }
         internal override string GetName() { return mGameObject == null ? "" : mGameObject.name; }
         internal override void SetName(string value) { if (mGameObject != null) mGameObject.name = value; }
 
@@ -28,9 +28,6 @@ namespace UnityEngine
         public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { mGameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object value) { mGameObject.BroadcastMessage(methodName, value); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, value, options); }
 
         internal override void DestroyNow()
         {

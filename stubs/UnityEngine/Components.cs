@@ -8,9 +8,8 @@ namespace UnityEngine
     // Camera: orthographic 2D maths, screen centre at the camera's position, one world unit per pixel times orthographicSize / (Screen.height / 2).
     public class Camera : Behaviour
     {
-        public float orthographicSize = 1f, fieldOfView = 60f, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float orthographicSize = 1f;
         public bool orthographic = true;
-        public int cullingMask = -1;
         public static Camera main
         {
             get
@@ -19,7 +18,7 @@ namespace UnityEngine
                 foreach (GameObject go in GameObject.sScene)
                     if (go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled)
                     {
-                        if (go.CompareTag("MainCamera")) return c;
+                        if (go.tag == "MainCamera") return c;
                         any = any ?? c;
                     }
                 return any;
@@ -36,8 +35,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3((p.x - Screen.width / 2f) * UnitsPerPixel + c.x, (p.y - Screen.height / 2f) * UnitsPerPixel + c.y, p.z + c.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
         public Ray ScreenPointToRay(Vector3 p) { Vector3 w = ScreenToWorldPoint(p); return new Ray(new Vector3(w.x, w.y, transform.position.z), transform.forward); }
     }
 
@@ -45,8 +42,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material, sharedMaterial;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
         public Material[] materials { get { return material == null ? new Material[0] : new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
@@ -54,7 +49,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true, isTrigger;
+        public bool enabled = true;
     }
     public class BoxCollider : Collider
     {
@@ -118,14 +113,13 @@ namespace UnityEngine
             if (i < 0 && sNames.Count < 32) { i = sNames.Count; sNames.Add(layerName); }
             return i;
         }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < sNames.Count ? sNames[layer] : ""; }
     }
 
     public class AnimationState
     {
         public string name;
         public AnimationClip clip;
-        public float speed = 1f, time, weight, normalizedTime;
+        public float speed = 1f, time;
         public bool enabled;
         public float length { get { return clip == null ? 0f : clip.length; } }
     }
@@ -134,7 +128,6 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         internal Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState>();
         string mPlaying;
         public AnimationState this[string name] { get { mStates.TryGetValue(name, out AnimationState s); return s; } }
@@ -148,16 +141,12 @@ namespace UnityEngine
         }
         public void Stop() { mPlaying = null; }
         public bool isPlaying { get { return mPlaying != null && enabled; } }
-        public bool IsPlaying(string name) { return isPlaying && mPlaying == name; }
         public IEnumerator GetEnumerator() { return mStates.Values.GetEnumerator(); }
     }
 
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public void Play(string stateName) { }
-        public void SetTrigger(string name) { }
-        public void SetBool(string name, bool value) { }
     }
 
     public class ParticleSystem : Component
@@ -171,13 +160,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

@@ -26,9 +26,9 @@ namespace UnityEngine
 
         public Transform transform { get { return (Transform)mComponents[0]; } }
         public GameObject gameObject { get { return this; } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
         public bool activeSelf { get { return mActiveSelf; } }
         public bool activeInHierarchy { get { return mActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
@@ -135,14 +135,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.mDestroyed && mb.Call(methodName, value)) received = true;
             if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (GameObject go in transform.Subtree())
-                if (go.activeInHierarchy) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         public static GameObject Find(string name)
         {
@@ -159,9 +151,6 @@ namespace UnityEngine
             }
             return sScene.Find(go => go.name == name && go.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return sScene.Find(go => go.tag == tag && go.activeInHierarchy); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return sScene.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray(); }
 
         internal override void DestroyNow()
         {

@@ -5,11 +5,9 @@ namespace UnityEngine
     {
         static bool[] sDown = new bool[3], sWasDown = new bool[3];
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount { get { return 0; } }
-        // Host side: press or release a mouse button; GetMouseButtonDown/Up report the change until the end of the frame.
+        // Host side: press or release a mouse button; GetMouseButtonUp reports a release until the end of the frame.
         public static void SetMouseButton(int button, bool down) { sDown[button] = down; }
         public static bool GetMouseButton(int button) { return sDown[button]; }
-        public static bool GetMouseButtonDown(int button) { return sDown[button] && !sWasDown[button]; }
         public static bool GetMouseButtonUp(int button) { return !sDown[button] && sWasDown[button]; }
         internal static void EndFrame() { sDown.CopyTo(sWasDown, 0); }
         internal static void Reset() { sDown = new bool[3]; sWasDown = new bool[3]; mousePosition = Vector3.zero; }
@@ -18,6 +16,5 @@ namespace UnityEngine
     public class TouchScreenKeyboard
     {
         public static Rect area { get { return new Rect(0f, 0f, 0f, 0f); } }
-        public static bool visible { get { return false; } }
     }
 }

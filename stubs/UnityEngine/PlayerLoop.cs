@@ -21,11 +21,8 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.timeSinceLevelLoad += Time.deltaTime;
-            Time.unscaledTime += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
             ForEachBehaviour(mb => !mb.mStarted, mb => { mb.mStarted = true; mb.Call("Start"); });
             ForEachBehaviour(mb => mb.mStarted, mb => mb.Call("Update"));
@@ -65,7 +62,7 @@ namespace UnityEngine
             GameObject.sScene.Clear();
             sInvokes.Clear(); sCoroutines.Clear(); sPendingDestroy.Clear();
             Time.frameCount = 0;
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
+            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.timeScale = 1f;
             Resources.ClearCache();
             Application.ResetLevels();
@@ -77,13 +74,9 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     public class YieldInstruction { }
@@ -95,7 +88,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
