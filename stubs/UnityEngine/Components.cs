@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 1f;
         public bool orthographic = true;
+        public int cullingMask = -1;
         public static Camera main
         {
             get
