@@ -1,7 +1,6 @@
 using UnityEngine;
 using ThiefNP.Update;
 using ThiefNP.Get;
-using Config;
 using ThiefNP.Attack;
 using PVE.Finish;
 using ThiefNP.Result;

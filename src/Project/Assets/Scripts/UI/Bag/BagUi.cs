@@ -1,14 +1,6 @@
 using System;
 using System.Text;
 using UnityEngine;
-using Logic;
-using Logic.Display;
-using Logic.Animation;
-using Logic.Database;
-using GameData;
-using Table;
-using Logic.Common;
-using Logic.Rune;
 
 public class BagUi : MonoBehaviour
 {

@@ -1,8 +1,3 @@
-using Logic;
-using GameData;
-using Logic.Display;
-using Logic.Animation;
-using Logic.Database;
 
 public class BagGridViewPropCell : BagGridViewCell
 {
