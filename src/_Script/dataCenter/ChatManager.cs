@@ -1,5 +1,7 @@
 using UnityEngine;
 using ChatNP;
+using Get = ChatNP.Get;
+using Post = ChatNP.Post;
 
 public class ChatManager : MonoBehaviour
 {
