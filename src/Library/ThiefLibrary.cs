@@ -80,7 +80,7 @@ public class ThiefItem
         }
     }
 
-    public Config.ThiefThiefConfig thiefConfig
+    public ThiefThiefConfig thiefConfig
     {
         get
         {
