@@ -1,11 +1,3 @@
-using Logic;
-using GameData;
-using Table;
-using Logic.Display;
-using Logic.Animation;
-using Logic.Database;
-using Logic.Common;
-using Logic.Rune;
 
 public class BagGridViewCardCell : BagGridViewCell
 {	

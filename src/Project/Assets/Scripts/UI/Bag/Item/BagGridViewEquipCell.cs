@@ -1,9 +1,3 @@
-using Logic;
-using GameData;
-using Table;
-using Logic.Display;
-using Logic.Animation;
-using Logic.Database;
 
 public class BagGridViewEquipCell : BagGridViewCell
 {
