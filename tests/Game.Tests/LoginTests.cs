@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -44,6 +45,16 @@ public class LoginTests
 			foreach (int v in new[] { body.Length + 12, packed.Length, 0, 1 })
 				s.Write(MsgHeadSerializer.Serialize(v));
 			s.Write(body);
+		}
+	}
+
+	// Frames (the network is read every 0.2 s of game time) until done, for at most 10 s
+	static void Run(Func<bool> done)
+	{
+		for (int i = 0; i < 1000 && !done(); i++)
+		{
+			Thread.Sleep(10);
+			PlayerLoop.RunFrame(0.2f);
 		}
 	}
 
@@ -89,14 +100,12 @@ public class LoginTests
 
 		login.Account = "tester";
 		login.ConnectLoginServer();
-		for (int i = 0; i < 200 && !listed && !server.IsFaulted; i++)
-			PlayerLoop.RunFrame(0.2f);
+		Run(() => listed || server.IsFaulted);
 		Assert.True(listed);
 		Assert.Equal(new[] { "s2" }, login.SrvLastList.ConvertAll(s => s.name));
 
 		login.RequestLogin_Enter(login.SrvList[0].id, login.SrvList[0].name);
-		for (int i = 0; i < 200 && !server.IsCompleted; i++)
-			PlayerLoop.RunFrame(0.2f);
+		Run(() => server.IsCompleted);
 		Assert.True(server.Wait(5000));
 		Assert.Equal(new[] { 1, 2 }, his);
 		Assert.Equal(77ul, login.mUserId);
