@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ore.Tutorial;
 
 public class SummonHeroUI : MonoBehaviour
 {

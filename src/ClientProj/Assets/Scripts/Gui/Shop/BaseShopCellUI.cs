@@ -1,4 +1,3 @@
-using Ore.Property;
 using UnityEngine;
 
 public class BaseShopCellUI : BaseItem {

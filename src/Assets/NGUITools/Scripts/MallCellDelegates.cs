@@ -1,0 +1,3 @@
+public delegate void MallShopCellAtionDelegate(MallShopCellUi cell);
+public delegate void MallGiftCellAtionDelegate(MallGiftCellUi cell);
+public delegate void MallGiftUiActionDelegate(MallGiftUi gift, ShopGiftItem item);

@@ -1,0 +1,7 @@
+public enum FilterUiAction
+{
+	Cancel,
+	Confirm,
+}
+
+public delegate void FilterUiActionDelegate(FilterUi filter, FilterUiAction action);
