@@ -2,6 +2,10 @@ using UnityEngine;
 
 static public class EquipUiTutorialEx
 {
+    static public void ClearTutorialData(this EquipUi equipUi)
+    {
+    }
+
     static public void UpdateTutorialData(this EquipUi equipUi)
     {
         if (TutorialManager.msInst.HaveTriggeredTutorial())

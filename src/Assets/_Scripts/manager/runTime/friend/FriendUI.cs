@@ -2,6 +2,17 @@ using UnityEngine;
 
 public static class FriendUITutorialEx
 {
+    public static void ClearTutorialData(this FriendUi friendUi)
+    {
+    }
+    //好友列表建好后显示当前引导; 列表还没建好时返回 false, 下一帧再试
+    public static bool UpdateTutorialData(this FriendUi friendUi)
+    {
+        if (friendUi.showList == null || !friendUi.showList.gameObject.activeInHierarchy)
+            return false;
+        TutorialHook.ShowNow();
+        return true;
+    }
     static void UpdateAdapterBtn(this FriendUi friendUi)
     {
     }

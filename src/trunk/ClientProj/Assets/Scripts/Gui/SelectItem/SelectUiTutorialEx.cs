@@ -2,6 +2,9 @@ using UnityEngine;
 
 public static class SelectUiTutorialEx
 {
+    public static void ClearTutorialData( this SelectUi selectUi )
+    {
+    }
 
     public static void UpdateTutorialData( this SelectUi selectUi )
     {

@@ -1,0 +1,7 @@
+public static partial class ExchangeUiTutorialEx
+{
+    public static void UpdateTutorialData(this ExchangeUi ui)
+    {
+        TutorialHook.ShowNow();
+    }
+}
