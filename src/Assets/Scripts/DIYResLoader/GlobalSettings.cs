@@ -1,0 +1,4 @@
+public class GlobalSettings
+{
+    public static bool isOpenLog = false;
+}
