@@ -15,6 +15,9 @@ public class Game : MonoBehaviour
         gameObject.AddComponent<State>();
         gameObject.AddComponent<Timer>();
         gameObject.AddComponent<OperationManager>();
+        gameObject.AddComponent<FileLog>();
+        gameObject.AddComponent<SystemManager>();
+        gameObject.AddComponent<IosNotificationManager>();
         gameObject.AddComponent<Audio>();
     }
 
@@ -35,6 +38,7 @@ public class Game : MonoBehaviour
         return mbStart;
     }
 
+    // 回到登录或进入主界面前收起残留界面 (UiTransmit 进入构建后: UiTransmit.msInst.Clear(); UiTransmit.msInst.GetAlertUi().Clear();)
     public void Clear()
     {
     }
