@@ -1,4 +1,0 @@
-public class GlobalSettings
-{
-    public static bool isOpenLog = false;
-}
