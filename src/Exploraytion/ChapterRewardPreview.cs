@@ -75,7 +75,7 @@ public class ChapterRewardPreview : MonoBehaviour
         {
             confirmedBtn.gameObject.SetActive(true);
             confirmBtn.gameObject.SetActive(false);
-            confirmedBtn.SetUIItemState(true);
+            Utility.SetUIItemState(confirmedBtn, true);
         }
     }
 }

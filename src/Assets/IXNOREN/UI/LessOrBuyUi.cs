@@ -123,7 +123,7 @@ public class LessUseOrBuyUi : MonoBehaviour
 	void OnUseItem()
     {
         mUseType = 1;
-        BagManager.msInst.RequestUse((uint)mCurUseITemId);
+        BagManager.msInst.RequestUse((uint)mCurUseITemId, 0);
     }
     /// <summary>
     /// 确认购买

@@ -141,7 +141,7 @@ public class PveTutorial : MonoBehaviour
             if (wave == 1)
             {
                 Battle.msInst.Pause();
-                UiTransmit.msInst.ShowTutorialBattlePic("UI/Texture/Pic/NewBattle_2");
+                UiTransmit.msInst.ShowTutorialBattlePic("UI/Texture/Pic/NewBattle_2", null);
                 TutorialManager.msInst.ContinueTutorial();
             }
         }
@@ -390,7 +390,7 @@ public class PveTutorial : MonoBehaviour
             {
                 Battle.msInst.GetMapInfo().mBlock.gameObject.SetActive(true);
                 Battle.msInst.Pause();
-                UiTransmit.msInst.ShowTutorialBattlePic("UI/Texture/Pic/NewBattle_3");
+                UiTransmit.msInst.ShowTutorialBattlePic("UI/Texture/Pic/NewBattle_3", null);
                 TutorialManager.msInst.ContinueTutorial();
             }
         }

@@ -127,7 +127,7 @@ public class MallUi : MonoBehaviour
 	void OnCaptureOneClick()
 	{
 		mBeginIngot = BagManager.msInst.GetIngotNum();
-		CapsuleItem item = CapsuleManager.msInst.GetCapsuleItem((uint)1);
+		CapsuleItem item = CapsuleManager.msInst.GetCapsuleItem(1);
 		if( item.leftTime > 0 && mBeginIngot < ConfigMgr.Instance.CapsulePrice.configs[1].price )
 		{
 			Events.msInst.DispatchEvent( enumGameEvent.GE_Alert_CancelPay, null );
@@ -164,7 +164,7 @@ public class MallUi : MonoBehaviour
 	void OnCaptureOne_Money_Click()
 	{
 		mBeginIngot = BagManager.msInst.GetMoneyNum();
-		CapsuleItem item = CapsuleManager.msInst.GetCapsuleItem((uint)3);
+		CapsuleItem item = CapsuleManager.msInst.GetCapsuleItem(3);
 		if( ! (item.leftTimes > 0 && item.leftTime < 0) 
 			&& mBeginIngot < ConfigMgr.Instance.CapsulePrice.configs[3].price )
 		{
@@ -181,7 +181,7 @@ public class MallUi : MonoBehaviour
 		switch(action)
 		{
 		case CapsuleUiAction.BuyOne:
-			uint id = CapsuleManager.msInst.GetCapsuleItem().id;
+			int id = CapsuleManager.msInst.GetCapsuleItem().id;
 			CapsuleType capType = (CapsuleType)id;
 			if(capType == CapsuleType.One_Ingot)
 				 OnCaptureOneClick();

@@ -19,7 +19,7 @@ public class MissionGridViewCell : tk2dUIGridViewCell
         lblName.text = mission.Name;
         lblDesc.text = mission.Desc;
         awardContainer.SetData(mission.AwardItems);
-        if (mission.state == MissionState.Doing)
+        if (mission.state == MissionState.Accepted)
         {
             lblState.text = "(" + mission.DoneNum + "/" + mission.ConditionNum + ")";
             lblState.gameObject.SetActive(true);

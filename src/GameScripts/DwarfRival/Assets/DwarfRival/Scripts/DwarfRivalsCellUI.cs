@@ -24,7 +24,7 @@ public class DwarfRivalsCellUI : BaseItem
             deadObj.SetActive(false);
             infoObj.SetActive(false);
             closeObj.SetActive(false);
-            UIUtility.SetHeadSpriteName(headSprite, "head_default");
+            UIUtility.SetHeadSpriteName(headSprite, "head_default", EItemPrimaryType.Card);
             return;
         }
 

@@ -165,7 +165,7 @@ public class AlertUi : MonoBehaviour {
 		ShowIcon(items, sTitle);
 	}
 	
-	public void ShowIcon( BagItem[] itemIdList ,string sTitle )
+	public void ShowIcon( BagItem[] itemIdList ,string sTitle = null )
 	{
 		alertIconItem.Show(itemIdList, sTitle,EIconShowType.Normal);
 	}
