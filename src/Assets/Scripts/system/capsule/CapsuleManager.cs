@@ -236,7 +236,7 @@ public class CapsuleManager : MonoBehaviour
                 List<BagItem> items = new List<BagItem>();
                 foreach (Item i in response.data.items)
                 {
-                    BagItem item = new BagItem(i.id, 0, 1, (uint)i.num, 0);
+                    BagItem item = new BagItem(i.id, 0, 1, i.num, 0);
                     items.Add(item);
                 }
                 CapsuleItem poolItem = GetCapsuleItem();
