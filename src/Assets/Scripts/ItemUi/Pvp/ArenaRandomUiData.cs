@@ -1,0 +1,8 @@
+public partial class ArenaRandomUi
+{
+    public void SetData(ArenaRandomLibrary lib)
+    {
+        rankObj.text = lib.selfRank.ToString();
+        itemContainer.SetData(lib.mArenaRandomList.ToArray());
+    }
+}
