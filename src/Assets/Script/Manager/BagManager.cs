@@ -1201,7 +1201,7 @@ public class BagManager : MonoBehaviour
 		if (null != item) 
 		{
 			HProperty hData = new HProperty(item,ActorCamp.AC_SelfH,1,(int)item.id,item.star,item.evo,item.level);
-			hData.Init();
+			hData.Init(true);
 			
 			mQInfo.mfHp = hData.mfHpCur;
 			mQInfo.mfPHurt = hData.mfPHurt;
@@ -1228,7 +1228,7 @@ public class BagManager : MonoBehaviour
 	{
 		if(ConfigMgr.Instance.MonsterMonster.configs.ContainsKey( id )){
 			MProperty mData = new MProperty(ActorCamp.AC_Monster,1,id,1,1,level);
-			mData.Init();
+			mData.Init(true);
 			
 			mQInfo.mfHp = mData.mfHpCur;
 			mQInfo.mfPHurt = mData.mfPHurt;
