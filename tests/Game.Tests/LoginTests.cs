@@ -69,6 +69,7 @@ public class LoginTests
 		int dirPort = ((IPEndPoint)dirSrv.LocalEndpoint).Port, logicPort = ((IPEndPoint)logicSrv.LocalEndpoint).Port;
 		Environment.SetEnvironmentVariable("GAME_LOGIN_SERVER", "127.0.0.1:" + dirPort);
 		GameObject go = new GameObject("Game");
+		go.AddComponent<FileLog>();
 		go.AddComponent<Events>();
 		go.AddComponent<OperationManager>();
 		go.AddComponent<Network>();

@@ -5,15 +5,13 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The game's parts are singletons (Network.msInst, ...): test classes must not run side by side
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class NetworkTests
 {
 	// The game's logic connection to a server on 127.0.0.1, after its first message (socket-connect-request + token) came in
 	static LogicConnect Open(TcpListener listener, out NetworkStream server)
 	{
 		listener.Start();
+		if (FileLog.msInst == null) new GameObject("Log").AddComponent<FileLog>();
 		Network net = Network.msInst != null ? Network.msInst : new GameObject("Network").AddComponent<Network>();
 		var conn = new LogicConnect(net, "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 7, 0, "tok", null);
 		server = listener.AcceptTcpClient().GetStream();

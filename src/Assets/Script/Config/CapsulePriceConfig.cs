@@ -8,6 +8,8 @@ public class CapsulePriceConfig
     public int price;
     public int refresh_times;
     public int refresh_dis;
+    public int reward_item;
+    public int reward_num;
 }
 
 public class CapsulePriceConfigTable
@@ -17,7 +19,7 @@ public class CapsulePriceConfigTable
 
     public object ConfigProcess(string[] row)
     {
-        if (row.Length < 6)
+        if (row.Length < 8)
         {
             return null;
         }
@@ -29,6 +31,8 @@ public class CapsulePriceConfigTable
         config.price = Utility.ToInt(helper.Read());
         config.refresh_times = Utility.ToInt(helper.Read());
         config.refresh_dis = Utility.ToInt(helper.Read());
+        config.reward_item = Utility.ToInt(helper.Read());
+        config.reward_num = Utility.ToInt(helper.Read());
         return config;
     }
 

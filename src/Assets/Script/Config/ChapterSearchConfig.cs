@@ -1,5 +1,8 @@
-// 探索的行: dropItem 掉落物品
+// 探索的行: 名字, 体力消耗, 次数, dropItem 掉落物品
 public class ChapterSearchConfig
 {
+    public string name;
+    public int vitality;
+    public int times;
     public int[] dropItem;
 }
