@@ -115,7 +115,10 @@ public class PveSpawn
 			actor.SetStandPos(stand);
 			stand.x -= passdis;
 			actor.SetPosition(stand);
-			actor.SetBornDelay(1.5f + delay);
+			if (delay > 0)
+			{
+				actor.SetBornDelay(1.5f + delay);
+			}
 			mHeros.Add(actor);
 
 			PveCardData cd = new PveCardData();
