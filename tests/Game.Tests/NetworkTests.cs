@@ -5,9 +5,6 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The game's parts are singletons (Network.msInst, ...): test classes must not run side by side
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class NetworkTests
 {
 	// The game's logic connection to a server on 127.0.0.1, after its first message (socket-connect-request + token) came in
