@@ -40,7 +40,7 @@ public class StrengthenUi : MonoBehaviour
 
     public void SetData(BattleResultData data)
     {
-        nameObj.text = string.IsNullOrEmpty(data.preyname) ? string.Empty : data.preyname;
+        nameObj.text = data.preyname ?? string.Empty;
     }
 
     void retnBtnClick()

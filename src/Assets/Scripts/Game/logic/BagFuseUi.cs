@@ -57,7 +57,7 @@ public class BagFuseUi : MonoBehaviour
         mItem = item;
         mConfig = ConfigMgr.Instance.ItemFuse.configs[(int)item.id];
         infoUi.SetData(new BagItem((uint)mConfig.item));
-        numObj.text = (item.num >= mConfig.num ? "" : "[D95E51]") + item.num + "/" + mConfig.num;
+        numObj.text = (item.num >= mConfig.num ? item.num.ToString() : "[D95E51]" + item.num + "[-]") + "/" + mConfig.num;
         priceObj.text = mConfig.money.ToString();
     }
 }
