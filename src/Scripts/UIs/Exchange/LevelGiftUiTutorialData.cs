@@ -7,7 +7,6 @@ public static partial class LevelGiftUiTutorialEx
 
 	static void OnUIItemClickOne(LevelGiftUi ui, tk2dUIItem clicked, tk2dUIItem target, string keyStep)
 	{
-		Events.msInst.RemoveEventListener(tmp);
 		TutorialHook.ClickOne(clicked, target, keyStep);
 	}
 }

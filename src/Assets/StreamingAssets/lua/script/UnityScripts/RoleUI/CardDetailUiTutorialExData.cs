@@ -7,7 +7,6 @@ public static partial class CardDetailUiTutorialEx
 
 	static void OnUIItemClickOne(this CardDetailUi ui, tk2dUIItem clicked, tk2dUIItem target, string keyStep)
 	{
-		Events.msInst.RemoveEventListener(tmp);
 		TutorialHook.ClickOne(clicked, target, keyStep);
 	}
 
