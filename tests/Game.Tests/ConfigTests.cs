@@ -3,6 +3,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in's state (Resources.Root, the player loop) is process-wide: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class ConfigTests
 {
     static RoleSystipConfigTable Load(string rows)
@@ -11,9 +14,17 @@ public class ConfigTests
         Directory.CreateDirectory(Path.Combine(root, "Config"));
         File.WriteAllText(Path.Combine(root, "Config", "Role_systip.txt"), "id\tlevel\tdislevel\tdesc\tmsg\n" + rows);
         Resources.Root = root;
-        RoleSystipConfigTable table = new RoleSystipConfigTable();
-        table.Load();
-        return table;
+        try
+        {
+            RoleSystipConfigTable table = new RoleSystipConfigTable();
+            table.Load();
+            return table;
+        }
+        finally
+        {
+            Resources.Root = null;
+            Directory.Delete(root, true);
+        }
     }
 
     [Fact]
@@ -30,7 +41,7 @@ public class ConfigTests
     [Fact]
     public void ShortRowStopsTheLoad()
     {
-        // ConfigProcess answers null for a row with too few columns and Load adds it by its id.
+        // ConfigProcess answers null for a row with too few columns, and Load adds that row by its id.
         Assert.Throws<NullReferenceException>(() => Load("1\t5\t3\n"));
     }
 }
