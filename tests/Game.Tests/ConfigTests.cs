@@ -3,9 +3,6 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in's state (Resources.Root, the player loop) is process-wide: tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class ConfigTests
 {
     static RoleSystipConfigTable Load(string rows)
