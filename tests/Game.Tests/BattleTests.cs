@@ -39,6 +39,7 @@ public class BattleTests
         battle.enabled = false;
         State.msInst.SetGameState(enumGameState.GS_PVE);
 
+        if (ConfigMgr.Instance == null) new ConfigMgr();
         ConfigMgr cfg = ConfigMgr.Instance;
         cfg.SkillSkill.configs[Attack] = new SkillSkillConfig { id = Attack, type = (int)enumSkillType.ST_Passive, process = 1, atkanim = (int)AnimType.An_Attack1,
             flyanchor = 1, tarbase = 1, tarcate = 2, tarcamp = 3, tararea = 1, tarnum = 1, scope = 300, cd = 1f, output = 1,

@@ -13,8 +13,15 @@ public class NetworkTests
 		listener.Start();
 		if (FileLog.msInst == null) new GameObject("Log").AddComponent<FileLog>();
 		Network net = Network.msInst != null ? Network.msInst : new GameObject("Network").AddComponent<Network>();
+		new GameObject("Op").AddComponent<OperationManager>();
 		var conn = new LogicConnect(net, "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 7, 0, "tok", null);
-		server = listener.AcceptTcpClient().GetStream();
+		TcpClient client = listener.AcceptTcpClient();
+		for (int i = 0; i < 300 && client.Available < 41 + 3; i++)
+		{
+			Thread.Sleep(10);
+			PlayerLoop.RunFrame(0.01f);
+		}
+		server = client.GetStream();
 		Read(server, 41 + 3);
 		return conn;
 	}

@@ -422,7 +422,7 @@ public class LoginConnect : Connect
         
         if (st == enumConnectState.Ok)
         {
-            FirstMsgReq(mUserId);
+            OperationManager.DoVoidFuncOnMainThread<UInt64>(FirstMsgReq, mUserId);
         }
     }
 
@@ -460,7 +460,7 @@ public class DirConnect : Connect
 
         if (st == enumConnectState.Ok)
         {
-            FirstMsgReq(mUserId);
+            OperationManager.DoVoidFuncOnMainThread<UInt64>(FirstMsgReq, mUserId);
         }
     }
 
@@ -505,7 +505,7 @@ public class LogicConnect : Connect
         Utility.Log("LogicConnect NetStateCB : " + st  + " id == " + mUserId);
 		if (st == enumConnectState.Ok)
 		{
-			FirstMsgReq(mUserId);
+			OperationManager.DoVoidFuncOnMainThread<UInt64>(FirstMsgReq, mUserId);
 		}
     }
 
