@@ -84,7 +84,7 @@ static class Program
         foreach (tk2dTextMesh l in t.GetComponents<tk2dTextMesh>()) sb.Append(" text=\"" + l.text + "\"");
         foreach (tk2dBaseSprite s in t.GetComponents<tk2dBaseSprite>()) sb.Append(" sprite=" + s.spriteName);
         if (t.GetComponent<tk2dUIItem>() != null) sb.Append(" [tap]");
-        if (t.GetComponent<tk2dUITextInput>() != null) sb.Append(" [type]");
+        foreach (tk2dUITextInput i in t.GetComponents<tk2dUITextInput>()) sb.Append(" [type] text=\"" + i.Text + "\"");
         Console.WriteLine(sb);
         for (int i = 0; i < t.childCount; i++)
         {
