@@ -64,8 +64,9 @@ public class ScreensTests
 				s.Write(MsgHeadSerializer.Serialize(v));
 			s.Write(enc);
 		});
-		Network.msInst.ConnectLogicSrv("127.0.0.1", ((IPEndPoint)srv.LocalEndpoint).Port, 7, 0, "tk", 0, null);
-		for (int i = 0; i < 300 && !Network.msInst.isLogicConnectOK; i++)
+		bool prepared = false;
+		Network.msInst.ConnectLogicSrv("127.0.0.1", ((IPEndPoint)srv.LocalEndpoint).Port, 7, 0, "tk", 0, () => prepared = true);
+		for (int i = 0; i < 300 && !prepared; i++)
 			Frame();
 
 		GameObject ui = new GameObject("ArenaShopUi");
