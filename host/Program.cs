@@ -14,6 +14,14 @@ static class Program
         {
             Resources.Root = args[0];
         }
+        // the servers the code names are reached on this machine unless a setting says otherwise
+        foreach (string[] srv in new[] { new[] { "GAME_LOGIN_SERVER", "127.0.0.1:9201" }, new[] { "GAME_LOGIC_SERVER", "127.0.0.1:9620" } })
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(srv[0])))
+            {
+                Environment.SetEnvironmentVariable(srv[0], srv[1]);
+            }
+        }
         new GameObject("Game").AddComponent<Game>();
         PlayerLoop.RunFrames(10);
         Console.WriteLine(Help);
