@@ -53,6 +53,7 @@ public class Game : MonoBehaviour
         gameObject.AddComponent<MailManager>();
         gameObject.AddComponent<FriendManager>();
         gameObject.AddComponent<ChatManager>();
+        gameObject.AddComponent<AnnounceManager>();
         gameObject.AddComponent<ExchangeManager>();
         gameObject.AddComponent<MissionManager>();
         gameObject.AddComponent<ActivityManager>();
