@@ -20,6 +20,13 @@ public class ChargeManager : MonoBehaviour
         //消息监听
         //充值完成
         Network.msInst.AddMsgListener("charge.finish", typeof(ChargeNP.ResultNew.Response), new NetMsgListener(this.RequestCharge_ResultNewCallback), this);
+        //渠道支付结果
+        SDKService.Instance.OnPurchase += RequestCharge_Result;
+    }
+
+    void OnDestroy()
+    {
+        SDKService.Instance.OnPurchase -= RequestCharge_Result;
     }
     #endregion
 
