@@ -12,8 +12,6 @@ public class BattleTests
     static string Field()
     {
         PlayerLoop.Reset();
-        // prefab components are found among the loaded assemblies: load the game's, as the player has them
-        foreach (System.Reflection.AssemblyName n in typeof(Actor).Assembly.GetReferencedAssemblies()) System.Reflection.Assembly.Load(n);
         string root = Path.Combine(Path.GetTempPath(), "battle_" + System.Guid.NewGuid().ToString("N"));
         string shipped = Resources.Root;
         CopyDir(Path.Combine(shipped, "UI", "Prefab", "Battle"), Path.Combine(root, "UI", "Prefab", "Battle"));
