@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application (platform, paths, LoadLevel/LoadLevelAsync from level files), AsyncOperation, WWW, Screen and SystemInfo.
+// Stand-in for Unity's Application (platform, paths, LoadLevel/LoadLevelAsync from level files, then OnLevelWasLoaded), AsyncOperation, WWW, Screen and SystemInfo.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +57,7 @@ namespace UnityEngine
             return sPendingOp = new AsyncOperation();
         }
 
-        // At the end of the frame: destroys the objects not kept by DontDestroyOnLoad and builds the level file's objects.
+        // At the end of the frame: destroys the objects not kept by DontDestroyOnLoad, builds the level file's objects and sends OnLevelWasLoaded(index).
         internal static void FinishLevelLoad()
         {
             if (sPendingLevel == null) return;
@@ -70,6 +70,9 @@ namespace UnityEngine
                 foreach (GameObject go in GameObject.sScene.ToArray())
                     if (go.transform.parent == null && !go.mKeepOnLoad) go.DestroyNow();
                 foreach (GameObject root in PrefabFile.Load(file)) root.EnterScene();
+                int index = Array.IndexOf(levelNames, name);
+                foreach (GameObject go in GameObject.sScene.ToArray())
+                    if (go.activeInHierarchy) go.SendMessage("OnLevelWasLoaded", index, SendMessageOptions.DontRequireReceiver);
             }
             op.progress = 1f; op.isDone = true;
         }

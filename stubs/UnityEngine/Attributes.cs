@@ -1,4 +1,4 @@
-// Stand-in for Unity's script attributes (serialization and editor hints).
+// Stand-in for Unity's script attributes (serialization, RequireComponent and editor hints).
 using System;
 
 namespace UnityEngine
@@ -6,6 +6,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+    // AddComponent adds the named components first when the object lacks them.
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type type; public RequireComponent(Type t) { type = t; } }
 
     public class UnityException : Exception
     {

@@ -73,6 +73,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true)) if (GetComponent(r.type) == null) AddComponent(r.type);
             Component c = Attach((Component)Activator.CreateInstance(type, true));
             if (c is MonoBehaviour mb && mInScene && activeInHierarchy)
             {

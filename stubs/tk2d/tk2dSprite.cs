@@ -2,7 +2,7 @@
 // tk2dSpriteCollectionData, tk2dSpriteCollectionSize, tk2dSpriteFromTexture, tk2dSpriteAnimator): nothing is drawn; a
 // sprite keeps its collection, sprite id/name, colour, scale and dimensions. A collection lists its sprite names
 // (spriteNames); a collection whose names were not shipped (an empty list, or a sprite left without one) takes every
-// name it is asked for, so the game's names stay readable.
+// name it is asked for, so the game's names stay readable. A sprite added in code brings its MeshRenderer.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -48,6 +48,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
     }
 }
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dBaseSprite : MonoBehaviour
 {
     public enum Anchor { LowerLeft, LowerCenter, LowerRight, MiddleLeft, MiddleCenter, MiddleRight, UpperLeft, UpperCenter, UpperRight }
