@@ -15,7 +15,7 @@ static class Program
             Resources.Root = args[0];
         }
         // the servers the code names are reached on this machine unless a setting says otherwise
-        foreach (string[] srv in new[] { new[] { "GAME_LOGIN_SERVER", "127.0.0.1:9201" }, new[] { "GAME_LOGIC_SERVER", "127.0.0.1:9620" } })
+        foreach (string[] srv in new[] { new[] { "GAME_LOGIN_SERVER", "127.0.0.1:9201" }, new[] { "GAME_LOGIC_SERVER", "127.0.0.1:9620" }, new[] { "GAME_UPDATE_SERVER", "127.0.0.1:9209" } })
         {
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(srv[0])))
             {

@@ -64,11 +64,11 @@ public class Game : MonoBehaviour
         Instantiate(Resources.Load("UI/Prefab/UiTransmit"));
     }
 
-    // 检查版本(不更新), 配置就绪后加载配置表, 进入登录
+    // 检查版本并更新, 配置就绪后加载配置表, 进入登录
     void Start()
     {
         Events.msInst.AddEventListener(enumGameEvent.GE_CfgPrepared, CfgPreparedRes, this);
-        DDynamicUpt.msInst.CheckVersion(false);
+        DDynamicUpt.msInst.CheckVersion(true);
     }
 
     void CfgPreparedRes(object param)

@@ -82,18 +82,22 @@ namespace UnityEngine
         public float progress { get; internal set; }
     }
 
-    // Reads file:// URLs and local paths from disk at once; anything else fails with an error (no network here).
+    // Reads file:// URLs and local paths from disk at once; http(s):// URLs are fetched by a GET in the background:
+    // isDone once answered, then bytes/text, or error (an HTTP error status or a refused connection).
     public class WWW : YieldInstruction, IDisposable
     {
+        static readonly System.Net.Http.HttpClient sHttp = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        readonly System.Threading.Tasks.Task mGet;
         public string url { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
+        public bool isDone { get { return mGet == null || mGet.IsCompleted; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
         public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
         public WWW(string url)
         {
             this.url = url;
+            if (url.StartsWith("http://") || url.StartsWith("https://")) { mGet = Get(); return; }
             string path = url.StartsWith("file://") ? url.Substring(7) : url.Contains("://") ? null : url;
             try
             {
@@ -102,6 +106,20 @@ namespace UnityEngine
             }
             catch (Exception e) { error = e.Message; }
         }
+        async System.Threading.Tasks.Task Get()
+        {
+            try
+            {
+                using (var res = await sHttp.GetAsync(url).ConfigureAwait(false))
+                {
+                    if (res.IsSuccessStatusCode) bytes = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    else error = (int)res.StatusCode + " " + res.ReasonPhrase;
+                }
+            }
+            catch (Exception e) { error = e.InnerException != null ? e.InnerException.Message : e.Message; }
+        }
+        // Frames here don't take real time: a coroutine waiting on the download holds its next frame until it is answered.
+        internal void Wait() { if (mGet != null) mGet.Wait(); }
         public void Dispose() { }
     }
 

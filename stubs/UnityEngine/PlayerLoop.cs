@@ -108,6 +108,7 @@ namespace UnityEngine
             if (mWait is WaitForSeconds) return Time.time >= mUntil && Time.frameCount > mFrame;
             if (mWait is Coroutine c) return c.mDone;
             if (mWait is AsyncOperation op) return op.isDone;
+            if (mWait is WWW www) { www.Wait(); return true; }
             return Time.frameCount > mFrame;
         }
 

@@ -32,12 +32,19 @@ public class DDynamicUpt : MonoBehaviour
 		}else if(Application.platform == RuntimePlatform.IPhonePlayer){
 			msWebURL = "http://203.0.113.27:9209";
 			msBasePath = Application.persistentDataPath;
-		}else{
+		}else if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor){
 			msWebURL = "http://192.168.1.251:9209";
 			msBasePath = Application.dataPath;
 			msBasePath = msBasePath.Substring(0, msBasePath.IndexOf ("/Assets"));
 			msBasePath = string.Format("{0}/Version", msBasePath);
+		}else{
+			//独立运行: 放在可写目录
+			msWebURL = "http://192.168.1.251:9209";
+			msBasePath = Application.persistentDataPath;
 		}
+		//固定的更新地址: 设置 GAME_UPDATE_SERVER(主机:端口)可改指别处
+		Uri web = new Uri(msWebURL);
+		msWebURL = string.Format("http://{0}:{1}", Connect.SrvHost("GAME_UPDATE_SERVER", web.Host), Connect.SrvPort("GAME_UPDATE_SERVER", web.Port));
 		
 		mSB = new StringBuilder();
 		mSB2 = new StringBuilder();
@@ -109,6 +116,9 @@ public class DDynamicUpt : MonoBehaviour
 		}
 
 		mnState = state;
+		if(state < 7){
+			Utility.Log(string.Format("{0} {1}", mTextTrans.text, mProgTrans.gameObject.activeSelf ? mProgNum.text : ""));
+		}
 	}
 
 	void IsNeedUpt(bool need){

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Reads a config table: a text file in the resources folder, one row a line, columns split by tabs.
+// Reads a config table: the resource update's downloaded file, else a text file in the resources folder; one row a line, columns split by tabs.
 public class CVSReader
 {
     private List<string[]> mRows = new List<string[]>();
@@ -9,14 +9,20 @@ public class CVSReader
     public void LoadText(string path, int skipRows)
     {
         mRows.Clear();
-        int len = path.Length;
-        TextAsset asset = Resources.Load(len > 4 && path[len - 4] == '.' ? path.Substring(0, len - 4) : path) as TextAsset;
-        if (asset == null)
+        // 先取更新下载的配置, 没有再读资源目录
+        string text = DDynamicUpt.msInst != null ? DDynamicUpt.msInst.LoadCfgText(path) : null;
+        if (text == null)
         {
-            Debug.LogError("Config file not found: " + path);
-            return;
+            int len = path.Length;
+            TextAsset asset = Resources.Load(len > 4 && path[len - 4] == '.' ? path.Substring(0, len - 4) : path) as TextAsset;
+            if (asset == null)
+            {
+                Debug.LogError("Config file not found: " + path);
+                return;
+            }
+            text = asset.text;
         }
-        string[] lines = asset.text.Split('\n');
+        string[] lines = text.Split('\n');
         for (int i = skipRows; i < lines.Length; i++)
         {
             string line = lines[i].TrimEnd('\r');

@@ -56,13 +56,13 @@ public abstract class Connect
     }
 
     //固定的服务器地址: 设置(环境变量, 值为 主机:端口)可改指别处
-    protected static string SrvHost(string setting, string ip)
+    public static string SrvHost(string setting, string ip)
     {
         string s = Environment.GetEnvironmentVariable(setting);
         return string.IsNullOrEmpty(s) ? ip : s.Split(':')[0];
     }
 
-    protected static int SrvPort(string setting, int port)
+    public static int SrvPort(string setting, int port)
     {
         string s = Environment.GetEnvironmentVariable(setting);
         return string.IsNullOrEmpty(s) ? port : int.Parse(s.Split(':')[1]);
