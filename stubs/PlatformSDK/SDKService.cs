@@ -1,8 +1,9 @@
 // Stand-in for the channel platform SDKs (91, TBT, AS, iTools, KY, XY, PP, HW, WDJ, UC: sign-in, user centre, billing).
 // No sign-in or billing service is rebuilt here. The platform comes from the setting GAME_PLATFORM (environment variable,
 // a PlatformType name; Test by default, which the login screens treat as account and password login).
-// Login signs in this machine's account at once: isLogin turns true and OnLogin is raised with the account, as an SDK's
-// sign-in callback would be; the game hooks it to tell its screens (GE_Login).
+// Login signs in this machine's account at once on a channel platform: isLogin turns true and OnLogin is raised with the
+// account, as an SDK's sign-in callback would be; the game hooks it to tell its screens (GE_Login). The Test platform has
+// no channel SDK: Login signs nobody in there, and the game's own account login (the typed account) is used.
 // Purchase never takes money: it answers not paid through OnPurchase, unless a test has set TestPaid.
 using System;
 using UnityEngine;
@@ -24,6 +25,11 @@ public class SDKService
 
 	public void Login()
 	{
+		if (PlatformSDK.mPlatform == PlatformType.Test)
+		{
+			Debug.Log("SDKService Login: no channel SDK on Test");
+			return;
+		}
 		account = Environment.UserName;
 		isLogin = true;
 		Debug.Log("SDKService Login " + PlatformSDK.mPlatform + ": " + account);

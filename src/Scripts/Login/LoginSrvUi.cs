@@ -165,7 +165,7 @@ public class LoginSrvUi : MonoBehaviour
         }
         canClick = false; 
         waitTime = Time.time;
-        if (!SDKService.Instance.isLogin)
+        if (!SDKService.Instance.isLogin && LoginManager.msInst.mPlatform != PlatformType.Test)
         {
             SDKService.Instance.Login();
             return;

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The game as a player runs it: the game server stand-in in-process on free ports, Game booted as the start does,
+// then typing and tapping by object path (as `show` in the start prints them).
+public sealed class Play : IDisposable
+{
+	public readonly GameServer Srv;
+	readonly string mPersist = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+	public Play()
+	{
+		PlayerLoop.Reset();
+		// ConfigMgr loads once a process: a start in another test must not leave its tables
+		typeof(ConfigMgr).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Application.persistentDataPath = mPersist;
+		Srv = new GameServer();
+		Environment.SetEnvironmentVariable("GAME_UPDATE_SERVER", GameServer.Host + ":" + Srv.UpdatePort);
+		Environment.SetEnvironmentVariable("GAME_LOGIN_SERVER", GameServer.Host + ":" + Srv.LoginPort);
+		Environment.SetEnvironmentVariable("GAME_LOGIC_SERVER", GameServer.Host + ":" + Srv.LogicPort);
+		new GameObject("Game").AddComponent<Game>();
+		Assert.True(Until(() => Game.msInst.IsStart() && GameObject.Find("/Login/userObj") != null));
+	}
+
+	// Frames (the network is read every 0.2 s of game time) until done, 20 s at most
+	public static bool Until(Func<bool> done)
+	{
+		for (int i = 0; i < 2000 && !done(); i++)
+		{
+			Thread.Sleep(5);
+			PlayerLoop.RunFrame(0.05f);
+		}
+		return done();
+	}
+
+	public static T At<T>(string path) where T : Component
+	{
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, "no active object " + path);
+		return go.GetComponent<T>();
+	}
+
+	public static void Tap(string path)
+	{
+		Assert.True(At<tk2dUIItem>(path).SimulateClick(), "not tappable: " + path);
+		PlayerLoop.RunFrame(0.05f);
+	}
+
+	public static void Type(string path, string text)
+	{
+		At<tk2dUITextInput>(path).SimulateTyping(text);
+		PlayerLoop.RunFrame(0.05f);
+	}
+
+	public static string Label(string path)
+	{
+		return At<tk2dUILabel>(path).text;
+	}
+
+	// The login screen: type the account, log in, enter the server the list offers
+	public void Login(string account)
+	{
+		Type("/Login/userObj/loginObj/loginInputObj", account);
+		Tap("/Login/userObj/loginObj/loginBtn");
+		Assert.True(Until(() => LoginManager.msInst.SrvList.Count > 0));
+		Tap("/Login/userObj/enterBtn");
+	}
+
+	// Account 1 (an existing role) to the main screen
+	public void ToMain()
+	{
+		Login("1");
+		Assert.True(Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null));
+		PlayerLoop.RunFrames(20, 0.05f);
+	}
+
+	public void Dispose()
+	{
+		PlayerLoop.Reset();
+		Srv.Stop();
+		Application.persistentDataPath = null;
+		Directory.Delete(mPersist, true);
+	}
+}
