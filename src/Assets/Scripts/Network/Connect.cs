@@ -401,7 +401,7 @@ public abstract class Connect
 //========================
 public class LoginConnect : Connect
 {
-    public LoginConnect(Network net, String ip, int port, UInt64 uid, String token, NetPrepareCallback cb) : base(ip, port)
+    public LoginConnect(Network net, String ip, int port, UInt64 uid, String token, NetPrepareCallback cb) : base(ip, port, uid)
     {
         mNetwork = net; 
         mUserId = uid;
@@ -409,7 +409,7 @@ public class LoginConnect : Connect
         mNetPrepareCB = cb;
     }
 
-    public LoginConnect(Network net, UInt64 uid, NetPrepareCallback cb) : base(SrvHost("GAME_LOGIN_SERVER", "203.0.113.10"), SrvPort("GAME_LOGIN_SERVER", 9201))
+    public LoginConnect(Network net, UInt64 uid, NetPrepareCallback cb) : base(SrvHost("GAME_LOGIN_SERVER", "203.0.113.10"), SrvPort("GAME_LOGIN_SERVER", 9201), uid)
     {
         mNetwork = net;
         mUserId = uid;
@@ -440,7 +440,7 @@ public class LoginConnect : Connect
 public class DirConnect : Connect
 {
     public DirConnect(Network net, String ip, int port, UInt64 uid, Int32 timestamp, // 通过协议packet 传入的数据 String token
-                      String token, NetPrepareCallback cb) : base(ip, port)
+                      String token, NetPrepareCallback cb) : base(ip, port, uid)
     {
         mNetwork = net;
         this.mUserId = uid;

@@ -118,6 +118,19 @@ public class MainUi : MonoBehaviour
 		Invoke("PreLoadEff", 0.2f);
 	}
 	
+	// 显示时注册事件和网络监听, 定时检查引导 (OnDisable 中移除)
+	void OnEnable()
+	{
+		RegisterEvents();
+		RegisterListener();
+		Events.msInst.AddEventListener(enumGameEvent.GE_StChg, StChgRes, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_UI_Mask, MaskRes, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_UI_DisMask, DisMaskRes, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Hide_MainMenu, HideMainMenuRes, this);
+		InvokeRepeating("ScheduleTick", 1f, 1f);
+		PlayMainMusic();
+	}
+
 	private void PreLoadEff()
 	{
 		ResPool.msInst.PreLoadGO("UI/Ani/levelup");
