@@ -37,4 +37,60 @@ public class LoginTests
 			Assert.Equal("新名字", Play.Label("/Main/personalDetailUi/objContent/lblName"));
 		}
 	}
+
+	[Fact]
+	public void GiftCodeIsCheckedThenTheServersGiftAndLevelUpShow()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/profileUi/headObj");
+			Play.Tap("/Main/personalDetailUi/objContent/giftBtn");
+			Play.Tap("/Main/personalDetailUi/exchangeGiftObj/exchangeBtn");
+			Assert.Equal("请输入兑换码", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Type("/Main/personalDetailUi/exchangeGiftObj/inpRoleName", "AB-1Z");
+			Play.Tap("/Main/personalDetailUi/exchangeGiftObj/exchangeBtn");
+			Assert.Equal("兑换码含有非法字符", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Type("/Main/personalDetailUi/exchangeGiftObj/inpRoleName", "AB-34");
+			Play.Tap("/Main/personalDetailUi/exchangeGiftObj/exchangeBtn");
+			Assert.True(Play.Until(() => RoleManager.msInst.RoleInfo.level == 6));
+			Assert.Equal("兑换成功, 获得 经验 x 600", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal("6", Play.Label("/UiTransmit(Clone)/Alert/levelUpItem/lblLevel2"));
+		}
+	}
+
+	[Fact]
+	public void HeartbeatBringsTheServersAnnouncement()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			RoleManager.msInst.RequestRole_Heart();
+			Assert.True(Play.Until(() => GameObject.Find("/UiTransmit(Clone)/announce/announceLabel") != null));
+			Assert.Equal("今晚 22:00 全服双倍经验", Play.Label("/UiTransmit(Clone)/announce/announceLabel"));
+		}
+	}
+
+	[Fact]
+	public void SettingsKeepTheMusicOffAndLogoutReturnsToTheLoginScreen()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/profileUi/headObj");
+			Play.Tap("/Main/personalDetailUi/objContent/btnSystem");
+			Assert.True(Play.Until(() => GameObject.Find("/UiTransmit(Clone)/parentObject/System(Clone)") != null));
+			Play.Tap("/UiTransmit(Clone)/parentObject/System(Clone)/tglGrpMusic/musicOff");
+			Assert.False(SystemManager.msInst.IsMusicOn());
+			Assert.Equal(1, PlayerPrefs.GetInt("music_off"));
+			Play.Tap("/UiTransmit(Clone)/parentObject/System(Clone)/btnBack");
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
+
+			Play.Tap("/Main/profileUi/headObj");
+			Play.Tap("/Main/personalDetailUi/objContent/btnLogout");
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
+			Assert.True(Play.Until(() => GameObject.Find("/Login/userObj/loginObj/loginBtn") != null));
+			Assert.Equal(0ul, LoginManager.msInst.UserId);
+		}
+	}
 }
