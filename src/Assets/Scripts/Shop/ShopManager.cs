@@ -327,6 +327,7 @@ public class ShopManager : MonoBehaviour
 	
 	private void RoleInfoRes(object param)
 	{
+		Init();
 		InitGift();
 	}
 	

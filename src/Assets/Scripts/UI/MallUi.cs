@@ -31,6 +31,11 @@ public class MallUi : MonoBehaviour
 		heroBtn.OnClick += heroBtnClick;
 	}
 	
+	void OnEnable()
+	{
+		RegisterEvents();
+	}
+	
 	void OnDestroy()
 	{
 		Events.msInst.RemoveEventListener(this);
@@ -71,6 +76,7 @@ public class MallUi : MonoBehaviour
 		OnItemChangeEvent(null);
 		Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_LEVELUP, OnRoleLevelupEvent, this);
 		Events.msInst.AddEventListener(enumGameEvent.GE_MALL_SHOWITEM, OnShowItem, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_MANAGER_ERROR, OnManagerErrorEvent, this);
 	}
 	
 	public MallGoodType SelectedGoodType

@@ -1,0 +1,71 @@
+using UnityEngine;
+using Xunit;
+
+public class MallTests
+{
+	const string Mall = "/UiTransmit(Clone)/parentObject/Mall(Clone)";
+	const string Qty = Mall + "/mallShopUi/mallQunitityUi";
+	const string Alert = "/UiTransmit(Clone)/Alert";
+
+	// the shop cell showing list item i (the grid reuses cells, so by row, not by child order)
+	static Transform Cell(int i)
+	{
+		foreach (MallShopCellUi c in Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>())
+			if (c.Row == i) return c.transform;
+		return null;
+	}
+
+	static void TapCell(int i)
+	{
+		Assert.True(Cell(i).GetComponent<tk2dUIItem>().SimulateClick());
+		PlayerLoop.RunFrame(0.05f);
+	}
+
+	[Fact]
+	public void ShopListsTheRowsAndBuysWithAQuantity()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnMall");
+			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
+			Play.Tap(Mall + "/shopBtn");
+			Assert.Equal(2, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
+			Assert.Equal("小体力药", Cell(0).Find("nameTextMesh").GetComponent<tk2dUILabel>().text);
+			Assert.Equal("20", Cell(0).Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
+			TapCell(0);
+			Assert.Equal("小体力药", Play.Label(Qty + "/lblName"));
+			// no charge yet (no Vip_vip level reached): VIP 0 buys one a day, so +10 stays at 1
+			Play.Tap(Qty + "/btnAdd10");
+			Assert.Equal("1", Play.Label(Qty + "/lblValue"));
+			Assert.Equal("20", Play.Label(Qty + "/lblPrice"));
+			Play.Tap(Qty + "/btnConfirm");
+			Assert.True(Play.Until(() => GameObject.Find(Alert + "/alertMsgItem") != null));
+			Assert.Equal("购买成功: 小体力药x1", Play.Label(Alert + "/alertMsgItem/txtMesh"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetIngotNum() == 280));
+		}
+	}
+
+	[Fact]
+	public void TooFewIngotsAsksToChargeAndTheTestChargeEndsUnpaid()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnMall");
+			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
+			Play.Tap(Mall + "/shopBtn");
+			Assert.Equal("[D95E51]500[-]", Cell(1).Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
+			TapCell(1);
+			Play.Tap(Qty + "/btnConfirm");
+			Assert.Equal("元宝不足, 是否充值?", Play.Label(Alert + "/alertItem/contentObj"));
+			Assert.True(Play.At<Transform>(Alert + "/alertItem/grid").GetChild(1).GetComponent<tk2dUIItem>().SimulateClick());
+			PlayerLoop.RunFrame(0.05f);
+			Transform pays = Play.At<Transform>(Alert + "/mallPurchaseAdUi/itemContainer/gridView/contentContainer");
+			Assert.Equal("60元宝", pays.GetChild(0).Find("nameObj").GetComponent<tk2dUILabel>().text);
+			Assert.True(pays.GetChild(0).Find("buyBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find(Alert + "/alertItem") != null && Play.Label(Alert + "/alertItem/contentObj") == "未支付, 充值未完成"));
+			Assert.Equal(300, BagManager.msInst.GetIngotNum());
+		}
+	}
+}
