@@ -56,7 +56,7 @@ public class BagFuseUi : MonoBehaviour
     {
         mItem = item;
         mConfig = ConfigMgr.Instance.ItemFuse.configs[(int)item.id];
-        infoUi.SetData(new BagItem((uint)mConfig.item));
+        infoUi.SetData(BagManager.msInst.GetItemById((uint)mConfig.item));
         numObj.text = (item.num >= mConfig.num ? item.num.ToString() : "[D95E51]" + item.num + "[-]") + "/" + mConfig.num;
         priceObj.text = mConfig.money.ToString();
     }
