@@ -34,7 +34,13 @@ public class MailSystemItemUi : BaseItem
 
     public override void SetSelected()
     {
-        if (mItem != null)
+        if (mItem != null && MailSystemUi.isDelPanel)
+        {
+            //删除面板: 选中/取消
+            mItem.isWillDel = !mItem.isWillDel;
+            SetData(mItem);
+        }
+        else if (mItem != null)
         {
             if(mItem.itemIdList.Count > 0)
             {
@@ -102,6 +108,8 @@ public class MailSystemItemUi : BaseItem
             unreadedObj.SetActive(!mItem.isRecv);
             newObj.SetActive(!mItem.isRecv);
             recvBtn.gameObject.SetActive(mItem.canRecv && (mItem.isRecv == false));
+            delObj.SetActive(MailSystemUi.isDelPanel);
+            selObj.SetActive(MailSystemUi.isDelPanel && mItem.isWillDel);
         }
     }
 }

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Friends, mail, chat, activity, missions, notifications (jobs 11-15, 28) from the main screen through the stand-in
+public class SocialTests
+{
+	const string Screens = "/UiTransmit(Clone)/parentObject/";
+	const string Alert = "/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh";
+
+	// The shown cells of a grid view, in their rows' order
+	static List<GameObject> Cells(string content)
+	{
+		Transform t = GameObject.Find(content).transform;
+		List<tk2dUIGridViewCell> cells = new List<tk2dUIGridViewCell>();
+		for (int i = 0; i < t.childCount; i++)
+			if (t.GetChild(i).gameObject.activeSelf) cells.Add(t.GetChild(i).GetComponent<tk2dUIGridViewCell>());
+		return cells.OrderBy(c => c.Row * 100 + c.Col).Select(c => c.gameObject).ToList();
+	}
+
+	static string Text(GameObject go, string child)
+	{
+		return go.transform.Find(child).GetComponent<tk2dUILabel>().text;
+	}
+
+	[Fact]
+	public void MailReadsTheGiftMailAndDeletesTheMarkedOne()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnMail");
+			string list = Screens + "Mail(Clone)/systemUi/itemContainer/gridView/content";
+			Assert.True(Play.Until(() => GameObject.Find(list) != null && Cells(list).Count == 3));
+			// 未读在前: 开服礼物, mail.new 推来的信, 已读的公告
+			Assert.Equal(new[] { "欢迎来到晨曦", "好友来信", "维护公告" }, Cells(list).Select(c => Text(c, "titleObj")));
+			Assert.True(Cells(list)[0].GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find(Alert) != null));
+			Assert.Equal("获得 金币x500", Play.Label(Alert));
+			Assert.Equal("欢迎来到晨曦", Play.Label(Screens + "Mail(Clone)/systemUi/detailUi/titleObj"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(6000001u).num == 12500));
+			Play.Tap(Screens + "Mail(Clone)/systemUi/detailUi/closeBtn");
+
+			// 没选就删: 100100
+			Play.Tap(Screens + "Mail(Clone)/systemUi/delBtn");
+			Assert.Equal("请先选择要删除的邮件", Play.Label(Alert));
+			Play.Tap(Screens + "Mail(Clone)/systemUi/delTopBtn");
+			Assert.Equal(new[] { "好友来信", "欢迎来到晨曦", "维护公告" }, Cells(list).Select(c => Text(c, "titleObj")));
+			Assert.True(Cells(list)[2].GetComponent<tk2dUIItem>().SimulateClick());
+			Play.Tap(Screens + "Mail(Clone)/systemUi/delBtn");
+			Assert.True(Play.Until(() => Cells(list).Count == 2));
+			Play.Tap(Screens + "Mail(Clone)/systemUi/cancelBtn");
+			Assert.Equal(new[] { "好友来信", "欢迎来到晨曦" }, Cells(list).Select(c => Text(c, "titleObj")));
+		}
+	}
+}
