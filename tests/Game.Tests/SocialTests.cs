@@ -54,4 +54,32 @@ public class SocialTests
 			Assert.Equal(new[] { "好友来信", "欢迎来到晨曦" }, Cells(list).Select(c => Text(c, "titleObj")));
 		}
 	}
+
+	[Fact]
+	public void ChatLoadsTheHistorySendsWhatWasTypedAndInvitesASender()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnChat");
+			string list = "/Chat(Clone)/gridView/content";
+			Assert.True(Play.Until(() => GameObject.Find(list) != null && Cells(list).Count == 2));
+			Assert.StartsWith("[00AAE7]星河[-][5F453A]:有人一起打副本吗[-]", Text(Cells(list)[0], "lblMessage"));
+
+			// 超过120个字: 100103, 不发
+			Play.Type("/Chat(Clone)/txtInput", new string('a', 121));
+			Play.Tap("/Chat(Clone)/sendBtn");
+			Assert.Equal("聊天内容不能超过120个字", Play.Label(Alert));
+			Play.Type("/Chat(Clone)/txtInput", "晚上八点集合");
+			Play.Tap("/Chat(Clone)/sendBtn");
+			// 星河把打的字说回来 (chat.post 之后 chat.newmsg, chat.get)
+			Assert.True(Play.Until(() => Cells(list).Count == 4));
+			Assert.StartsWith("[00AAE7]星河[-][5F453A]:晚上八点集合[-]", Text(Cells(list)[3], "lblMessage"));
+
+			Assert.True(Cells(list)[0].GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.Equal("加星河为好友?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
+			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "好友邀请已发送"));
+		}
+	}
 }

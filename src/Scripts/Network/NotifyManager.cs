@@ -18,6 +18,7 @@ public class NotifyManager : MonoBehaviour
         Network.msInst.AddMsgListener("itemchange", typeof(ItemChangeNP.Response), ItemChangeCallback);
         Network.msInst.AddMsgListener("hero.ehat", typeof(EhatNP.Response), HeroEhatCallback);
 		Network.msInst.AddMsgListener("role.levelup", typeof(RoleNP.Levelup.Response), RoleLevelupCallback);
+		Network.msInst.AddMsgListener("chat.newmsg", typeof(ChatNP.NewMsg.Response), ChatNewMsgCallback);
     }
 
     void HeroEhatCallback(System.Object msg)
