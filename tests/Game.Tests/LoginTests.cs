@@ -93,4 +93,24 @@ public class LoginTests
 			Assert.Equal(0ul, LoginManager.msInst.UserId);
 		}
 	}
+
+	[Fact]
+	public void AnEmptyAccountAndAClosedServerAreRefused()
+	{
+		using (Play play = new Play())
+		{
+			Play.Tap("/Login/userObj/loginObj/loginBtn");
+			Assert.Equal("请输入帐号", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Type("/Login/userObj/loginObj/loginInputObj", "1");
+			Play.Tap("/Login/userObj/loginObj/loginBtn");
+			Assert.True(Play.Until(() => LoginManager.msInst.SrvList.Count > 0));
+			Play.Tap("/Login/userObj/srvListBtn");
+			Assert.True(Play.Until(() => GameObject.Find("/Login/userObj/srvListUi/srvList2/gridView/content/cell(Clone)") != null));
+			PlayerLoop.RunFrames(2, 0.05f);
+			tk2dUILabel closed = System.Array.Find(GameObject.Find("/Login/userObj/srvListUi/srvList2/gridView/content").GetComponentsInChildren<tk2dUILabel>(), l => l.text == "星辰");
+			Assert.True(closed.transform.parent.GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.Equal("服务器维护中, 请稍后再来", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal("晨曦", Play.Label("/Login/userObj/srvObj"));
+		}
+	}
 }

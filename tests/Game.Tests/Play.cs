@@ -24,6 +24,7 @@ public sealed class Play : IDisposable
 		Environment.SetEnvironmentVariable("GAME_LOGIC_SERVER", GameServer.Host + ":" + Srv.LogicPort);
 		new GameObject("Game").AddComponent<Game>();
 		Assert.True(Until(() => Game.msInst.IsStart() && GameObject.Find("/Login/userObj") != null));
+		PlayerLoop.RunFrames(5, 0.05f);
 	}
 
 	// Frames (the network is read every 0.2 s of game time) until done, 20 s at most
