@@ -1,6 +1,11 @@
 // Stand-in for Unity's built-in components: Camera, Renderer, Collider, Animation, Animator, ParticleSystem, AudioSource,
 // and Physics.Raycast against BoxColliders, LayerMask names.
+// Animation animates nothing, but keeps its clips' events: Unity keeps them in the clip assets, here the view names them in
+// the Animation's `events` ("clip time method", e.g. `events = [UI_open 0.5 FinishAni]`); the player loop advances the
+// playing state's time by deltaTime x speed after Update and sends each event's method to the object's scripts as it is passed.
+using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -125,10 +130,11 @@ namespace UnityEngine
         public float length { get { return clip == null ? 0f : clip.length; } }
     }
 
-    // Animation: clips by name and which one plays; nothing is animated.
+    // Animation: clips by name and which one plays; nothing is animated, the events are sent (see the top).
     public class Animation : Behaviour, IEnumerable
     {
         public AnimationClip clip;
+        public string[] events = new string[0];
         internal Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState>();
         string mPlaying;
         public AnimationState this[string name] { get { mStates.TryGetValue(name, out AnimationState s); return s; } }
@@ -143,6 +149,24 @@ namespace UnityEngine
         public void Stop() { mPlaying = null; }
         public bool isPlaying { get { return mPlaying != null && enabled; } }
         public IEnumerator GetEnumerator() { return mStates.Values.GetEnumerator(); }
+
+        internal static void Sample(float deltaTime)
+        {
+            foreach (GameObject go in GameObject.sScene.ToArray())
+                if (go.activeInHierarchy && go.GetComponent<Animation>() is Animation a && a.enabled && a.mPlaying != null)
+                {
+                    AnimationState s = a.mStates[a.mPlaying];
+                    float from = s.time;
+                    s.time += deltaTime * s.speed;
+                    foreach (string e in a.events)
+                    {
+                        string[] f = e.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        float t = float.Parse(f[1], CultureInfo.InvariantCulture);
+                        if (f[0] == s.name && t > from && t <= s.time) go.SendMessage(f[2]);
+                    }
+                    if (s.clip != null && s.time >= s.length && a.mPlaying == s.name) a.mPlaying = null;
+                }
+        }
     }
 
     public class Animator : Behaviour

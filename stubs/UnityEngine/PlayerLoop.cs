@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop and Time: the host (or a test) runs frames; each frame advances Time and calls
-// Start, Update, due Invokes, coroutines, LateUpdate, end-of-frame coroutines, pending Destroys and a pending level load.
+// Start, Update, animation events, due Invokes, coroutines, LateUpdate, end-of-frame coroutines, pending Destroys and a pending level load.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,6 +26,7 @@ namespace UnityEngine
             Time.realtimeSinceStartup += deltaTime;
             ForEachBehaviour(mb => !mb.mStarted, mb => { mb.mStarted = true; mb.Call("Start"); });
             ForEachBehaviour(mb => mb.mStarted, mb => mb.Call("Update"));
+            Animation.Sample(Time.deltaTime);
             foreach (Invocation inv in sInvokes.ToArray())
             {
                 if (inv.owner.mDestroyed) { sInvokes.Remove(inv); continue; }
