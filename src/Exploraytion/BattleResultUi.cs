@@ -81,6 +81,16 @@ public class BattleResultUi : MonoBehaviour
         }
     }
 
+    //胜利特效后显示结算内容: 类型, 奖励
+    void ShowContent()
+    {
+        contentObj.SetActive(true);
+        for (int i = 0; i < resultTypeObjs.Length; i++)
+        {
+            resultTypeObjs[i].SetActive(i == (int)mBattleResultData.resultType);
+        }
+        rewardItemContainer.SetData(mBattleResultData.rewardList);
+    }
     public void ShowEff(int star, bool isPveTutorial = false)
     {
         if (star == 0)

@@ -175,6 +175,18 @@ public class ChapterUi : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
     }
 
+    void OnEnable()
+    {
+        Events.msInst.AddEventListener(enumGameEvent.GE_UI_DisMask, DisMaskRes, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_TEAM_CLOSE, TeamCloseRes, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_Open_Chapter_Box, OpenChapterBox, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_LEVELUP, OnLevelUp, this);
+        isTeamClose = false;
+        Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
+        ShowData();
+        ChapterUiTutorialEx.Enter(this, false);
+    }
+
     void SetMainExpand()
     {
         if (TutorialManager.msInst.ContainTutorialStep("Instance_Little_Click1"))

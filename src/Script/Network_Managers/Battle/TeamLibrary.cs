@@ -95,7 +95,7 @@ public class TeamLibrary
 			InstanceItem instanceData = ChapterManager.msInst.Query_Unlock_Instance(PveManager.msInst.LastDoingInstanceId);
 			if(null != instanceData)
 			{
-				if(!instanceData.iswin)
+				if(!instanceData.iswin && TutorialManager.msInst.getStep("New_Battle3_Begin") != -1)
 				{
 					int step = TutorialManager.msInst.getStep("New_Battle3_Begin");
                     TutorialStepConfig tutorial = ConfigMgr.Instance.TutorialStep.configs[step];

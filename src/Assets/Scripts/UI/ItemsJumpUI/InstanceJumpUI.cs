@@ -107,7 +107,7 @@ public class InstanceJumpUI : MonoBehaviour
             }
             else
             {
-				if (!mItem.iswin && mItem.id == ConfigMgr.Instance.TutorialGuide.configs[ConfigMgr.Instance.TutorialStep.configs[TutorialManager.msInst.getStep("New_Battle3_Begin")].guideid].condition_param)
+				if (!mItem.iswin && TutorialManager.msInst.getStep("New_Battle3_Begin") != -1 && mItem.id == ConfigMgr.Instance.TutorialGuide.configs[ConfigMgr.Instance.TutorialStep.configs[TutorialManager.msInst.getStep("New_Battle3_Begin")].guideid].condition_param)
 				{
                     Events.msInst.DispatchEvent(enumGameEvent.GE_Condition_BtnClick, null);
                     PveManager.msInst.PveStartRequest(mItem.id);

@@ -67,7 +67,7 @@
           #region 新手引导
           InstanceItem _tempInstance = ChapterManager.msInst.Query_Unlock_Instance(mDoingInstanceId);
           int needPause = 0;
-          if ((_tempInstance != null && !_tempInstance.iswin)
+          if ((_tempInstance != null && !_tempInstance.iswin) && TutorialManager.msInst.getStep("New_Battle3_Begin") != -1
             && mDoingInstanceId == ConfigMgr.Instance.TutorialGuide.configs[
                   ConfigMgr.Instance.TutorialStep.configs[TutorialManager.msInst.getStep("New_Battle3_Begin")].guideid].condition_param)
           {
