@@ -713,6 +713,7 @@ public class UiTransmit : MonoBehaviour
     public void OnTeamState(enumGameStatePhase gamestatephase, enumGameState gamestate)
     {
         OnUpdateObjectState(ref mTeam, "Team", gamestatephase, gamestate);
+        if (gamestatephase == enumGameStatePhase.Enter) { mTeam.GetComponent<TeamMainUI>().SetTeamInfo(TeamType.Pve); } // 主界面的队伍即PVE队伍
     }
 
     // Select界面

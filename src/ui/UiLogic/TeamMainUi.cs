@@ -98,5 +98,6 @@ public class TeamMainUI : MonoBehaviour {
         SetBagTeam(false);
         SetPassCondition(false);
         this.gameObject.SetActive(false);
+        if (State.msInst.GetGameState() == enumGameState.GS_TEAM) State.msInst.PopState(); // 主界面打开的队伍界面
     }
 }

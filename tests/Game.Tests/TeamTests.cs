@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The team from the main screen: team.get's team in the slots; an empty team can't be set; a set team (team.set) shows again.
+public class TeamTests
+{
+	const string Team = "/UiTransmit(Clone)/parentObject/Team(Clone)/bagTeam";
+
+	// the team slots that hold a hero, and their head sprites
+	static List<TeamHeroInfoUI> Filled()
+	{
+		return new List<TeamHeroInfoUI>(GameObject.Find(Team + "/teamHero/itemContainer/gridView/content").GetComponentsInChildren<TeamHeroInfoUI>()).FindAll(c => c.useHeroObj.activeSelf);
+	}
+
+	static List<string> Slots() { return Filled().ConvertAll(c => c.heroIcon.CurrentSprite.name); }
+
+	[Fact]
+	public void EmptyTeamIsRefusedAndASetTeamShowsAgain()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnTeam");
+			Assert.True(Play.Until(() => GameObject.Find(Team) != null));
+			Assert.Equal(new[] { "head_1000001", "head_1000002" }, Slots());
+			Assert.Equal("273", Play.Label(Team + "/teamHero/powerLabel"));
+			// tapping a slot takes its hero out; with none left the set button refuses (100115)
+			Filled()[0].GetComponent<tk2dUIItem>().SimulateClick();
+			Filled()[0].GetComponent<tk2dUIItem>().SimulateClick();
+			Assert.Empty(Slots());
+			Play.Tap(Team + "/teamHero/setBtn");
+			Assert.Equal("队伍中至少需要一名英雄", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			// the second hero of the list joins alone and is set; the screen opened again shows that team
+			GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()[1].GetComponent<tk2dUIItem>().SimulateClick();
+			Assert.Equal(new[] { "head_1000002" }, Slots());
+			Play.Tap(Team + "/teamHero/setBtn");
+			Assert.True(Play.Until(() => TeamManager.msInst.TeamCardLibrary.GetTeamCardItem(TeamType.Pve).Count == 1));
+			Play.Tap("/UiTransmit(Clone)/parentObject/Team(Clone)/closeBtn");
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
+			Play.Tap("/Main/menuUi/objFeature/btnTeam");
+			Assert.Equal(new[] { "head_1000002" }, Slots());
+		}
+	}
+}
