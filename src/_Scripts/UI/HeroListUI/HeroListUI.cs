@@ -33,6 +33,20 @@ public class HeroListUI : MonoBehaviour {
         heroLibrary.UpdateBagCardFra();
     }
 
+    private void OnEnable() {
+        Events.msInst.AddEventListener(enumGameEvent.GE_ITEM_CHANGE, OnUpdateCardList_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_CARD_STRENGTH, OnUpdateHeroInfo_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_CARD_STARUP, OnUpdateHeroInfo_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_CARD_EVOLUTION, OnUpdateHeroInfo_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_StChg, OnStChg_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_UI_Mask, MaskRes, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_UI_DisMask, DisMaskRes, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_Card_Synthetic, CardFuseRes, this);
+        closeItem.OnClick += OnCloseClick;
+        toggleButtonGroup.OnChange += OnChangeShowHero;
+        UpdateHeroList();
+    }
+
     private void OnDisable() {
         SetStChgActive(true);
 
