@@ -1,0 +1,62 @@
+using UnityEngine;
+using Xunit;
+
+// Arena, treasure market, dobk and thief from the main screen, through the stand-in
+public class ArenaTests
+{
+	const string Sel = "/UiTransmit(Clone)/parentObject/PvpSelUi(Clone)";
+	const string Arena = Sel + "/arenaUi/arenaObj";
+
+	static int Cells(string grid)
+	{
+		Transform content = GameObject.Find(grid + "/gridView/content").transform;
+		int n = 0;
+		for (int i = 0; i < content.childCount; i++)
+			if (content.GetChild(i).gameObject.activeSelf) n++;
+		return n;
+	}
+
+	public static bool Shown(string text)
+	{
+		foreach (tk2dUILabel l in Object.FindObjectsOfType(typeof(tk2dUILabel)))
+			if (l.gameObject.activeInHierarchy && l.text.Contains(text)) return true;
+		return false;
+	}
+
+	[Fact]
+	public void ArenaShowsRivalsTopTenLuckHistoryAndShop()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/menuBtnArena");
+			Assert.True(Play.Until(() => GameObject.Find(Sel + "/contentObj/arenaBtn") != null));
+			Play.Tap(Sel + "/contentObj/arenaBtn");
+			Assert.True(Play.Until(() => Cells(Arena + "/randomUi/itemContainer") == 4));
+			Assert.Equal("200", Play.At<tk2dTextMesh>(Arena + "/randomUi/rankObj").text);
+			Assert.Equal("寒星", Play.Label(Arena + "/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/nameObj"));
+			Assert.Equal("20", Play.Label(Arena + "/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/rewardList/item0/numLabel"));
+
+			Play.Tap(Arena + "/randomUi/rankBtn");
+			Assert.True(Play.Until(() => Cells(Arena + "/rankUi/itemContainer") == 3));
+			Assert.Equal("霸王", Play.Label(Arena + "/rankUi/itemContainer/gridView/content/cellTempObj(Clone)/nameObj"));
+			Assert.Equal("5000", Play.Label(Arena + "/rankUi/itemContainer/gridView/content/cellTempObj(Clone)/rewardItemContianer/item1/numLabel"));
+
+			Play.Tap(Arena + "/randomUi/luckBtn");
+			Assert.True(Play.Until(() => Cells(Arena + "/luckUi/itemContainer") == 3 && Cells(Arena + "/luckUi/lastItemContainer") == 2));
+			Assert.Equal("50", Play.Label(Arena + "/luckUi/itemContainer/gridView/content/cellTempObj(Clone)/rewardObj"));
+
+			Play.Tap(Sel + "/arenaUi/logBtn");
+			Assert.True(Play.Until(() => Cells(Arena + "/logUi/itemContainer") == 2));
+			Assert.Equal("Lv5 流云", Play.Label(Arena + "/logUi/itemContainer/gridView/content/cellTempObj(Clone)/nameObj"));
+
+			Play.Tap(Sel + "/arenaUi/shopBtn");
+			Assert.True(Play.Until(() => Cells(Sel + "/arenaUi/shopUi/itemContainer") == 2));
+			Assert.Equal("0", Play.Label(Sel + "/arenaUi/shopUi/pointObj"));
+			Assert.Equal("金币", Play.Label(Sel + "/arenaUi/shopUi/itemContainer/gridView/content/cellTempObj(Clone)/nameObj"));
+			// 已兑换的物品
+			Play.Tap(Sel + "/arenaUi/shopUi/itemContainer/gridView/content/cellTempObj(Clone)");
+			Assert.True(Play.Until(() => Shown("该物品已兑换")));
+		}
+	}
+}
