@@ -16,6 +16,15 @@ public class ArenaTests
 		return n;
 	}
 
+	// 网格里名字为 name 的格子
+	static Transform Named(string grid, string name)
+	{
+		Transform content = GameObject.Find(grid + "/gridView/content").transform;
+		for (int i = 0; i < content.childCount; i++)
+			if (content.GetChild(i).gameObject.activeSelf && content.GetChild(i).Find("nameObj").GetComponent<tk2dUILabel>().text == name) return content.GetChild(i);
+		return null;
+	}
+
 	public static bool Shown(string text)
 	{
 		foreach (tk2dUILabel l in Object.FindObjectsOfType(typeof(tk2dUILabel)))
@@ -57,6 +66,33 @@ public class ArenaTests
 			// 已兑换的物品
 			Play.Tap(Sel + "/arenaUi/shopUi/itemContainer/gridView/content/cellTempObj(Clone)");
 			Assert.True(Play.Until(() => Shown("该物品已兑换")));
+		}
+	}
+
+	[Fact]
+	public void TreasureMarketListsRefreshesExchangesAndKeepsLockedTabsShut()
+	{
+		const string T = "/UiTransmit(Clone)/parentObject/Treasure(Clone)";
+		const string Cell = T + "/itemContainer/gridView/content/cellTempObj(Clone)";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnTreasure");
+			Assert.True(Play.Until(() => GameObject.Find(T) != null && Cells(T + "/itemContainer") == 2));
+			Assert.Equal("小耐力药", Play.Label(Cell + "/nameObj"));
+			Assert.Equal("100", Play.Label(Cell + "/materialObj"));
+
+			// 市场2: VIP3 或 20 级
+			Play.Tap(T + "/topGroup/tab1");
+			Assert.True(Play.Until(() => Shown("VIP3或20级开放")));
+
+			Play.Tap(T + "/freeRefreshBtn");
+			Assert.True(Play.Until(() => Cells(T + "/itemContainer") == 3));
+			Assert.Equal("小体力药", Play.Label(Cell + "/nameObj"));
+
+			Play.Tap(Cell);
+			Play.Tap(T + "/exchangeUi/exchangeBtn");
+			Assert.True(Play.Until(() => Named(T + "/itemContainer", "小体力药").Find("lockObj").gameObject.activeSelf));
 		}
 	}
 }
