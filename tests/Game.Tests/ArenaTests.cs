@@ -95,4 +95,25 @@ public class ArenaTests
 			Assert.True(Play.Until(() => Named(T + "/itemContainer", "小体力药").Find("lockObj").gameObject.activeSelf));
 		}
 	}
+
+	[Fact]
+	public void DobkShowsFragmentSlotsAndAMissingPieceOpensTheGrabList()
+	{
+		const string D = "/UiTransmit(Clone)/parentObject/Dobk(Clone)";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnDobk");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p0") != null));
+			Assert.Equal("青铜宝箱", Play.Label(D + "/fragmentUi/fragmentItemUi/nameObj"));
+			Assert.Equal(2, Cells(D + "/fragmentUi/fragmentList"));
+
+			// 缺的碎片: 夺宝清单 (服务器时间 12:26, 10 点后可抢)
+			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/dobkGrabUi") != null && Cells(D + "/dobkGrabUi/itemContainer") == 2));
+			Assert.Equal("100", Play.Label(D + "/dobkGrabUi/staminaObj"));
+			Assert.Equal("3", Play.Label(D + "/dobkGrabUi/costStaminaObj"));
+			Assert.NotNull(Named(D + "/dobkGrabUi/itemContainer", "铁壁"));
+		}
+	}
 }

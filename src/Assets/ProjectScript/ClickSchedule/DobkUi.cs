@@ -101,6 +101,16 @@ public class DobkUi : MonoBehaviour
         }
     }
 
+    //打开界面时取数据, 听夺宝清单
+    void OnEnable()
+    {
+        Events.msInst.AddEventListener(enumGameEvent.GE_DOBK_GRAB_GET, getGrabData, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_ITEM_CHANGE, ItemChange, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_StChg, StChgRes, this);
+        InvokeRepeating("ShowLeftTime", 0f, 1f);
+        getData(null);
+    }
+
     //界面关闭后状态重设
     void OnDisable()
     {
