@@ -116,4 +116,23 @@ public class ArenaTests
 			Assert.NotNull(Named(D + "/dobkGrabUi/itemContainer", "铁壁"));
 		}
 	}
+
+	[Fact]
+	public void ThiefListsFoundThievesWithThePushedOne()
+	{
+		const string T = "/UiTransmit(Clone)/parentObject/Thief(Clone)";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnThief");
+			Assert.True(Play.Until(() => GameObject.Find(T) != null && Cells(T + "/itemContainer") == 3));
+			Assert.False(GameObject.Find(T + "/noThiefObj") != null);
+			Transform mine = null;
+			Transform content = GameObject.Find(T + "/itemContainer/gridView/content").transform;
+			for (int i = 0; i < content.childCount; i++)
+				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "晨风") mine = content.GetChild(i);
+			Assert.Equal("999", mine.Find("powerObj").GetComponent<tk2dUILabel>().text);
+
+		}
+	}
 }
