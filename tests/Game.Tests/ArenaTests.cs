@@ -135,4 +135,17 @@ public class ArenaTests
 
 		}
 	}
+
+	[Fact]
+	public void CreditsStayShutOutsideTwentyToTwentyTwo()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			// 服务器时间 12:26
+			Play.Tap("/Main/sclContent/content/btnCredits");
+			Assert.True(Play.Until(() => Shown("积分赛每天20:00-22:00开放")));
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
+		}
+	}
 }
