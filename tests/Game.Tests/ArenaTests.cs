@@ -118,7 +118,7 @@ public class ArenaTests
 	}
 
 	[Fact]
-	public void ThiefListsFoundThievesWithThePushedOne()
+	public void ThiefListsFoundThievesAndABattleReachesItsResult()
 	{
 		const string T = "/UiTransmit(Clone)/parentObject/Thief(Clone)";
 		using (Play play = new Play())
@@ -132,6 +132,19 @@ public class ArenaTests
 			for (int i = 0; i < content.childCount; i++)
 				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "晨风") mine = content.GetChild(i);
 			Assert.Equal("999", mine.Find("powerObj").GetComponent<tk2dUILabel>().text);
+
+			// 阿青发现的山贼: 组队, 战斗, 结果
+			Transform other = null;
+			for (int i = 0; i < content.childCount; i++)
+				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "阿青") other = content.GetChild(i);
+			PlayerLoop.RunFrames(2, 0.05f);
+			Assert.True(other.Find("battleBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/passCondition/confirmBtn") != null));
+			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 
 		}
 	}

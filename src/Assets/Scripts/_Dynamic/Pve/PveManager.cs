@@ -514,6 +514,10 @@
           _result.hurt = pveBattleResult.thurts;
           RequestFinSpecialIns(pveBattleResult.id, _result);
         }
+        else if (pveBattleResult.type == EBattleType.Thief)
+        {
+          ThiefManager.msInst.RequestThief_Result(pveBattleResult.id, pveBattleResult.iswin == 1, pveBattleResult.dead);
+        }
       }
     }
     public void ClearAll()
