@@ -33,7 +33,7 @@ public class ArenaTests
 	}
 
 	[Fact]
-	public void ArenaShowsRivalsTopTenLuckHistoryAndShop()
+	public void ArenaShowsRivalsTopTenLuckHistoryShopAndFightsARival()
 	{
 		using (Play play = new Play())
 		{
@@ -66,6 +66,15 @@ public class ArenaTests
 			// 已兑换的物品
 			Play.Tap(Sel + "/arenaUi/shopUi/itemContainer/gridView/content/cellTempObj(Clone)");
 			Assert.True(Play.Until(() => Shown("该物品已兑换")));
+
+			// 挑战寒星: 组队, PVP 战斗, 结果
+			Play.Tap(Sel + "/arenaUi/closeBtn");
+			Play.Tap(Arena + "/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/backBtn");
+			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 		}
 	}
 
@@ -97,7 +106,7 @@ public class ArenaTests
 	}
 
 	[Fact]
-	public void DobkShowsFragmentSlotsAndAMissingPieceOpensTheGrabList()
+	public void DobkShowsFragmentSlotsAndGrabsAMissingPieceThroughABattle()
 	{
 		const string D = "/UiTransmit(Clone)/parentObject/Dobk(Clone)";
 		using (Play play = new Play())
@@ -113,7 +122,15 @@ public class ArenaTests
 			Assert.True(Play.Until(() => GameObject.Find(D + "/dobkGrabUi") != null && Cells(D + "/dobkGrabUi/itemContainer") == 2));
 			Assert.Equal("100", Play.Label(D + "/dobkGrabUi/staminaObj"));
 			Assert.Equal("3", Play.Label(D + "/dobkGrabUi/costStaminaObj"));
-			Assert.NotNull(Named(D + "/dobkGrabUi/itemContainer", "铁壁"));
+			Transform rival = Named(D + "/dobkGrabUi/itemContainer", "铁壁");
+
+			// 抢铁壁: 组队, PVP 战斗, 结果
+			Assert.True(rival.Find("grabBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 		}
 	}
 
