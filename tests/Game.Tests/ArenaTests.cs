@@ -1,0 +1,181 @@
+using UnityEngine;
+using Xunit;
+
+// Arena, treasure market, dobk and thief from the main screen, through the stand-in
+public class ArenaTests
+{
+	const string Sel = "/UiTransmit(Clone)/parentObject/PvpSelUi(Clone)";
+	const string Arena = Sel + "/arenaUi/arenaObj";
+
+	static int Cells(string grid)
+	{
+		Transform content = GameObject.Find(grid + "/gridView/content").transform;
+		int n = 0;
+		for (int i = 0; i < content.childCount; i++)
+			if (content.GetChild(i).gameObject.activeSelf) n++;
+		return n;
+	}
+
+	// 网格里名字为 name 的格子
+	static Transform Named(string grid, string name)
+	{
+		Transform content = GameObject.Find(grid + "/gridView/content").transform;
+		for (int i = 0; i < content.childCount; i++)
+			if (content.GetChild(i).gameObject.activeSelf && content.GetChild(i).Find("nameObj").GetComponent<tk2dUILabel>().text == name) return content.GetChild(i);
+		return null;
+	}
+
+	public static bool Shown(string text)
+	{
+		foreach (tk2dUILabel l in Object.FindObjectsOfType(typeof(tk2dUILabel)))
+			if (l.gameObject.activeInHierarchy && l.text.Contains(text)) return true;
+		return false;
+	}
+
+	[Fact]
+	public void ArenaShowsRivalsTopTenLuckHistoryShopAndFightsARival()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/menuBtnArena");
+			Assert.True(Play.Until(() => GameObject.Find(Sel + "/contentObj/arenaBtn") != null));
+			Play.Tap(Sel + "/contentObj/arenaBtn");
+			Assert.True(Play.Until(() => Cells(Arena + "/randomUi/itemContainer") == 4));
+			Assert.Equal("200", Play.At<tk2dTextMesh>(Arena + "/randomUi/rankObj").text);
+			Assert.Equal("寒星", Play.Label(Arena + "/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/nameObj"));
+			Assert.Equal("20", Play.Label(Arena + "/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/rewardList/item0/numLabel"));
+
+			Play.Tap(Arena + "/randomUi/rankBtn");
+			Assert.True(Play.Until(() => Cells(Arena + "/rankUi/itemContainer") == 3));
+			Assert.Equal("霸王", Play.Label(Arena + "/rankUi/itemContainer/gridView/content/cellTempObj(Clone)/nameObj"));
+			Assert.Equal("5000", Play.Label(Arena + "/rankUi/itemContainer/gridView/content/cellTempObj(Clone)/rewardItemContianer/item1/numLabel"));
+
+			Play.Tap(Arena + "/randomUi/luckBtn");
+			Assert.True(Play.Until(() => Cells(Arena + "/luckUi/itemContainer") == 3 && Cells(Arena + "/luckUi/lastItemContainer") == 2));
+			Assert.Equal("50", Play.Label(Arena + "/luckUi/itemContainer/gridView/content/cellTempObj(Clone)/rewardObj"));
+
+			Play.Tap(Sel + "/arenaUi/logBtn");
+			Assert.True(Play.Until(() => Cells(Arena + "/logUi/itemContainer") == 2));
+			Assert.Equal("Lv5 流云", Play.Label(Arena + "/logUi/itemContainer/gridView/content/cellTempObj(Clone)/nameObj"));
+
+			Play.Tap(Sel + "/arenaUi/shopBtn");
+			Assert.True(Play.Until(() => Cells(Sel + "/arenaUi/shopUi/itemContainer") == 2));
+			Assert.Equal("0", Play.Label(Sel + "/arenaUi/shopUi/pointObj"));
+			Assert.Equal("金币", Play.Label(Sel + "/arenaUi/shopUi/itemContainer/gridView/content/cellTempObj(Clone)/nameObj"));
+			// 已兑换的物品
+			Play.Tap(Sel + "/arenaUi/shopUi/itemContainer/gridView/content/cellTempObj(Clone)");
+			Assert.True(Play.Until(() => Shown("该物品已兑换")));
+
+			// 挑战寒星: 组队, PVP 战斗, 结果
+			Play.Tap(Sel + "/arenaUi/closeBtn");
+			Play.Tap(Arena + "/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/backBtn");
+			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
+		}
+	}
+
+	[Fact]
+	public void TreasureMarketListsRefreshesExchangesAndKeepsLockedTabsShut()
+	{
+		const string T = "/UiTransmit(Clone)/parentObject/Treasure(Clone)";
+		const string Cell = T + "/itemContainer/gridView/content/cellTempObj(Clone)";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnTreasure");
+			Assert.True(Play.Until(() => GameObject.Find(T) != null && Cells(T + "/itemContainer") == 2));
+			Assert.Equal("小耐力药", Play.Label(Cell + "/nameObj"));
+			Assert.Equal("100", Play.Label(Cell + "/materialObj"));
+
+			// 市场2: VIP3 或 20 级
+			Play.Tap(T + "/topGroup/tab1");
+			Assert.True(Play.Until(() => Shown("VIP3或20级开放")));
+
+			Play.Tap(T + "/freeRefreshBtn");
+			Assert.True(Play.Until(() => Cells(T + "/itemContainer") == 3));
+			Assert.Equal("小体力药", Play.Label(Cell + "/nameObj"));
+
+			Play.Tap(Cell);
+			Play.Tap(T + "/exchangeUi/exchangeBtn");
+			Assert.True(Play.Until(() => Named(T + "/itemContainer", "小体力药").Find("lockObj").gameObject.activeSelf));
+		}
+	}
+
+	[Fact]
+	public void DobkShowsFragmentSlotsAndGrabsAMissingPieceThroughABattle()
+	{
+		const string D = "/UiTransmit(Clone)/parentObject/Dobk(Clone)";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnDobk");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p0") != null));
+			Assert.Equal("青铜宝箱", Play.Label(D + "/fragmentUi/fragmentItemUi/nameObj"));
+			Assert.Equal(2, Cells(D + "/fragmentUi/fragmentList"));
+
+			// 缺的碎片: 夺宝清单 (服务器时间 12:26, 10 点后可抢)
+			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/dobkGrabUi") != null && Cells(D + "/dobkGrabUi/itemContainer") == 2));
+			Assert.Equal("100", Play.Label(D + "/dobkGrabUi/staminaObj"));
+			Assert.Equal("3", Play.Label(D + "/dobkGrabUi/costStaminaObj"));
+			Transform rival = Named(D + "/dobkGrabUi/itemContainer", "铁壁");
+
+			// 抢铁壁: 组队, PVP 战斗, 结果
+			Assert.True(rival.Find("grabBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
+		}
+	}
+
+	[Fact]
+	public void ThiefListsFoundThievesAndABattleReachesItsResult()
+	{
+		const string T = "/UiTransmit(Clone)/parentObject/Thief(Clone)";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnThief");
+			Assert.True(Play.Until(() => GameObject.Find(T) != null && Cells(T + "/itemContainer") == 3));
+			Assert.False(GameObject.Find(T + "/noThiefObj") != null);
+			Transform mine = null;
+			Transform content = GameObject.Find(T + "/itemContainer/gridView/content").transform;
+			for (int i = 0; i < content.childCount; i++)
+				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "晨风") mine = content.GetChild(i);
+			Assert.Equal("999", mine.Find("powerObj").GetComponent<tk2dUILabel>().text);
+
+			// 阿青发现的山贼: 组队, 战斗, 结果
+			Transform other = null;
+			for (int i = 0; i < content.childCount; i++)
+				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "阿青") other = content.GetChild(i);
+			PlayerLoop.RunFrames(2, 0.05f);
+			Assert.True(other.Find("battleBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/passCondition/confirmBtn") != null));
+			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
+
+		}
+	}
+
+	[Fact]
+	public void CreditsStayShutOutsideTwentyToTwentyTwo()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			// 服务器时间 12:26
+			Play.Tap("/Main/sclContent/content/btnCredits");
+			Assert.True(Play.Until(() => Shown("积分赛每天20:00-22:00开放")));
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
+		}
+	}
+}
