@@ -1,0 +1,24 @@
+using Xunit;
+
+// Ore, islet, dwarf, augury and illustrations from the main screen through the stand-in
+public class OreTests
+{
+	const string Ui = "/UiTransmit(Clone)/parentObject/";
+
+	[Fact]
+	public void AuguryShowsTheStageAndWhatAnAuguryGives()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnCapsule");
+			Assert.True(Play.Until(() => RuneManager.msInst.AuguryStage == 1));
+			Assert.Equal("初窥星象", Play.Label(Ui + "AuguryUI(Clone)/lblStage"));
+			Assert.Equal("卜算价格: 1000金币", Play.Label(Ui + "AuguryUI(Clone)/lblPrice"));
+			Play.Tap(Ui + "AuguryUI(Clone)/btnAugury");
+			Assert.True(Play.Until(() => Play.Label(Ui + "AuguryUI(Clone)/lblGain") == "星辰碎片"));
+			Assert.Equal("紫微斗数", Play.Label(Ui + "AuguryUI(Clone)/lblStage"));
+			Assert.Equal(11000, BagManager.msInst.GetMoneyNum());
+		}
+	}
+}
