@@ -21,4 +21,25 @@ public class OreTests
 			Assert.Equal(11000, BagManager.msInst.GetMoneyNum());
 		}
 	}
+
+	[Fact]
+	public void IllustrationsShowTheCategoriesTheirMonstersAndADetail()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/profileUi/headObj");
+			Play.Tap("/Main/personalDetailUi/objContent/btnSystem");
+			Play.Tap(Ui + "System(Clone)/btnIllustrate");
+			string ill = Ui + "System(Clone)/illustrateUi/";
+			Assert.Equal(2, Play.At<tk2dUIToggleButtonGroup>(ill + "categoryScrollView/content").ToggleBtns.Length);
+			Assert.Equal(1, Play.At<tk2dUIGridView>(ill + "characterGridView").numberOfCols);
+			Assert.Equal("山魈王", Play.Label(ill + "characterGridView/content/cellTempObj(Clone)/lblName"));
+			Play.At<tk2dUIToggleButtonGroup>(ill + "categoryScrollView/content").ToggleBtns[1].uiItem.SimulateClick();
+			Assert.Equal(2, Play.At<tk2dUIGridView>(ill + "characterGridView").numberOfCols);
+			Play.Tap(ill + "characterGridView/content/cellTempObj(Clone)");
+			Assert.Equal("小山精", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblName"));
+			Assert.Equal("单体", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblActScope"));
+		}
+	}
 }

@@ -18,6 +18,7 @@ public class ConfigMgr
 	public ExchangeAwardConfigTable ExchangeAward;
 	public AuguryAuguryConfigTable AuguryAugury;
 	public MonsterMonsterConfigTable MonsterMonster;
+	public MonsterIllustrateConfigTable MonsterIllustrate;
 	public MarketMarketConfigTable MarketMarket;
 	public SigninSigninConfigTable SigninSignin;
 	public ChapterRefreshConfigTable ChapterRefresh;
@@ -119,6 +120,8 @@ public class ConfigMgr
 		AuguryAugury.Load();
 		MonsterMonster = new MonsterMonsterConfigTable();
 		MonsterMonster.Load();
+		MonsterIllustrate = new MonsterIllustrateConfigTable();
+		MonsterIllustrate.Load();
 		MarketMarket = new MarketMarketConfigTable();
 		MarketMarket.Load();
 		SigninSignin = new SigninSigninConfigTable();

@@ -7,6 +7,7 @@ public class IllustrateItem
     public int id;
     public string name;
     public string desc;
+    public int category;    // 所属分类(怪物type)
     public MonsterIllustrateConfig mIllustrateConfig;
 
     #region construct function

@@ -47,6 +47,14 @@ public class SystemManager : MonoBehaviour
     public List<IllustrateCategory> GetMonsterCategories( )
     {
         List<IllustrateCategory> categoryList = new List<IllustrateCategory>();
+        // 分类: 图鉴中怪物的type
+        foreach (int id in ConfigMgr.Instance.MonsterIllustrate.configs.Keys)
+        {
+            IllustrateItem item = GetIllustrateById(id);
+            if (item != null && !categoryList.Exists(c => c.id == item.category))
+                categoryList.Add(new IllustrateCategory { id = item.category, name = ((EMonsterRace)item.category).ToString() });
+        }
+        categoryList.Sort((a, b) => a.id - b.id);
         return categoryList;
     }
 
@@ -58,6 +66,12 @@ public class SystemManager : MonoBehaviour
     public List<IllustrateItem> GetMonstersInCategory(int category)
     {
         List<IllustrateItem> illustrateItemList = new List<IllustrateItem>();
+        foreach (int id in ConfigMgr.Instance.MonsterIllustrate.configs.Keys)
+        {
+            IllustrateItem item = GetIllustrateById(id);
+            if (item != null && item.category == category)
+                illustrateItemList.Add(item);
+        }
         return illustrateItemList;
     }
 
@@ -68,7 +82,11 @@ public class SystemManager : MonoBehaviour
     /// <returns></returns>
     public IllustrateItem GetIllustrateById( int id )
     {
-        return null;
+        // 图鉴行id即怪物id
+        if (!ConfigMgr.Instance.MonsterIllustrate.configs.ContainsKey(id) || !ConfigMgr.Instance.MonsterMonster.configs.ContainsKey(id))
+            return null;
+        MonsterMonsterConfig monster = ConfigMgr.Instance.MonsterMonster.configs[id];
+        return new IllustrateItem { id = id, name = monster.name, category = monster.type, mIllustrateConfig = ConfigMgr.Instance.MonsterIllustrate.configs[id] };
     }
 
 
