@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 // Ore, islet, dwarf, augury and illustrations from the main screen through the stand-in
@@ -40,6 +41,33 @@ public class OreTests
 			Play.Tap(ill + "characterGridView/content/cellTempObj(Clone)");
 			Assert.Equal("小山精", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblName"));
 			Assert.Equal("单体", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblActScope"));
+		}
+	}
+
+	[Fact]
+	public void OreShowsTheMinesGathersAndRefreshesTheRivalsUntilNoneLeft()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnOre");
+			string ore = Ui + "OreMainUI(Clone)/";
+			string cell = ore + "oreObject/itemContainer/gridView/content/cellTempObj(Clone)/";
+			Assert.True(Play.Until(() => OreManager.msInst.OreLib.CavesList.Count == 2));
+			Assert.Equal("每小时3960金币", Play.Label(cell + "efficiencyLabel"));
+			Play.Tap(cell + "btnGather");
+			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 15960));
+			Assert.Equal("3960", Play.Label(ore + "oreObject/oreTipBox/moneyTrans/moneyLabel"));
+			Play.Tap(ore + "grabBtn");
+			string rival = ore + "snatchObject/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel";
+			Assert.True(Play.Until(() => GameObject.Find(rival) != null));
+			Assert.Equal("矿工老张", Play.Label(rival));
+			Assert.Equal("(1/1)", Play.Label(ore + "snatchObject/refreshperyNumber"));
+			Play.Tap(ore + "snatchObject/btnRefresh");
+			Assert.True(Play.Until(() => Play.Label(rival) == "矿主小李"));
+			Assert.Equal("(0/1)", Play.Label(ore + "snatchObject/refreshperyNumber"));
+			Play.Tap(ore + "snatchObject/btnRefresh");
+			Assert.Equal("今日刷新次数已用完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 		}
 	}
 }
