@@ -6,6 +6,16 @@ public class OreTests
 {
 	const string Ui = "/UiTransmit(Clone)/parentObject/";
 
+	// the labels of a grid's shown cells (reused cells come back in any order)
+	static string Shown(string content, string label)
+	{
+		var shown = new System.Collections.Generic.List<string>();
+		foreach (Transform t in GameObject.Find(content).transform)
+			if (t.gameObject.activeSelf) shown.Add(t.Find(label).GetComponent<tk2dUILabel>().text);
+		shown.Sort(string.CompareOrdinal);
+		return string.Join(",", shown);
+	}
+
 	[Fact]
 	public void AuguryShowsTheStageAndWhatAnAuguryGives()
 	{
@@ -68,6 +78,30 @@ public class OreTests
 			Assert.Equal("(0/1)", Play.Label(ore + "snatchObject/refreshperyNumber"));
 			Play.Tap(ore + "snatchObject/btnRefresh");
 			Assert.Equal("今日刷新次数已用完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+		}
+	}
+
+	[Fact]
+	public void IsletShowsTheDifficultiesResetsAndItsShops()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnIslet");
+			string islet = Ui + "IsletUI(Clone)/";
+			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
+			Assert.Equal("困难,简单", Shown(islet + "mainObj/itemContainer/gridView/content", "difficultyDescLabel"));
+			Play.Tap(islet + "mainObj/btnReset");
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
+			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "0"));
+			Play.Tap(islet + "mainObj/btnReset");
+			Assert.Equal("请先选择难度", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Tap(islet + "mainObj/btnShop");
+			string shop = islet + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel";
+			Assert.True(Play.Until(() => GameObject.Find(shop) != null));
+			Assert.Equal("猎龙宝箱", Play.Label(shop));
+			Play.Tap(islet + "mainObj/btnBuffShop");
+			Assert.Equal("力量+0%", Play.Label(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)/buyInfoLabel"));
 		}
 	}
 }

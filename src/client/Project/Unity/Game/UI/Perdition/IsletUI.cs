@@ -40,6 +40,16 @@ public class IsletUI : MonoBehaviour
         Events.msInst.DispatchEvent(enumGameEvent.GE_TEAM_CLOSE);
     }
 
+    // 打开时注册事件并请求日志(原缺OnEnable)
+    private void OnEnable()
+    {
+        Events.msInst.AddEventListener(enumGameEvent.GE_StChg, OnStChg_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_Islet_Update, OnIsletUpdate_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_Islet_Log, OnIsletLog, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_TEAM_SET, OnTeamSet, this);
+        OnIsletUpdate_Callback(null);
+    }
+
     private void OnDisable()
     {
         IsletUITutorialEx.ClearTutorialData(this);
