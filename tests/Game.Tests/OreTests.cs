@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -102,6 +103,29 @@ public class OreTests
 			Assert.Equal("猎龙宝箱", Play.Label(shop));
 			Play.Tap(islet + "mainObj/btnBuffShop");
 			Assert.Equal("力量+0%", Play.Label(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)/buyInfoLabel"));
+		}
+	}
+
+	[Fact]
+	public void DwarfShowsTheResetsTheFloorsCardsAndItsShop()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnDwarf");
+			string dwarf = Ui + "DwarfUI(Clone)/";
+			Assert.True(Play.Until(() => Play.Label(dwarf + "resetNumberLabel") == "1"));
+			Assert.Equal("2/3", Play.Label(dwarf + "cardUi/keyNumberLabel"));
+			Play.Tap(dwarf + "btnReset");
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
+			Assert.True(Play.Until(() => Play.Label(dwarf + "resetNumberLabel") == "0"));
+			string cards = dwarf + "cardUi/pageItemContainer/cards/";
+			Assert.Equal("icon_5000502,icon_money", string.Join(",", new[] { Play.At<tk2dSprite>(cards + "item0/cardsSprite").spriteName, Play.At<tk2dSprite>(cards + "item1/cardsSprite").spriteName }.OrderBy(n => n, System.StringComparer.Ordinal)));
+			Play.Tap(dwarf + "btnReset");
+			Assert.Equal("今日重置次数已用完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Tap(dwarf + "btnShop");
+			Assert.True(Play.Until(() => GameObject.Find(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel") != null));
+			Assert.Equal("矮人宝石", Play.Label(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel"));
 		}
 	}
 }

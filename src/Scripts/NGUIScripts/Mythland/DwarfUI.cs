@@ -15,6 +15,14 @@ public class DwarfUI : MonoBehaviour
     private int times;
 	#region 脚本
 
+	// 打开时注册事件(原缺OnEnable), dwarf.get由cardUi.Start请求
+	private void OnEnable()
+	{
+		Events.msInst.AddEventListener(enumGameEvent.GE_StChg, OnStChg_Callback, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Dwarf_Get, OnDwarfGet_Callback, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_INFO, OnRoleInfo_Callback, this);
+	}
+
 	private void OnDisable()
 	{
 		SetStChgObjActive(true);
