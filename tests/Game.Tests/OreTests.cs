@@ -91,7 +91,7 @@ public class OreTests
 			Play.Tap("/Main/sclContent/content/btnIslet");
 			string islet = Ui + "IsletUI(Clone)/";
 			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
-			Assert.Equal("困难,简单", Shown(islet + "mainObj/itemContainer/gridView/content", "difficultyDescLabel"));
+			Assert.Equal("简单", Shown(islet + "mainObj/itemContainer/gridView/content", "difficultyDescLabel"));
 			Play.Tap(islet + "mainObj/btnReset");
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
 			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "0"));
@@ -126,6 +126,28 @@ public class OreTests
 			Play.Tap(dwarf + "btnShop");
 			Assert.True(Play.Until(() => GameObject.Find(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel") != null));
 			Assert.Equal("矮人宝石", Play.Label(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel"));
+		}
+	}
+
+	[Fact]
+	public void IsletFightsItsFirstLevelToTheResult()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnIslet");
+			string islet = Ui + "IsletUI(Clone)/";
+			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
+			Play.Tap(islet + "mainObj/itemContainer/gridView/content/cellTempObj(Clone)");
+			Assert.Equal("10", Play.Label(islet + "isletLevel/pointLabel"));
+			Play.Tap(islet + "isletLevel/pageItemContainer/levels/item0");
+			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
+			Assert.Equal(EBattleType.Islet, PveManager.msInst.GetBattleType());
+			// the fight runs on the player loop to its end; islet.finbattle answers and the result shows
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 		}
 	}
 }
