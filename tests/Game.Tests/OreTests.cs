@@ -1,0 +1,153 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Ore, islet, dwarf, augury and illustrations from the main screen through the stand-in
+public class OreTests
+{
+	const string Ui = "/UiTransmit(Clone)/parentObject/";
+
+	// the labels of a grid's shown cells (reused cells come back in any order)
+	static string Shown(string content, string label)
+	{
+		var shown = new System.Collections.Generic.List<string>();
+		foreach (Transform t in GameObject.Find(content).transform)
+			if (t.gameObject.activeSelf) shown.Add(t.Find(label).GetComponent<tk2dUILabel>().text);
+		shown.Sort(string.CompareOrdinal);
+		return string.Join(",", shown);
+	}
+
+	[Fact]
+	public void AuguryShowsTheStageAndWhatAnAuguryGives()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnCapsule");
+			Assert.True(Play.Until(() => RuneManager.msInst.AuguryStage == 1));
+			Assert.Equal("初窥星象", Play.Label(Ui + "AuguryUI(Clone)/lblStage"));
+			Assert.Equal("卜算价格: 1000金币", Play.Label(Ui + "AuguryUI(Clone)/lblPrice"));
+			Play.Tap(Ui + "AuguryUI(Clone)/btnAugury");
+			Assert.True(Play.Until(() => Play.Label(Ui + "AuguryUI(Clone)/lblGain") == "星辰碎片"));
+			Assert.Equal("紫微斗数", Play.Label(Ui + "AuguryUI(Clone)/lblStage"));
+			Assert.Equal(11000, BagManager.msInst.GetMoneyNum());
+		}
+	}
+
+	[Fact]
+	public void IllustrationsShowTheCategoriesTheirMonstersAndADetail()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/profileUi/headObj");
+			Play.Tap("/Main/personalDetailUi/objContent/btnSystem");
+			Play.Tap(Ui + "System(Clone)/btnIllustrate");
+			string ill = Ui + "System(Clone)/illustrateUi/";
+			Assert.Equal(2, Play.At<tk2dUIToggleButtonGroup>(ill + "categoryScrollView/content").ToggleBtns.Length);
+			Assert.Equal(1, Play.At<tk2dUIGridView>(ill + "characterGridView").numberOfCols);
+			Assert.Equal("山魈王", Play.Label(ill + "characterGridView/content/cellTempObj(Clone)/lblName"));
+			Play.At<tk2dUIToggleButtonGroup>(ill + "categoryScrollView/content").ToggleBtns[1].uiItem.SimulateClick();
+			Assert.Equal(2, Play.At<tk2dUIGridView>(ill + "characterGridView").numberOfCols);
+			Play.Tap(ill + "characterGridView/content/cellTempObj(Clone)");
+			Assert.Equal("小山精", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblName"));
+			Assert.Equal("单体", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblActScope"));
+		}
+	}
+
+	[Fact]
+	public void OreShowsTheMinesGathersAndRefreshesTheRivalsUntilNoneLeft()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnOre");
+			string ore = Ui + "OreMainUI(Clone)/";
+			string cell = ore + "oreObject/itemContainer/gridView/content/cellTempObj(Clone)/";
+			Assert.True(Play.Until(() => OreManager.msInst.OreLib.CavesList.Count == 2));
+			Assert.Equal("每小时3960金币", Play.Label(cell + "efficiencyLabel"));
+			Play.Tap(cell + "btnGather");
+			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 15960));
+			Assert.Equal("3960", Play.Label(ore + "oreObject/oreTipBox/moneyTrans/moneyLabel"));
+			Play.Tap(ore + "grabBtn");
+			string rival = ore + "snatchObject/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel";
+			Assert.True(Play.Until(() => GameObject.Find(rival) != null));
+			Assert.Equal("矿工老张", Play.Label(rival));
+			Assert.Equal("(1/1)", Play.Label(ore + "snatchObject/refreshperyNumber"));
+			Play.Tap(ore + "snatchObject/btnRefresh");
+			Assert.True(Play.Until(() => Play.Label(rival) == "矿主小李"));
+			Assert.Equal("(0/1)", Play.Label(ore + "snatchObject/refreshperyNumber"));
+			Play.Tap(ore + "snatchObject/btnRefresh");
+			Assert.Equal("今日刷新次数已用完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+		}
+	}
+
+	[Fact]
+	public void IsletShowsTheDifficultiesResetsAndItsShops()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnIslet");
+			string islet = Ui + "IsletUI(Clone)/";
+			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
+			Assert.Equal("简单", Shown(islet + "mainObj/itemContainer/gridView/content", "difficultyDescLabel"));
+			Play.Tap(islet + "mainObj/btnReset");
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
+			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "0"));
+			Play.Tap(islet + "mainObj/btnReset");
+			Assert.Equal("请先选择难度", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Tap(islet + "mainObj/btnShop");
+			string shop = islet + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel";
+			Assert.True(Play.Until(() => GameObject.Find(shop) != null));
+			Assert.Equal("猎龙宝箱", Play.Label(shop));
+			Play.Tap(islet + "mainObj/btnBuffShop");
+			Assert.Equal("力量+0%", Play.Label(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)/buyInfoLabel"));
+		}
+	}
+
+	[Fact]
+	public void DwarfShowsTheResetsTheFloorsCardsAndItsShop()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnDwarf");
+			string dwarf = Ui + "DwarfUI(Clone)/";
+			Assert.True(Play.Until(() => Play.Label(dwarf + "resetNumberLabel") == "1"));
+			Assert.Equal("2/3", Play.Label(dwarf + "cardUi/keyNumberLabel"));
+			Play.Tap(dwarf + "btnReset");
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
+			Assert.True(Play.Until(() => Play.Label(dwarf + "resetNumberLabel") == "0"));
+			string cards = dwarf + "cardUi/pageItemContainer/cards/";
+			Assert.Equal("icon_5000502,icon_money", string.Join(",", new[] { Play.At<tk2dSprite>(cards + "item0/cardsSprite").spriteName, Play.At<tk2dSprite>(cards + "item1/cardsSprite").spriteName }.OrderBy(n => n, System.StringComparer.Ordinal)));
+			Play.Tap(dwarf + "btnReset");
+			Assert.Equal("今日重置次数已用完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Tap(dwarf + "btnShop");
+			Assert.True(Play.Until(() => GameObject.Find(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel") != null));
+			Assert.Equal("矮人宝石", Play.Label(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel"));
+		}
+	}
+
+	[Fact]
+	public void IsletFightsItsFirstLevelToTheResult()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnIslet");
+			string islet = Ui + "IsletUI(Clone)/";
+			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
+			Play.Tap(islet + "mainObj/itemContainer/gridView/content/cellTempObj(Clone)");
+			Assert.Equal("10", Play.Label(islet + "isletLevel/pointLabel"));
+			Play.Tap(islet + "isletLevel/pageItemContainer/levels/item0");
+			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
+			Assert.Equal(EBattleType.Islet, PveManager.msInst.GetBattleType());
+			// the fight runs on the player loop to its end; islet.finbattle answers and the result shows
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
+		}
+	}
+}
