@@ -75,7 +75,9 @@ public sealed class Play : IDisposable
 	public void ToMain()
 	{
 		Login("1");
-		Assert.True(Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null));
+		// the main screen shown and every request of the login answered
+		Assert.True(Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
+			&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
 		PlayerLoop.RunFrames(20, 0.05f);
 	}
 
