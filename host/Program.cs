@@ -36,7 +36,12 @@ static class Program
             switch (w[0])
             {
                 case "run":
-                    PlayerLoop.RunFrames(w.Length > 1 ? int.Parse(w[1]) : 1);
+                    // frames at the player's pace (60 a second), so the servers' answers arrive as they would
+                    for (int n = w.Length > 1 ? int.Parse(w[1]) : 1; n > 0; n--)
+                    {
+                        PlayerLoop.RunFrame(1f / 60f);
+                        System.Threading.Thread.Sleep(16);
+                    }
                     break;
                 case "show":
                     foreach (Transform root in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
