@@ -24,7 +24,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += deltaTime;
-            ForEachBehaviour(mb => !mb.mStarted, mb => { mb.mStarted = true; mb.Call("Start"); });
+            RunStarts();
             ForEachBehaviour(mb => mb.mStarted, mb => mb.Call("Update"));
             Animation.Sample(Time.deltaTime);
             foreach (Invocation inv in sInvokes.ToArray())
@@ -41,6 +41,12 @@ namespace UnityEngine
                 if (sPendingDestroy[i].Value <= Time.time) { Object o = sPendingDestroy[i].Key; sPendingDestroy.RemoveAt(i--); o.DestroyNow(); }
             Application.FinishLevelLoad();
             Input.EndFrame();
+        }
+
+        // Start of the behaviours not started yet: in Unity they run before the frame's Update, so before a touch is read there.
+        public static void RunStarts()
+        {
+            ForEachBehaviour(mb => !mb.mStarted, mb => { mb.mStarted = true; mb.Call("Start"); });
         }
 
         static void ForEachBehaviour(Predicate<MonoBehaviour> when, Action<MonoBehaviour> act)

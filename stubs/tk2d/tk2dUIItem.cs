@@ -1,6 +1,7 @@
 // Stand-in for 2D Toolkit's tk2dUIItem, tk2dUITouch, tk2dUIManager and tk2dUITime: a touchable control. There is no
 // screen: the host taps an item with SimulateClick(), which raises OnDown, OnUp, OnClick, OnRelease (and their
-// ...UIItem forms, and the SendMessage target's methods) as a finger pressing and lifting on it would.
+// ...UIItem forms, and the SendMessage target's methods) as a finger pressing and lifting on it would, after the pending
+// Starts (Unity reads touches in the frame's Update, which follows them).
 using System;
 using UnityEngine;
 
@@ -22,6 +23,7 @@ public class tk2dUIItem : MonoBehaviour
     // A tap lands only on an item that is shown, enabled and whose collider (if any) is on.
     public bool SimulateClick()
     {
+        PlayerLoop.RunStarts();
         BoxCollider box = GetComponent<BoxCollider>();
         if (!isActiveAndEnabled || (box != null && !box.enabled)) return false;
         tk2dUIManager ui = tk2dUIManager.Instance;
