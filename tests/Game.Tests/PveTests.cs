@@ -6,8 +6,19 @@ public class PveTests
 	const string Chapter = "/ChapterUi(Clone)";
 	const string Cell = "/gridView/content/cellTempObj(Clone)";
 
+	// 第一关的详情 → 开始 → 出战 (队伍 1000001, 1000002) → 战斗
+	static void ToBattle()
+	{
+		Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+		Assert.Equal("林间小道", Play.Label(Chapter + "/instanceDetailUi/nameObj"));
+		Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/beginObj");
+		Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
+		Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+		Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
+	}
+
 	[Fact]
-	public void ChapterInstanceTeamBattleToItsResultAndBackToTheChapters()
+	public void ChapterInstanceBattleWonThenGivenUpAndBackToTheMainScreen()
 	{
 		using (Play play = new Play())
 		{
@@ -15,20 +26,27 @@ public class PveTests
 			Play.Tap("/Main/sclContent/content/btnPve");
 			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
 			Assert.Equal("第一章 迷雾森林", Play.Label(Chapter + "/curChapterItemUi/chapterNameObj"));
-			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
-			Assert.Equal("林间小道", Play.Label(Chapter + "/instanceDetailUi/nameObj"));
-			Assert.Equal("5/5", Play.Label(Chapter + "/instanceDetailUi/battleObj"));
-			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/beginObj");
-			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer" + Cell);
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
-			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
-			// the fight runs on the player loop to its end; pve.finIns answers and the result shows
-			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
-			PlayerLoop.RunFrames(60, 0.05f);
+			ToBattle();
+			// the heroes fight the two monsters on the player loop; pve.finIns answers the win with 3 stars and the rewards
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/pve") != null));
+			Assert.Equal("3kexing", Play.At<SkeletonAnimation>("/BattleResultUi(Clone)/effObj/zhandoushengli/zhandoushengli(Clone)").AnimationName);
+			Assert.Equal("冒险胜利", Play.Label("/BattleResultUi(Clone)/contentObj/pve"));
+			Assert.Equal("150", Play.Label("/BattleResultUi(Clone)/contentObj/rewardItemContainer" + Cell + "/numLabel"));
 			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
-			Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_ISel);
-			Assert.Equal(enumGameState.GS_ISel, State.msInst.GetGameState());
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_ISel && GameObject.Find(Chapter) != null));
+			// won once, the battle offers its pause: give up, a loss opens the reinforcement screen
+			ToBattle();
+			Assert.True(Play.Until(() => GameObject.Find("/Battle/PveUi/Parent/Return") != null));
+			Play.Tap("/Battle/PveUi/Parent/Return");
+			Play.Tap("/Battle/PveUi/Parent/Pause/GiveupBtn");
+			Assert.True(Play.Until(() => GameObject.Find("/Strengthen(Clone)/retnBtn") != null));
+			Assert.Null(GameObject.Find("/BattleResultUi(Clone)/contentObj"));
+			Play.Tap("/Strengthen(Clone)/retnBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_ISel && GameObject.Find(Chapter) != null));
+			Play.Tap(Chapter + "/closeBtn");
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
+			Assert.Null(GameObject.Find(Chapter));
+			Assert.NotNull(GameObject.Find("/Main/sclContent/content/btnPve"));
 		}
 	}
 }

@@ -70,6 +70,7 @@ public class IResObject
             return null;
         }
         mnRef++;
+        mCaches.RemoveAll(c => c == null);  // 换场景时已销毁的缓存
         if (mCaches.Count > 0)
         {
             GameObject go = mCaches[0] as GameObject;

@@ -86,8 +86,10 @@ public class EsUnit : MonoBehaviour
 		mbEnable = enable;
 		if (mActor == null)
 			return;
-		mMp.Value = mActor.GetMpProg();
-		mFull.SetActive(!mActor.IsDead() && mActor.IsESAvl());
+		bool dead = mActor.IsDead();	// 阵亡的英雄已释放, 不再读法力
+		if (!dead)
+			mMp.Value = mActor.GetMpProg();
+		mFull.SetActive(!dead && mActor.IsESAvl());
 	}
 
 	void OnClick()

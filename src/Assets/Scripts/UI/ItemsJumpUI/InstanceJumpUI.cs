@@ -21,6 +21,11 @@ public class InstanceJumpUI : MonoBehaviour
     #endregion
     
 	#region Unity frame call
+    private void OnEnable()
+    {
+        Events.msInst.AddEventListener(enumGameEvent.GE_Instance_QuickFinish, CleanUpRes, this);
+    }
+
     private void OnDisable()                           
 	{
 		InstanceJumpUITutorialEx.ClearTutorialData(this);
