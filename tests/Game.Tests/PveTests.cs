@@ -49,4 +49,42 @@ public class PveTests
 			Assert.NotNull(GameObject.Find("/Main/sclContent/content/btnPve"));
 		}
 	}
+
+	static void TapCell(Transform cells, int i)
+	{
+		Assert.True(cells.GetChild(i).Find("bgBtn").GetComponent<tk2dUIItem>().SimulateClick());
+		PlayerLoop.RunFrame(0.05f);
+	}
+
+	[Fact]
+	public void HeroTrialRefusesALockedOrSpentTrialThenFightsOneToItsResult()
+	{
+		const string Trial = "/UiTransmit(Clone)/parentObject/SpecialinsUI(Clone)";
+		const string Alert = "/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnHeroTrial");
+			Assert.True(Play.Until(() => GameObject.Find(Trial + "/itemContainer" + Cell) != null));
+			Transform cells = GameObject.Find(Trial + "/itemContainer/gridView/content").transform;
+			Assert.Equal("2", Play.Label(Trial + "/itemContainer" + Cell + "/numberLabel"));
+			TapCell(cells, 1);
+			Assert.Equal("等级达到10级开启", Play.Label(Alert));
+			TapCell(cells, 2);
+			Assert.Equal("今日挑战次数已用完", Play.Label(Alert));
+			TapCell(cells, 0);
+			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer" + Cell);
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			// pve.startSpecialIns → the battle → pve.finSpecialIns → the result
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj") != null));
+			Assert.Equal("100", Play.Label("/BattleResultUi(Clone)/contentObj/rewardItemContainer" + Cell + "/numLabel"));
+			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_HeroTrial && GameObject.Find(Trial + "/itemContainer" + Cell) != null));
+			PlayerLoop.RunFrames(5, 0.05f);
+			Assert.Equal("1", Play.Label(Trial + "/itemContainer" + Cell + "/numberLabel"));
+			Play.Tap(Trial + "/closeBtn");
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
+		}
+	}
 }

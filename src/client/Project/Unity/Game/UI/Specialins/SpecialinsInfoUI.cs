@@ -23,7 +23,7 @@ public class SpecialinsInfoUI : BaseItem
         instanceConfig = ConfigMgr.Instance.SpecialinsInstance.configs[history.id];
         if (!ConfigMgr.Instance.SpecialinsTimes.configs.ContainsKey(history.id))
             return;
-        time = ConfigMgr.Instance.SpecialinsTimes.configs[history.id].viptimes[RoleManager.msInst.RoleInfo.vip - 1] - history.times;
+        time = ConfigMgr.Instance.SpecialinsTimes.configs[history.id].viptimes[Mathf.Max(RoleManager.msInst.RoleInfo.vip - 1, 0)] - history.times;
 
         unlockLevel = instanceConfig.level <= RoleManager.msInst.RoleInfo.level;
 

@@ -5,6 +5,17 @@ public class SpecialinsUI : MonoBehaviour
     public GameObject stChgObj;
     public ItemContainer itemContainer;
 
+    void OnEnable()
+    {
+        Events.msInst.AddEventListener(enumGameEvent.GE_StChg, OnStChg_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_PveGetSpecialInsHis, OnUpdateSpecialinsInfo, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_PveUpdateSpecialInsHis, OnPveUpdateSpecialInsHis_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_INFO, OnRoleInfo_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_LEVELUP, OnRoleLevelUp_Callback, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_TEAM_SET, OnTeamSet, this);
+        PveManager.msInst.UpdateSpecialIns();    //首次打开请求历史
+    }
+
     void OnDisable()
     {
         SetStChgActive(true);
