@@ -122,7 +122,7 @@ public class OreTests
 			string cards = dwarf + "cardUi/pageItemContainer/cards/";
 			Assert.Equal("icon_5000502,icon_money", string.Join(",", new[] { Play.At<tk2dSprite>(cards + "item0/cardsSprite").spriteName, Play.At<tk2dSprite>(cards + "item1/cardsSprite").spriteName }.OrderBy(n => n, System.StringComparer.Ordinal)));
 			Play.Tap(dwarf + "btnReset");
-			Assert.Equal("今日重置次数已用完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal("今日次数已用完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Play.Tap(dwarf + "btnShop");
 			Assert.True(Play.Until(() => GameObject.Find(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel") != null));
 			Assert.Equal("矮人宝石", Play.Label(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel"));
