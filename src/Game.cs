@@ -74,6 +74,7 @@ public class Game : MonoBehaviour
     void CfgPreparedRes(object param)
     {
         new ConfigMgr();
+        TutorialManager.msInst.InitTutorialData();
         mbStart = true;
         Events.msInst.DispatchEvent(enumGameEvent.GE_Start, null);
         State.msInst.SetGameState(enumGameState.GS_Login);
