@@ -1443,6 +1443,8 @@ public class UiTransmit : MonoBehaviour
 
     private void EnterBattleTutorialRes(object obj)
     {
+        GameObject pve = GameObject.Find("/Battle/PveUi");    // 战斗场景的PveUi
+        mPve = pve != null ? pve.transform : null;
         if (null != mPve)
         {
             PveUiTutorialEx.EnterBattleTutorial(mPve.GetComponent<PveUi>());

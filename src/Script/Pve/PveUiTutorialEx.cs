@@ -141,6 +141,7 @@ public static partial class PveUiTutorialEx
 			UiTransmit.msInst.ShowTutorialBattlePic("UI/Texture/Pic/UI_bg", null, 100, false);
 		}
 		Battle.msInst.Pause();
+		UiTransmit.msInst.GetTutorialTran().GetComponent<TutorialUi>().clickDelegate = ui.OnTutorialMsgClick;	// 点引导消息时由战斗继续
 		ui.mIntBl.gameObject.SetActive(false);
 		ui.mReturn.gameObject.SetActive(false);
 		if (ui.gameObject.GetComponent<PveTutorial>() == null)

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+	const string Tut = "/UiTransmit(Clone)/Tutorial/";
+	const string RoleNew = "/Login/objRoleNew/objContent/";
+
+	static void WinTutorialBattle(string msg)
+	{
+		Assert.True(Play.Until(() => GameObject.Find(Tut + "msg1Btn") != null));
+		Assert.Equal(msg, Play.Label(Tut + "objMsg1/lblMsg1"));
+		Play.Tap(Tut + "msg1Btn");
+		Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/pveTutorial") != null));
+		Assert.Equal("战斗胜利", Play.Label("/BattleResultUi(Clone)/contentObj/pveTutorial"));
+		Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
+	}
+
+	[Fact]
+	public void NewRoleWinsTheTutorialBattlesNamesItselfAndReachesTheMainScreen()
+	{
+		using (Play play = new Play())
+		{
+			play.Login("2");
+			WinTutorialBattle("山贼拦路! 点击继续, 消灭他们");
+			WinTutorialBattle("又有山贼来袭, 点击继续");
+			Assert.True(Play.Until(() => GameObject.Find(RoleNew + "btnConfirm") != null));
+			Assert.Equal("_P_2", RoleManager.msInst.RoleInfo.Name);
+			Play.Type(RoleNew + "mInputText", "");
+			Play.Tap(RoleNew + "btnConfirm");
+			Assert.Equal("名字不能为空", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Type(RoleNew + "mInputText", "林远");
+			Play.Tap(RoleNew + "btnConfirm");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null));
+			PlayerLoop.RunFrames(20, 0.05f);
+			Assert.Equal("林远", Play.Label("/Main/profileUi/titleObj/lblName"));
+			Assert.Equal("1", Play.Label("/Main/profileUi/titleObj/lblLevel"));
+		}
+	}
+}
