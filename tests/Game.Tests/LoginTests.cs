@@ -8,6 +8,10 @@ public class LoginTests
 	{
 		using (Play play = new Play())
 		{
+			// the login notice from Activity_announcement (as the update of the stand-in changed it)
+			Play.Tap("/Login/userObj/noticeBtn");
+			Assert.Equal("更新后的公告", Play.Label("/Login/loginNoticeUi/scrollArea/contentContainer/noticeItemUi(Clone)/titleObj"));
+			Play.Tap("/Login/loginNoticeUi/closeBtn");
 			play.ToMain();
 			Assert.Equal(1ul, LoginManager.msInst.UserId);
 			Assert.Equal("晨风", Play.Label("/Main/profileUi/titleObj/lblName"));
