@@ -178,4 +178,27 @@ public class ArenaTests
 			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
 		}
 	}
+
+	[Fact]
+	public void CreditsOpenInTheWindowAndAFightReachesItsResult()
+	{
+		const string C = "/UiTransmit(Clone)/parentObject/Credits(Clone)";
+		using (Play play = new Play())
+		{
+			// 账号 3: 服务器时间 20:30
+			play.Login("3");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null));
+			PlayerLoop.RunFrames(20, 0.05f);
+			Play.Tap("/Main/sclContent/content/btnCredits");
+			Assert.True(Play.Until(() => GameObject.Find(C + "/team1/scoreObj") != null && Play.Label(C + "/team1/scoreObj") == "8"));
+			Assert.Equal("15", Play.Label(C + "/playerScoreObj"));
+
+			Play.Tap(C + "/team1/attackBtn");
+			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/credits") != null));
+		}
+	}
 }

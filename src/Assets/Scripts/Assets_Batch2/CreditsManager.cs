@@ -13,6 +13,27 @@ public class CreditsManager : MonoBehaviour
         msInst = this;
     }
 
+    // 积分赛信息(arena.info): 各队积分, 最高积分
+    private CreditsNP.Get.ResponseData mInfo = null;
+    public CreditsNP.Get.ResponseData Info { get { return mInfo; } }
+
+    public void RequestInfo()
+    {
+        Network.msInst.AddMsgListener("arena.info", typeof(CreditsNP.Get.Response), RequestInfoCallback, this);
+        Network.msInst.SendMsg(new CreditsNP.Get.Request());
+    }
+
+    void RequestInfoCallback(object msg)
+    {
+        Network.msInst.RemoveMsgListener(this, "arena.info");
+        CreditsNP.Get.Response result = (CreditsNP.Get.Response)msg;
+        if (result != null && result.errno == 0)
+        {
+            mInfo = result.data;
+            Events.msInst.DispatchEvent(enumGameEvent.GE_Credits_Get);
+        }
+    }
+
     // 当前是否在开放时段内
     public bool CreditsLsn()
     {

@@ -169,7 +169,7 @@ public class TeamHeroUI : MonoBehaviour
 				return;
 			}
 		}
-		else if (teamType == TeamType.Pvp_Attack && TeamManager.msInst.GameStateSet == enumGameState.GS_Dobk && !CreditsManager.msInst.CreditsLsn())
+		else if (teamType == TeamType.Pvp_Attack && TeamManager.msInst.GameStateSet == enumGameState.GS_Credits && !CreditsManager.msInst.CreditsLsn())
 		{
 			UiTransmit.msInst.GetAlertUi().Show(AlertType.OK, 100086);
 			Audio.msInst.PlayAudioEffect("sound_tongyong_6");
