@@ -7,17 +7,17 @@ public class MallTests
 	const string Qty = Mall + "/mallShopUi/mallQunitityUi";
 	const string Alert = "/UiTransmit(Clone)/Alert";
 
-	// the shop cell showing list item i (the grid reuses cells, so by row, not by child order)
-	static Transform Cell(int i)
+	// the shop cell showing an item (the grid reuses cells, so by what it shows, not by child order)
+	static Transform Cell(string name)
 	{
 		foreach (MallShopCellUi c in Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>())
-			if (c.Row == i) return c.transform;
+			if (c.nameTextMesh.text == name) return c.transform;
 		return null;
 	}
 
-	static void TapCell(int i)
+	static void TapCell(string name)
 	{
-		Assert.True(Cell(i).GetComponent<tk2dUIItem>().SimulateClick());
+		Assert.True(Cell(name).GetComponent<tk2dUIItem>().SimulateClick());
 		PlayerLoop.RunFrame(0.05f);
 	}
 
@@ -30,10 +30,9 @@ public class MallTests
 			Play.Tap("/Main/menuUi/objFeature/btnMall");
 			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
 			Play.Tap(Mall + "/shopBtn");
-			Assert.Equal(2, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
-			Assert.Equal("小体力药", Cell(0).Find("nameTextMesh").GetComponent<tk2dUILabel>().text);
-			Assert.Equal("20", Cell(0).Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
-			TapCell(0);
+			Assert.Equal(4, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
+			Assert.Equal("20", Cell("小体力药").Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
+			TapCell("小体力药");
 			Assert.Equal("小体力药", Play.Label(Qty + "/lblName"));
 			// no charge yet (no Vip_vip level reached): VIP 0 buys one a day, so +10 stays at 1
 			Play.Tap(Qty + "/btnAdd10");
@@ -55,8 +54,8 @@ public class MallTests
 			Play.Tap("/Main/menuUi/objFeature/btnMall");
 			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
 			Play.Tap(Mall + "/shopBtn");
-			Assert.Equal("[D95E51]500[-]", Cell(1).Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
-			TapCell(1);
+			Assert.Equal("[D95E51]500[-]", Cell("中体力药").Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
+			TapCell("中体力药");
 			Play.Tap(Qty + "/btnConfirm");
 			Assert.Equal("元宝不足, 是否充值?", Play.Label(Alert + "/alertItem/contentObj"));
 			Assert.True(Play.At<Transform>(Alert + "/alertItem/grid").GetChild(1).GetComponent<tk2dUIItem>().SimulateClick());
