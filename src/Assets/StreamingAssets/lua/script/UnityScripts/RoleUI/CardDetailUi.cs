@@ -76,6 +76,10 @@ public class CardDetailUi : MonoBehaviour {
         maskObj.SetActive(false);
 	}
 
+    private void OnEnable()
+    {
+        RegisterEvents();
+    }
     private void OnDisable()
     {
         CardDetailUiTutorialEx.ClearTutorialData(this);

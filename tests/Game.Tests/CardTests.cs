@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// A hero's detail from the hero list: 弓手 made from its fragments opens; level-up (hero.lvup) spends soul crystals; its 2
+// fragments left are too few for a star (100108); the next hero, 剑士, makes its second star from its 10 (hero.starup).
+public class CardTests
+{
+	const string Hero = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)";
+	const string Main = Hero + "/cardDetailObj/mainUi";
+
+	static HeroInfoUI Cell(string name)
+	{
+		return new List<HeroInfoUI>(GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content").GetComponentsInChildren<HeroInfoUI>()).Find(c => c.heroName.text == name);
+	}
+
+	[Fact]
+	public void DetailLevelsUpAndStarsUpAHero()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnCard");
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
+			Cell("弓手").GetComponent<tk2dUIItem>().SimulateClick();
+			Assert.True(Play.Until(() => Cell("弓手") != null && Cell("弓手").obtainCardObject.activeSelf));
+			Cell("弓手").GetComponent<tk2dUIItem>().SimulateClick();
+			PlayerLoop.RunFrames(5, 0.05f);
+			Assert.Equal("弓手", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
+			Assert.Equal("1", Play.Label(Main + "/lvObj"));
+			Assert.Equal("100/10", Play.Label(Main + "/expObj"));
+			Play.Tap(Main + "/levelUpBtn");
+			Assert.True(Play.Until(() => Play.Label(Main + "/expObj") == "90/20"));
+			Assert.Equal("2", Play.Label(Main + "/lvObj"));
+			Assert.Equal("2/10", Play.Label(Main + "/starObj"));
+			Play.Tap(Main + "/starUpBtn");
+			PlayerLoop.RunFrames(2, 0.05f);
+			Assert.Equal("碎片不足, 无法升星", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			// the next hero: 剑士's 10 fragments make its second star
+			Play.Tap(Hero + "/nextHeroClick");
+			Assert.Equal("剑士", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
+			Assert.Equal("10/10", Play.Label(Main + "/starObj"));
+			Play.Tap(Main + "/starUpBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardDetailObj/starUpUi") != null && Play.Label(Main + "/starObj") == "0/20"));
+			Assert.Equal("1.2", Play.Label(Hero + "/cardDetailObj/starUpUi/stamina2Obj"));
+		}
+	}
+}
