@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // A hero's detail from the hero list: 弓手 made from its fragments opens; level-up (hero.lvup) spends soul crystals; its 2
-// fragments left are too few for a star (100108); the next hero, 剑士, makes its second star from its 10 (hero.starup).
+// fragments left are too few for a star (100108); the next hero, 剑士, makes its second star from its 10 (hero.starup)
+// and puts on the bag's sword (hero.mountequip).
 public class CardTests
 {
 	const string Hero = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)";
@@ -43,6 +44,13 @@ public class CardTests
 			Play.Tap(Main + "/starUpBtn");
 			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardDetailObj/starUpUi") != null && Play.Label(Main + "/starObj") == "0/20"));
 			Assert.Equal("1.2", Play.Label(Hero + "/cardDetailObj/starUpUi/stamina2Obj"));
+			// its weapon slot: the bag's 铁剑 goes on (hero.mountequip)
+			Play.Tap(Hero + "/cardDetailObj/starUpUi/closeBtn");
+			Play.Tap(Main + "/slotEquipUi/slotItemContainer/slot0/backObj");
+			Assert.Equal("铁剑", Play.Label(Hero + "/cardDetailObj/cardEquipItemUi/nameObj"));
+			Play.Tap(Hero + "/cardDetailObj/cardEquipItemUi/equipBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Main + "/slotEquipUi/slotItemContainer/slot0/equipedObj") != null));
+			Assert.Null(GameObject.Find(Hero + "/cardDetailObj/cardEquipItemUi"));
 		}
 	}
 }
