@@ -53,4 +53,22 @@ public class CardTests
 			Assert.Null(GameObject.Find(Hero + "/cardDetailObj/cardEquipItemUi"));
 		}
 	}
+
+	// The profile's head: modifyIconBtn lists the bag's heroes (cardIcon); a tapped one becomes the head (role.setpic)
+	[Fact]
+	public void ProfileHeadTakesATappedHero()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/profileUi/headObj");
+			Play.Tap("/Main/personalDetailUi/objContent/modifyIconBtn");
+			SelCardIconItemUi mage = new List<SelCardIconItemUi>(GameObject.Find("/Main/personalDetailUi/cardIcon/itemContainer/gridView/content")
+				.GetComponentsInChildren<SelCardIconItemUi>()).Find(c => c.mItem.id == 1000002);
+			Assert.Equal("head_1000001", Play.At<tk2dSprite>("/Main/personalDetailUi/objContent/sprHead").CurrentSprite.name);
+			mage.GetComponent<tk2dUIItem>().SimulateClick();
+			Assert.True(Play.Until(() => GameObject.Find("/Main/personalDetailUi/cardIcon") == null));
+			Assert.Equal("head_1000002", Play.At<tk2dSprite>("/Main/personalDetailUi/objContent/sprHead").CurrentSprite.name);
+		}
+	}
 }
