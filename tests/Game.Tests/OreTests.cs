@@ -150,4 +150,48 @@ public class OreTests
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 		}
 	}
+
+	// 出战: the team screen opens for the picked hero, then team.set_ore and ore.startproduce
+	static void SetTeam()
+	{
+		Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+		Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+	}
+
+	[Fact]
+	public void OreProducesInACaveWithATeam()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnOre");
+			string ore = Ui + "OreMainUI(Clone)/oreObject/itemContainer/gridView/content";
+			Assert.True(Play.Until(() => OreManager.msInst.OreLib.CavesList.Count == 2));
+			Play.Tap(ore + "/cellTempObj(Clone)/btnProduce");
+			SetTeam();
+			Assert.True(Play.Until(() => OreManager.msInst.OreLib.CavesList[0].force == 1500));
+			Assert.Equal("产量较高,每小时5760金币", Shown(ore, "efficiencyLabel"));
+		}
+	}
+
+	[Fact]
+	public void OreFightsARivalToTheResult()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnOre");
+			string ore = Ui + "OreMainUI(Clone)/";
+			Play.Tap(ore + "grabBtn");
+			string snatch = ore + "snatchObject/itemContainer/gridView/content/cellTempObj(Clone)/btnSnatch";
+			Assert.True(Play.Until(() => GameObject.Find(snatch) != null));
+			Play.Tap(snatch);
+			SetTeam();
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
+			// ore.startBattle, the PVP battle on the player loop, ore.finBattle
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/ore") != null));
+			Assert.Equal("矿山胜利", Play.Label("/BattleResultUi(Clone)/contentObj/ore"));
+			Assert.Equal(13500, BagManager.msInst.GetMoneyNum());
+		}
+	}
 }
