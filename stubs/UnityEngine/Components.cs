@@ -2,7 +2,8 @@
 // and Physics.Raycast against BoxColliders, LayerMask names.
 // Animation animates nothing, but keeps its clips' events: Unity keeps them in the clip assets, here the view names them in
 // the Animation's `events` ("clip time method", e.g. `events = [UI_open 0.5 FinishAni]`); the player loop advances the
-// playing state's time by deltaTime x speed after Update and sends each event's method to the object's scripts as it is passed.
+// playing state's time by deltaTime x speed after Update and sends each event's method to the object's scripts as it is passed;
+// a clip the events name is one of the Animation's clips (1 s long), as the editor lists them.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -142,7 +143,13 @@ namespace UnityEngine
         public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string animation)
         {
-            if (!mStates.ContainsKey(animation)) { if (clip == null || clip.name != animation) return false; AddClip(clip, animation); }
+            if (!mStates.ContainsKey(animation))
+            {
+                // the view's clips: the default clip, or one its events name (a clip of 1 s)
+                if (clip != null && clip.name == animation) AddClip(clip, animation);
+                else if (Array.Exists(events, e => e.Split(' ')[0] == animation)) AddClip(new AnimationClip { name = animation }, animation);
+                else return false;
+            }
             mPlaying = animation; mStates[animation].time = 0f; mStates[animation].enabled = true;
             return true;
         }

@@ -52,6 +52,9 @@ public class OreTests
 			Play.Tap(ill + "characterGridView/content/cellTempObj(Clone)");
 			Assert.Equal("小山精", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblName"));
 			Assert.Equal("单体", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblActScope"));
+			// 关闭: the hide clip's event closes the detail
+			Play.Tap("/UiTransmit(Clone)/Alert/monsterDetailUi/btnClose");
+			Assert.True(Play.Until(() => GameObject.Find("/UiTransmit(Clone)/Alert/monsterDetailUi") == null));
 		}
 	}
 
@@ -192,6 +195,21 @@ public class OreTests
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/ore") != null));
 			Assert.Equal("矿山胜利", Play.Label("/BattleResultUi(Clone)/contentObj/ore"));
 			Assert.Equal(13500, BagManager.msInst.GetMoneyNum());
+		}
+	}
+
+	[Fact]
+	public void ALockedSystemShowsItsLevel()
+	{
+		using (Play play = new Play())
+		{
+			// account 3: role 3 at level 2, below the systems' level 3
+			play.Login("3");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null));
+			PlayerLoop.RunFrames(20, 0.05f);
+			Play.Tap("/Main/sclContent/content/btnOre");
+			Assert.Equal("需要等级:3", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
 		}
 	}
 }
