@@ -95,6 +95,16 @@ public class OreTests
 			string islet = Ui + "IsletUI(Clone)/";
 			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
 			Assert.Equal("简单", Shown(islet + "mainObj/itemContainer/gridView/content", "difficultyDescLabel"));
+			// the buff list comes with islet.getbuffshop, asked after the log
+			Assert.True(Play.Until(() => IsletManager.msInst.GetIsletBuffBuyInfoList().Length == 2));
+			Play.Tap(islet + "mainObj/btnBuffShop");
+			Assert.Equal("力量+0%", Play.Label(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)/buyInfoLabel"));
+			// buy the buff (islet.buybuff): 2 of the 10 points, before the reset takes them
+			Play.Tap(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap(islet + "buffShopObj/exchangeObj/btnBuy");
+			Assert.True(Play.Until(() => Play.Label(islet + "buffShopObj/pointLabel") == "8"));
+			Assert.Equal("购买成功: 力量+10%", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal("力量+10%,魔力+0%", Shown(islet + "buffShopObj/itemContainer/gridView/content", "buyInfoLabel"));
 			Play.Tap(islet + "mainObj/btnReset");
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
 			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "0"));
@@ -104,8 +114,6 @@ public class OreTests
 			string shop = islet + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel";
 			Assert.True(Play.Until(() => GameObject.Find(shop) != null));
 			Assert.Equal("猎龙宝箱", Play.Label(shop));
-			Play.Tap(islet + "mainObj/btnBuffShop");
-			Assert.Equal("力量+0%", Play.Label(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)/buyInfoLabel"));
 		}
 	}
 
