@@ -52,6 +52,9 @@ public class OreTests
 			Play.Tap(ill + "characterGridView/content/cellTempObj(Clone)");
 			Assert.Equal("小山精", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblName"));
 			Assert.Equal("单体", Play.Label("/UiTransmit(Clone)/Alert/monsterDetailUi/lblActScope"));
+			// 关闭: the hide clip's event closes the detail
+			Play.Tap("/UiTransmit(Clone)/Alert/monsterDetailUi/btnClose");
+			Assert.True(Play.Until(() => GameObject.Find("/UiTransmit(Clone)/Alert/monsterDetailUi") == null));
 		}
 	}
 
@@ -92,6 +95,16 @@ public class OreTests
 			string islet = Ui + "IsletUI(Clone)/";
 			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
 			Assert.Equal("简单", Shown(islet + "mainObj/itemContainer/gridView/content", "difficultyDescLabel"));
+			// the buff list comes with islet.getbuffshop, asked after the log
+			Assert.True(Play.Until(() => IsletManager.msInst.GetIsletBuffBuyInfoList().Length == 2));
+			Play.Tap(islet + "mainObj/btnBuffShop");
+			Assert.Equal("力量+0%", Play.Label(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)/buyInfoLabel"));
+			// buy the buff (islet.buybuff): 2 of the 10 points, before the reset takes them
+			Play.Tap(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap(islet + "buffShopObj/exchangeObj/btnBuy");
+			Assert.True(Play.Until(() => Play.Label(islet + "buffShopObj/pointLabel") == "8"));
+			Assert.Equal("购买成功: 力量+10%", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal("力量+10%,魔力+0%", Shown(islet + "buffShopObj/itemContainer/gridView/content", "buyInfoLabel"));
 			Play.Tap(islet + "mainObj/btnReset");
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
 			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "0"));
@@ -101,8 +114,6 @@ public class OreTests
 			string shop = islet + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel";
 			Assert.True(Play.Until(() => GameObject.Find(shop) != null));
 			Assert.Equal("猎龙宝箱", Play.Label(shop));
-			Play.Tap(islet + "mainObj/btnBuffShop");
-			Assert.Equal("力量+0%", Play.Label(islet + "buffShopObj/itemContainer/gridView/content/cellTempObj(Clone)/buyInfoLabel"));
 		}
 	}
 
@@ -148,6 +159,65 @@ public class OreTests
 			Assert.Equal(EBattleType.Islet, PveManager.msInst.GetBattleType());
 			// the fight runs on the player loop to its end; islet.finbattle answers and the result shows
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
+		}
+	}
+
+	// 出战: the team screen opens for the picked hero, then team.set_ore and ore.startproduce
+	static void SetTeam()
+	{
+		Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+		Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+	}
+
+	[Fact]
+	public void OreProducesInACaveWithATeam()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnOre");
+			string ore = Ui + "OreMainUI(Clone)/oreObject/itemContainer/gridView/content";
+			Assert.True(Play.Until(() => OreManager.msInst.OreLib.CavesList.Count == 2));
+			Play.Tap(ore + "/cellTempObj(Clone)/btnProduce");
+			SetTeam();
+			Assert.True(Play.Until(() => OreManager.msInst.OreLib.CavesList[0].force == 1500));
+			Assert.Equal("产量较高,每小时5760金币", Shown(ore, "efficiencyLabel"));
+		}
+	}
+
+	[Fact]
+	public void OreFightsARivalToTheResult()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnOre");
+			string ore = Ui + "OreMainUI(Clone)/";
+			Play.Tap(ore + "grabBtn");
+			string snatch = ore + "snatchObject/itemContainer/gridView/content/cellTempObj(Clone)/btnSnatch";
+			Assert.True(Play.Until(() => GameObject.Find(snatch) != null));
+			Play.Tap(snatch);
+			SetTeam();
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
+			// ore.startBattle, the PVP battle on the player loop, ore.finBattle
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/ore") != null));
+			Assert.Equal("矿山胜利", Play.Label("/BattleResultUi(Clone)/contentObj/ore"));
+			Assert.Equal(13500, BagManager.msInst.GetMoneyNum());
+		}
+	}
+
+	[Fact]
+	public void ALockedSystemShowsItsLevel()
+	{
+		using (Play play = new Play())
+		{
+			// account 4: role 4 at level 2, below the systems' level 3
+			play.Login("4");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null));
+			PlayerLoop.RunFrames(20, 0.05f);
+			Play.Tap("/Main/sclContent/content/btnOre");
+			Assert.Equal("需要等级:3", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
 		}
 	}
 }
