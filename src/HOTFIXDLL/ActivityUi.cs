@@ -52,6 +52,21 @@ public class ActivityUi : MonoBehaviour
         scrollArea.OnScroll += OnScrollClick;
     }
     
+	// 红点和领取提示的监听
+	void OnEnable()
+	{
+		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_DayCheckinRecv, OnActivityStateEvent, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_PowerRecv, OnPowerStateEvent, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_MonthCardRecv, OnMonthCardObj, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_VipGift, OnVipGift, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_VipDaily, OnVipDaily, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_Login7Day, OnLogin7Day, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_LevelGift, OnLevelGift, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_MISSION_DONE, OnNoviceObj, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_MISSION_COMPLETE, OnTaskObj, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_MISSION_LIST, OnNoviceBtnObj, this);
+	}
+
 	void topBtnClick()
 	{
         scrollArea.Value = 0;

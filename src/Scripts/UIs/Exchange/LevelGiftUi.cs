@@ -9,6 +9,12 @@ public class LevelGiftUi : MonoBehaviour
 		(itemContainer as GridViewItemContainer).gridView.OnScroll += OnScrollClick;
 	}
 
+	void OnEnable()
+	{
+		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_LevelGift, LevelGiftRes, this);
+		ShowData();
+	}
+
 	void MaskRes(object obj)
 	{
 		if(TutorialManager.msInst.HaveTriggeredTutorial() && TutorialManager.msInst.ContainTutorialStep("LeveGift_Recv") )

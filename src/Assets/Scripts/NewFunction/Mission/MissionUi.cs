@@ -15,6 +15,11 @@ public class MissionUi : MonoBehaviour
 		gridView.cellDelegate = GridCellForPos;
 	}
 
+    void OnEnable() {
+        RegisterEvents();
+        ReloadMissionData();
+    }
+
     void OnDisable() {
         MissionUiTutorialEx.Exit(this);
 

@@ -1,0 +1,89 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Missions and the activity screen (jobs 14, 15) from the main screen through the stand-in
+public class ActivityTests
+{
+	const string Act = "/UiTransmit(Clone)/parentObject/Activity(Clone)/";
+	const string Alert = "/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh";
+
+	[Fact]
+	public void NoviceMissionsShowTheirProgressAndTheFinishedOneIsClaimed()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			// 登录时的 mission.list, storage.giftlog 都回来了
+			Assert.True(Play.Until(() => MissionManager.msInst.GetNoviceMissionList().Count == 3 && ActivityManager.msInst.LevelGift_ItemLibray.GetItemCount() == 2));
+			Play.Tap("/Main/menuUi/objFeature/btnActivity");
+			string cells = Act + "panels/novicePanel/pageItemContainer/";
+			Assert.True(Play.Until(() => GameObject.Find(cells + "slot0/cell") != null));
+			Assert.Equal("初出茅庐", Play.Label(cells + "slot0/cell/nameLabel"));
+			Assert.Equal("2/2", Play.Label(cells + "slot0/cell/missionProgressName"));
+			Assert.Equal("2/5", Play.Label(cells + "slot1/cell/missionProgressName"));
+			Assert.Equal("金币", Play.Label(cells + "slot0/cell/noviceMissionItem/item0/nameLabel"));
+
+			// 没完成的领不了: 100164
+			Play.Tap(cells + "slot1/cell/recvBtn");
+			Assert.Equal("任务还未完成", Play.Label(Alert));
+			Play.Tap(cells + "slot0/cell/recvBtn");
+			Assert.True(Play.Until(() => Play.Label(Alert) == "获得 金币x1000"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(6000001u).num == 13000));
+			// 领过的换成同类的下一个: 第一类没有了, 那一格藏起来
+			Assert.Null(GameObject.Find(cells + "slot0"));
+			Assert.Equal("勇往直前", Play.Label(cells + "slot1/cell/nameLabel"));
+		}
+	}
+
+	// The shown cells of a grid view, in their rows' order
+	static GameObject[] Cells(string content)
+	{
+		Transform t = GameObject.Find(content).transform;
+		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i)).Where(c => c.gameObject.activeSelf)
+			.OrderBy(c => c.GetComponent<tk2dUIGridViewCell>().Row).Select(c => c.gameObject).ToArray();
+	}
+
+	static string Text(GameObject go, string child)
+	{
+		return go.transform.Find(child).GetComponent<tk2dUILabel>().text;
+	}
+
+	[Fact]
+	public void ActivityTabsShowDailyMissionsAndGiveTheLevelGiftAndTheFirstLoginDay()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			// 登录时的 mission.list, storage.giftlog 都回来了
+			Assert.True(Play.Until(() => MissionManager.msInst.GetNoviceMissionList().Count == 3 && ActivityManager.msInst.LevelGift_ItemLibray.GetItemCount() == 2));
+			Play.Tap("/Main/menuUi/objFeature/btnActivity");
+			Assert.True(Play.Until(() => GameObject.Find(Act + "bntGroup/taskBtn") != null));
+			Play.Tap(Act + "bntGroup/taskBtn");
+			string daily = Act + "panels/dailyPanel/gridView/content";
+			Assert.Equal(new[] { "每日修行", "每日历练" }, Cells(daily).Select(c => Text(c, "lblName")));
+			Assert.Equal("(1/3)", Text(Cells(daily)[1], "lblState"));
+
+			// 等级礼包: 5级的能领, 10级的还不能
+			Play.Tap(Act + "bntGroup/levelGiftBtn");
+			string gifts = Act + "panels/levelGiftPanel/itemContainer/gridView/content";
+			Assert.Equal(new[] { "5级礼包", "10级礼包" }, Cells(gifts).Select(c => Text(c, "titleObj")));
+			Assert.False(Cells(gifts)[1].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Cells(gifts)[0].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "获得 小体力药x2,中体力药x1"));
+			Assert.Equal(new[] { "10级礼包" }, Cells(gifts).Select(c => Text(c, "titleObj")));
+			Assert.Equal(4, BagManager.msInst.GetItemById(5000011u).num);
+
+			// 七日登录: 第一天能领, 领了就显示已领
+			Play.Tap(Act + "bntGroup/login7DayBtn");
+			string days = Act + "panels/login7DayPanel/itemContainer/gridView/content";
+			Assert.Equal(7, Cells(days).Length);
+			Assert.Equal("第一天", Text(Cells(days)[0], "titleObj"));
+			Assert.False(Cells(days)[1].transform.Find("recvBtn").gameObject.activeSelf);
+			Play.Tap(days + "/" + Cells(days)[0].name + "/recvBtn");
+			Assert.True(Play.Until(() => Play.Label(Alert) == "获得 小耐力药x2"));
+			Assert.True(Cells(days)[0].transform.Find("recvedObj").gameObject.activeSelf);
+			Assert.False(Cells(days)[0].transform.Find("recvBtn").gameObject.activeSelf);
+		}
+	}
+}
