@@ -64,6 +64,15 @@ public class ActivityTests
 			Assert.Equal(new[] { "每日修行", "每日历练" }, Cells(daily).Select(c => Text(c, "lblName")));
 			Assert.Equal("(1/3)", Text(Cells(daily)[1], "lblState"));
 
+			// 体力: 服务器时间 (北京时间) 12:26, 在 12-14 点里能领50点; 再领: 100162
+			Play.Tap(Act + "bntGroup/powerBtn");
+			int vitality = RoleManager.msInst.RoleInfo.vitality;
+			Play.Tap(Act + "panels/powerPanel/recvBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "获得50点体力"));
+			Assert.Equal(vitality + 50, RoleManager.msInst.RoleInfo.vitality);
+			Play.Tap(Act + "panels/powerPanel/recvBtn");
+			Assert.Equal("这个时段的体力已经领过了", Play.Label(Alert));
+
 			// 等级礼包: 5级的能领, 10级的还不能
 			Play.Tap(Act + "bntGroup/levelGiftBtn");
 			string gifts = Act + "panels/levelGiftPanel/itemContainer/gridView/content";
@@ -72,7 +81,7 @@ public class ActivityTests
 			Assert.True(Cells(gifts)[0].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
 			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "获得 小体力药x2,中体力药x1"));
 			Assert.Equal(new[] { "10级礼包" }, Cells(gifts).Select(c => Text(c, "titleObj")));
-			Assert.Equal(4, BagManager.msInst.GetItemById(5000011u).num);
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(5000011u).num == 4));
 
 			// 七日登录: 第一天能领, 领了就显示已领
 			Play.Tap(Act + "bntGroup/login7DayBtn");
