@@ -64,6 +64,7 @@ static class Program
                     PlayerLoop.RunFrames(1);
                     break;
                 case "quit":
+                    PlayerLoop.Quit();
                     return 0;
                 default:
                     Console.WriteLine(Help);

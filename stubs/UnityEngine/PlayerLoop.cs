@@ -42,6 +42,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        // The player going to the background (true) or back (false), and quitting: Unity's OnApplicationPause / OnApplicationQuit
+        public static void Pause(bool paused) { ForEachBehaviour(mb => true, mb => mb.Call("OnApplicationPause", paused)); }
+
+        public static void Quit() { ForEachBehaviour(mb => true, mb => mb.Call("OnApplicationQuit")); }
+
         static void ForEachBehaviour(Predicate<MonoBehaviour> when, Action<MonoBehaviour> act)
         {
             foreach (GameObject go in GameObject.sScene.ToArray())

@@ -47,7 +47,7 @@ public class NotificationsManager : MonoBehaviour
 
     void CancelAllLocalNotifications()
     {
-
+        IosNotificationManager.msInst.CancelAllLocalNotifications();
     }
 
     void RegisterLocalNotifications()
@@ -92,6 +92,7 @@ public class NotificationsManager : MonoBehaviour
         {
             PushPushConfig config = configs[i];
             int seconds = (int)Utility.msInst.GetDiffDateTime(config.time).TotalSeconds;
+            IosNotificationManager.msInst.ScheduleLocalNotification(config.name, config.desc, seconds, true);
         }
     }
 
@@ -119,6 +120,8 @@ public class NotificationsManager : MonoBehaviour
     void ScheduleLocalNotification(ENotificationsType _notificationsType, int _seconds)
     {
         PushPushConfig config = PushConfig(_notificationsType);
+        if (config != null)
+            IosNotificationManager.msInst.ScheduleLocalNotification(config.name, config.desc, _seconds);
     }
 
     PushPushConfig PushConfig(ENotificationsType _notificationsType)
