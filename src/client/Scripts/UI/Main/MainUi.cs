@@ -643,8 +643,13 @@ public class MainUi : MonoBehaviour
 	
 	private void OnFriendClick()
 	{
-		UiTransmit.msInst.GetAlertUi().Show(AlertType.MSG, 100087);
-		Invoke("PlaySoundEff", fBtnClickSoundTime);
+		if (!RoleManager.msInst.IsGameSystemOpened(EGameSystem.Friend))
+		{
+			UiTransmit.msInst.GetAlertUi().Show(AlertType.MSG, 100087);
+			Invoke("PlaySoundEff", fBtnClickSoundTime);
+			return;
+		}
+		FriendIconLoadedCb(null);
 	}
 	
 	private void FriendIconLoadedCb(IconSpriteManager manager)

@@ -1,0 +1,44 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Friends (job 11) from the main screen's friend button through the stand-in
+public class FriendTests
+{
+	const string Fr = "/UiTransmit(Clone)/parentObject/Friend(Clone)/";
+	const string Alert = "/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh";
+
+	static GameObject[] Cells(string content)
+	{
+		Transform t = GameObject.Find(content).transform;
+		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i)).Where(c => c.gameObject.activeSelf)
+			.OrderBy(c => c.GetComponent<tk2dUIGridViewCell>().Row).Select(c => c.gameObject).ToArray();
+	}
+
+	[Fact]
+	public void FriendListShowsTheFriendsAndDeletesTheTickedOne()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnFriend");
+			string list = Fr + "showList/gridView/content";
+			Assert.True(Play.Until(() => GameObject.Find(list) != null && Cells(list).Length == 2));
+			Assert.Equal(new[] { "星河", "流云" }, Cells(list).Select(c => c.transform.Find("infoUi/nameObj").GetComponent<tk2dUILabel>().text));
+			Assert.Equal("Lv12", Cells(list)[0].transform.Find("infoUi/levelObj").GetComponent<tk2dUILabel>().text);
+
+			// 没勾就删: 100102
+			Play.Tap(Fr + "delBtn");
+			Play.Tap(Fr + "delUi/delBtn");
+			Assert.Equal("请先选择要删除的好友", Play.Label(Alert));
+			string dels = Fr + "delUi/itemContainer/gridView/content";
+			Assert.True(Cells(dels)[1].GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Cells(dels)[1].transform.Find("delObj").gameObject.activeSelf);
+			Play.Tap(Fr + "delUi/delBtn");
+			Assert.True(Play.Until(() => Cells(dels).Length == 1));
+			Assert.Equal("删除好友成功", Play.Label(Alert));
+			Play.Tap(Fr + "delUi/closeBtn");
+			Assert.Equal(new[] { "星河" }, Cells(list).Select(c => c.transform.Find("infoUi/nameObj").GetComponent<tk2dUILabel>().text));
+		}
+	}
+}
