@@ -21,6 +21,8 @@ public class FriendTests
 		using (Play play = new Play())
 		{
 			play.ToMain();
+			// 好友申请的红点
+			Assert.True(Play.Until(() => GameObject.Find("/Main/menuUi/objFeature/btnFriend/friendNewInviteObj") != null));
 			Play.Tap("/Main/menuUi/objFeature/btnFriend");
 			string list = Fr + "showList/gridView/content";
 			Assert.True(Play.Until(() => GameObject.Find(list) != null && Cells(list).Length == 2));
@@ -39,6 +41,16 @@ public class FriendTests
 			Assert.Equal("删除好友成功", Play.Label(Alert));
 			Play.Tap(Fr + "delUi/closeBtn");
 			Assert.Equal(new[] { "星河" }, Cells(list).Select(c => c.transform.Find("infoUi/nameObj").GetComponent<tk2dUILabel>().text));
+
+			// 登录时推来的好友申请 (friends.newinvite): 申请列表里有晓月, 拒绝 (friends.refuse)
+			Assert.True(GameObject.Find(Fr + "friendInviteNewObj") != null);
+			Play.Tap(Fr + "applyBtn");
+			string applies = Fr + "applyUi/itemContainer/gridView/content";
+			Assert.Equal("晓月申请加你为好友", Cells(applies)[0].transform.Find("descObj").GetComponent<tk2dUILabel>().text);
+			Play.Tap(applies + "/" + Cells(applies)[0].name + "/cancelBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "已拒绝好友申请"));
+			Assert.Empty(Cells(applies));
+			Assert.Null(GameObject.Find(Fr + "friendInviteNewObj"));
 		}
 	}
 }

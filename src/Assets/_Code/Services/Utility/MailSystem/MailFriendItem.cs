@@ -116,6 +116,7 @@ public class MailFriendLibrary
             }
         }
         MailFriendItem tmp = new MailFriendItem();
+        tmp.type = MailFriendItemType.Apply;
         mMailFriendList.Add(tmp);
         return tmp;
     }
