@@ -87,4 +87,40 @@ public class PveTests
 			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
 		}
 	}
+	[Fact]
+	public void CleanupRefusedUnderThreeStarsThenSweepsAndTheChapterBoxOpensOnce()
+	{
+		const string Alert = "/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh";
+		const string Box = Chapter + "/curChapterItemUi/rewardUi/itemContainer" + Cell;
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnPve");
+			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
+			// not won yet: no stars, no sweep
+			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/cleanup1Obj");
+			Assert.Equal("三星通关后才能扫荡", Play.Label(Alert));
+			ToBattle();
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/pve") != null));
+			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_ISel && GameObject.Find(Chapter) != null));
+			// three stars: pve.quickFin, one sweep with its exp, gold and drop; a sweep token spent
+			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/cleanup1Obj");
+			Assert.True(Play.Until(() => GameObject.Find("/CleanUpUi(Clone)/itemContainer" + Cell + "/mGold") != null));
+			Assert.Equal("第1次", Play.Label("/CleanUpUi(Clone)/itemContainer" + Cell + "/exploreIndexObj"));
+			Assert.Equal("150", Play.Label("/CleanUpUi(Clone)/itemContainer" + Cell + "/mGold"));
+			Assert.Equal(4, BagManager.msInst.GetSpcialItemById(EItemSpecialId.TreasureToken).num);
+			Play.Tap("/CleanUpUi(Clone)/closeBtn");
+			// the chapter's 3-star box: pve.openChapBox once (the opened box moves last), then only its preview
+			Transform boxes = GameObject.Find(Chapter + "/curChapterItemUi/rewardUi/itemContainer/gridView/content").transform;
+			Play.Tap(Box + "/backBtn");
+			Assert.True(Play.Until(() => boxes.GetChild(2).Find("state2").gameObject.activeSelf));
+			Assert.Equal("获得 金币x1000", Play.Label(Alert));
+			Assert.Null(GameObject.Find(Chapter + "/rewardPreview"));
+			Assert.True(boxes.GetChild(2).Find("backBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.NotNull(GameObject.Find(Chapter + "/rewardPreview"));
+		}
+	}
 }
