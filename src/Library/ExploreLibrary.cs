@@ -13,7 +13,7 @@ public class ExploreItem
     {
         get
         {
-            return null;
+            return ConfigMgr.Instance.ChapterSearch.configs[id];
         }
     }
 

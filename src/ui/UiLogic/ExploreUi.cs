@@ -120,7 +120,7 @@ public class ExploreUi : MonoBehaviour {
     
     private void useExploreToken()
     {
-        
+        PveManager.msInst.RequestPVE_UseExploreToken(mItem.id);
     }
 
     private void useExploreTokenRes(object param)
@@ -140,7 +140,7 @@ public class ExploreUi : MonoBehaviour {
 
     private void exploreSend1()
     {
-        
+        PveManager.msInst.RequestPVE_Discovery(mItem.id, mItem.config.vitality);
     }
 
     public void ShowData(ExploreItem item)

@@ -26,6 +26,7 @@ public class ConfigMgr
 	public ChapterInstanceConfigTable ChapterInstance;
 	public ChapterChapterConfigTable ChapterChapter;
 	public ChapterAwardConfigTable ChapterAward;
+	public ChapterSearchConfigTable ChapterSearch;
 	public RouteRouteConfigTable RouteRoute;
 	public HeroBorderConfigTable HeroBorder;
 	public HeroStrengthenConfigTable HeroStrengthen;
@@ -136,6 +137,8 @@ public class ConfigMgr
 		ChapterChapter.Load();
 		ChapterAward = new ChapterAwardConfigTable();
 		ChapterAward.Load();
+		ChapterSearch = new ChapterSearchConfigTable();
+		ChapterSearch.Load();
 		RouteRoute = new RouteRouteConfigTable();
 		RouteRoute.Load();
 		HeroBorder = new HeroBorderConfigTable();

@@ -319,6 +319,63 @@
     }
     #endregion //PVE_Pass
 
+    #region Explore
+    // 探索副本 (PVE.search): 消耗体力, 结果交给探索界面
+    int mExploreVitality;
+    public void RequestPVE_Discovery(int instance_id, int vitality)
+    {
+      Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, true);
+      mExploreVitality = vitality;
+      Network.msInst.AddMsgListener("PVE.search", typeof(PVE.Discovery.Response), RequestPVE_DiscoveryCallback, this);
+      Network.msInst.SendMsg(new PVE.Discovery.Request(instance_id));
+    }
+
+    private void RequestPVE_DiscoveryCallback(object msg)
+    {
+      Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
+      Network.msInst.RemoveMsgListener(this, "PVE.search");
+      PVE.Discovery.Response _resp = (PVE.Discovery.Response)msg;
+      if (_resp != null && _resp.errno == 0)
+      {
+        RoleManager.msInst.RoleVitalityChanage(-mExploreVitality);
+        Events.msInst.DispatchEvent(enumGameEvent.GE_PveDiscovery, _resp.data);
+      }
+      else if (_resp != null)
+      {
+        ManagerError err = new ManagerError();
+        err.ErrorCode = _resp.errno;
+        err.ProtocolApi = "PVE.search";
+        Events.msInst.DispatchEvent(enumGameEvent.GE_MANAGER_ERROR, err);
+      }
+    }
+
+    // 使用探索令增加探索次数 (PVE.addsearchtimes)
+    public void RequestPVE_UseExploreToken(int instance_id)
+    {
+      Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, true);
+      Network.msInst.AddMsgListener("PVE.addsearchtimes", typeof(PVE.UseExploreToken.Response), RequestPVE_UseExploreTokenCallback, this);
+      Network.msInst.SendMsg(new PVE.UseExploreToken.Request(instance_id));
+    }
+
+    private void RequestPVE_UseExploreTokenCallback(object msg)
+    {
+      Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
+      Network.msInst.RemoveMsgListener(this, "PVE.addsearchtimes");
+      PVE.UseExploreToken.Response _resp = (PVE.UseExploreToken.Response)msg;
+      if (_resp != null && _resp.errno == 0)
+      {
+        Events.msInst.DispatchEvent(enumGameEvent.GE_UseExploreToken, null);
+      }
+      else if (_resp != null)
+      {
+        ManagerError err = new ManagerError();
+        err.ErrorCode = _resp.errno;
+        err.ProtocolApi = "PVE.addsearchtimes";
+        Events.msInst.DispatchEvent(enumGameEvent.GE_MANAGER_ERROR, err);
+      }
+    }
+    #endregion //Explore
+
     #region SpecialInstance
     /// <summary>
     /// histroy object
