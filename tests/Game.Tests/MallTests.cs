@@ -67,4 +67,46 @@ public class MallTests
 			Assert.Equal(300, BagManager.msInst.GetIngotNum());
 		}
 	}
+
+	[Fact]
+	public void TheShopKeepsToTheVipLimit()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnMall");
+			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
+			Play.Tap(Mall + "/shopBtn");
+			// VIP 0 buys one a day; the buy log (storage.get) has two already
+			TapCell("小耐力药");
+			Play.Tap(Qty + "/btnConfirm");
+			Assert.Equal("已达到VIP购买次数上限", Play.Label(Alert + "/alertItem/contentObj"));
+			Assert.Equal(300, BagManager.msInst.GetIngotNum());
+		}
+	}
+
+	[Fact]
+	public void AChannelChargeEndsUnpaid()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			// the platform a channel build (GAME_PLATFORM=UC) has from the start; the login here is the Test one
+			LoginManager.msInst.mPlatform = PlatformType.UC;
+			Play.Tap("/Main/menuUi/objFeature/btnMall");
+			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
+			Play.Tap(Mall + "/shopBtn");
+			TapCell("中体力药");
+			Play.Tap(Qty + "/btnConfirm");
+			Assert.True(Play.At<Transform>(Alert + "/alertItem/grid").GetChild(1).GetComponent<tk2dUIItem>().SimulateClick());
+			PlayerLoop.RunFrame(0.05f);
+			Transform pays = Play.At<Transform>(Alert + "/mallPurchaseAdUi/itemContainer/gridView/contentContainer");
+			Assert.True(pays.GetChild(0).Find("buyBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			// charge.open_uc gives the order, the channel's billing answers not paid: no ingots, no success alert
+			Assert.True(Play.Until(() => Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			PlayerLoop.RunFrames(20, 0.05f);
+			Assert.Null(GameObject.Find(Alert + "/alertItem"));
+			Assert.Equal(300, BagManager.msInst.GetIngotNum());
+		}
+	}
 }

@@ -163,6 +163,7 @@ public class ActivityManager : MonoBehaviour {
             {
                 foreach (VipVipConfig c in ConfigMgr.Instance.VipVip.configs.Values)
                 {
+                    if (c.level == 0) continue; // VIP0没有等级礼包(viplevelbonus按level-1取)
                     VipGiftItem item = new VipGiftItem();
                     item.level = c.level;
                     mVipGift_ItemLibrary.AddItem(item);
