@@ -131,7 +131,7 @@ public class OreTests
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
 			Assert.True(Play.Until(() => Play.Label(dwarf + "resetNumberLabel") == "0"));
 			string cards = dwarf + "cardUi/pageItemContainer/cards/";
-			Assert.Equal("icon_5000502,icon_money", string.Join(",", new[] { Play.At<tk2dSprite>(cards + "item0/cardsSprite").spriteName, Play.At<tk2dSprite>(cards + "item1/cardsSprite").spriteName }.OrderBy(n => n, System.StringComparer.Ordinal)));
+			Assert.Equal("icon_5000502,icon_5000503", string.Join(",", new[] { Play.At<tk2dSprite>(cards + "item0/cardsSprite").spriteName, Play.At<tk2dSprite>(cards + "item1/cardsSprite").spriteName }.OrderBy(n => n, System.StringComparer.Ordinal)));
 			Play.Tap(dwarf + "btnReset");
 			Assert.Equal("今日次数已用完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Play.Tap(dwarf + "btnShop");
@@ -159,6 +159,56 @@ public class OreTests
 			Assert.Equal(EBattleType.Islet, PveManager.msInst.GetBattleType());
 			// the fight runs on the player loop to its end; islet.finbattle answers and the result shows
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
+		}
+	}
+
+	[Fact]
+	public void DwarfStartsAFloorOpensABattleCardAndFightsItsRival()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnDwarf");
+			string card = Ui + "DwarfUI(Clone)/cardUi/";
+			Assert.True(Play.Until(() => Play.Label(Ui + "DwarfUI(Clone)/resetNumberLabel") == "1"));
+			Play.Tap(Ui + "DwarfUI(Clone)/btnReset");
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
+			Assert.True(Play.Until(() => GameObject.Find(card + "startButtonObj") != null));
+			// dwarf.start: the cards turn over and are shuffled (the cover lifts), then one is picked (dwarf.open)
+			Play.Tap(card + "startButtonObj");
+			Assert.True(Play.Until(() => GameObject.Find(card + "closeColliderObj") == null));
+			Play.Tap(card + "pageItemContainer/cards/item1");
+			Assert.True(Play.Until(() => GameObject.Find(card + "battleState/name") != null));
+			Assert.Equal("遭遇矮人守卫, 击败他才能前进", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal("矮人守卫", Play.Label(card + "battleState/name"));
+			Assert.Equal("600", Play.Label(card + "battleState/forceLabel"));
+			// the rival's team: dwarf.startbattle, the PVP battle, dwarf.finbattle
+			Play.Tap(card + "battleState/btnFight");
+			SetTeam();
+			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/dwarf") != null));
+			Assert.Equal("矮人胜利", Play.Label("/BattleResultUi(Clone)/contentObj/dwarf"));
+			Assert.Equal(EDwarfFloorState.End, DwarfManager.msInst.GetFloorState(0));
+		}
+	}
+
+	[Fact]
+	public void DwarfJumpsWithAKeyToTheBoxFloorAndOpensIt()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnDwarf");
+			string card = Ui + "DwarfUI(Clone)/cardUi/";
+			Assert.True(Play.Until(() => Play.Label(card + "keyNumberLabel") == "2/3"));
+			// dwarf.jump spends a key; the next floor is the box floor
+			Play.Tap(card + "jumpButtonObj");
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
+			Assert.True(Play.Until(() => GameObject.Find(card + "boxState/btnOpenBox") != null));
+			Assert.Equal("1/3", Play.Label(card + "keyNumberLabel"));
+			Play.Tap(card + "boxState/btnOpenBox");
+			Assert.True(Play.Until(() => GameObject.Find(card + "dwarfAnimUI/dwarfBoxItem/closeItemObj") != null));
+			Assert.Equal("3", Play.Label(card + "dwarfAnimUI/dwarfBoxItem/item0/numLabel"));
+			Assert.Equal(3, BagManager.msInst.GetItemById(5000502).num);
 		}
 	}
 
