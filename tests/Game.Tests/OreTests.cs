@@ -192,7 +192,7 @@ public class OreTests
 	}
 
 	[Fact]
-	public void DwarfJumpsWithAKeyToTheBoxFloorAndOpensIt()
+	public void DwarfJumpsWithAKeyToTheBoxFloorOpensItAndExchangesItsCoins()
 	{
 		using (Play play = new Play())
 		{
@@ -209,6 +209,71 @@ public class OreTests
 			Assert.True(Play.Until(() => GameObject.Find(card + "dwarfAnimUI/dwarfBoxItem/closeItemObj") != null));
 			Assert.Equal("3", Play.Label(card + "dwarfAnimUI/dwarfBoxItem/item0/numLabel"));
 			Assert.Equal(3, BagManager.msInst.GetItemById(5000502).num);
+			// the box gave 40 dwarf coins (6000007): the shop's 矮人宝石 for 30 (dwarf.exchange)
+			Play.Tap(Ui + "DwarfUI(Clone)/btnShop");
+			string cell = Ui + "DwarfUI(Clone)/shopObj/itemContainer/gridView/content/cellTempObj(Clone)";
+			Assert.True(Play.Until(() => GameObject.Find(cell) != null));
+			Play.Tap(cell);
+			Play.Tap(Ui + "DwarfUI(Clone)/shopObj/exchangeObj/btnBuy");
+			Assert.True(Play.Until(() => BagManager.msInst.GetDwarfNum() == 10));
+			Assert.Equal("购买成功: 矮人宝石x1", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+		}
+	}
+
+	[Fact]
+	public void IsletOpensTheBoxOfAWonLevelAndExchangesItsTokens()
+	{
+		using (Play play = new Play())
+		{
+			// account 8: role 8 has won the islet's first level, its box is next
+			play.Login("8");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null));
+			PlayerLoop.RunFrames(20, 0.05f);
+			Play.Tap("/Main/sclContent/content/btnIslet");
+			string islet = Ui + "IsletUI(Clone)/";
+			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
+			Play.Tap(islet + "mainObj/itemContainer/gridView/content/cellTempObj(Clone)");
+			string box = islet + "isletLevel/pageItemContainer/levels/item1/";
+			Play.Tap(box + "unlockObject");
+			Assert.True(Play.Until(() => GameObject.Find(box + "openObject") != null));
+			Assert.Equal("获得奖励", Play.Label("/UiTransmit(Clone)/Alert/showItemsUi/descObj"));
+			Assert.Equal("12", Play.Label(islet + "isletLevel/pointLabel"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetIsletTokenNum() == 30));
+			// the shop: 猎龙宝箱 for 20 tokens (islet.exchange)
+			Play.Tap(islet + "isletLevel/btnBack");
+			Play.Tap(islet + "mainObj/btnShop");
+			string cell = islet + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)";
+			Assert.True(Play.Until(() => GameObject.Find(cell) != null));
+			Play.Tap(cell);
+			Assert.Equal("猎龙宝箱", Play.Label(islet + "shopObj/exchangeObj/infoUi/nameObj"));
+			Assert.Equal("[FFFFFF]20", Play.Label(islet + "shopObj/exchangeObj/priceObj"));
+			Play.Tap(islet + "shopObj/exchangeObj/btnBuy");
+			Assert.True(Play.Until(() => BagManager.msInst.GetIsletTokenNum() == 10));
+			Assert.Equal("购买成功: 猎龙宝箱x1", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+		}
+	}
+
+	[Fact]
+	public void ShopsSayWhenTheTokensAreShort()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/sclContent/content/btnIslet");
+			string islet = Ui + "IsletUI(Clone)/";
+			Play.Tap(islet + "mainObj/btnShop");
+			Assert.True(Play.Until(() => GameObject.Find(islet + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)") != null));
+			Play.Tap(islet + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap(islet + "shopObj/exchangeObj/btnBuy");
+			Assert.Equal("猎龙币不足", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Tap(islet + "btnClose");
+			Play.Tap("/Main/sclContent/content/btnDwarf");
+			string dwarf = Ui + "DwarfUI(Clone)/";
+			Play.Tap(dwarf + "btnShop");
+			Assert.True(Play.Until(() => GameObject.Find(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)") != null));
+			Play.Tap(dwarf + "shopObj/itemContainer/gridView/content/cellTempObj(Clone)");
+			Play.Tap(dwarf + "shopObj/exchangeObj/btnBuy");
+			Assert.Equal("矮人币不足", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 		}
 	}
 
