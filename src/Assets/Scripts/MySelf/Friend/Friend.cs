@@ -162,7 +162,7 @@ public class FriendLibrary
     {
         get
         {
-			return 1;
+			return ConfigMgr.Instance.RoleRole.configs[RoleManager.msInst.RoleInfo.level].friendmax;
         }
     }
 
