@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// The bag from the main screen: storage.get fills the four tabs; a cell shows its panel; a fragment short of its count can't fuse.
+// The bag from the main screen: storage.get fills the four tabs; a cell shows its panel; sell, a box's choice (its tips),
+// a fragment short of its count can't fuse, nor one short of gold (the alert offers the gold bags, used all).
 public class BagTests
 {
 	const string Bag = "/UiTransmit(Clone)/parentObject/BagUi(Clone)";
@@ -21,17 +22,37 @@ public class BagTests
 			play.ToMain();
 			Play.Tap("/Main/menuUi/objFeature/btnBag");
 			Assert.True(Play.Until(() => GameObject.Find(Bag) != null));
-			// props: the equipment box (sorted first and shown), the rename card, the vitality potion
-			Assert.Equal(3, Cells());
-			Assert.Equal("装备箱", Play.Label(Bag + "/propItemUi/infoUi/nameObj"));
+			// props: the usable ones by id downwards (秘银箱 shown), then the rename card
+			Assert.Equal(5, Cells());
+			Assert.Equal("秘银箱", Play.Label(Bag + "/propItemUi/infoUi/nameObj"));
 			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
 			Assert.Equal(2, Cells());
 			Assert.Equal("铁剑", Play.Label(Bag + "/equipItemUi/infoUi/nameObj"));
+			// a sword sells one at a time (storage.sell)
+			Play.Tap(Bag + "/equipItemUi/sellBtn");
+			Play.Tap(Bag + "/sellUi/maxBtn");
+			Assert.Equal("1/1", Play.Label(Bag + "/sellUi/numObj"));
+			Assert.Equal("100", Play.Label(Bag + "/sellUi/priceObj"));
+			Play.Tap(Bag + "/sellUi/sellBtn");
+			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 12100));
+			Assert.Equal("出售成功", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			// the box: its second choice pressed shows its tips, okBtn opens it with that one (storage.use)
+			Play.Tap(Bag + "/toggleBtnGroup/propTab");
+			Play.Tap(Bag + "/propItemUi/useBtn");
+			GameObject.Find(Bag + "/boxSelUi/itemContainer/gridView/content").GetComponentsInChildren<BaseItemUi>()[1].GetComponent<tk2dUIItem>().SimulateClick();
+			Assert.Equal("铁盔", Play.Label("/ItemTipsUi(Clone)/topObj/nameObj"));
+			Play.Tap(Bag + "/boxSelUi/okBtn");
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(2000003) != null && BagManager.msInst.GetItemById(2000003).num == 1));
+			PlayerLoop.RunFrames(5, 0.05f);
+			Assert.Equal("获得铁盔", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal("钱袋", Play.Label(Bag + "/propItemUi/infoUi/nameObj"));
+			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
+			Assert.Equal(3, Cells());
 			Play.Tap(Bag + "/toggleBtnGroup/runeTab");
 			Assert.Equal("力量符文", Play.Label(Bag + "/runeItemUi/infoUi/nameObj"));
 			// fragments: 战靴碎片 6/5 can fuse and comes first; fusing it (storage.fuse, itemchange) leaves one and adds the boots
 			Play.Tap(Bag + "/toggleBtnGroup/fragmentTab");
-			Assert.Equal(2, Cells());
+			Assert.Equal(3, Cells());
 			Assert.Equal("战靴碎片", Play.Label(Bag + "/fragmentUi/infoUi/nameObj"));
 			Play.Tap(Bag + "/fragmentUi/fuseBtn");
 			Assert.Equal("6/5", Play.Label(Bag + "/fuseUi/numObj"));
@@ -45,8 +66,15 @@ public class BagTests
 			Play.Tap(Bag + "/fuseUi/fuseBtn");
 			Assert.EndsWith("数量不足, 无法合成", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Play.Tap(Bag + "/fuseUi/closeBtn");
+			// 秘银甲碎片 (2/2, now first) needs 20000 gold: the alert offers the three gold bags, and uses them all
+			GameObject.Find(Bag + "/itemContainer/gridView/content").GetComponentsInChildren<BagItemUi>()[0].GetComponent<tk2dUIItem>().SimulateClick();
+			Play.Tap(Bag + "/fragmentUi/fuseBtn");
+			Play.Tap(Bag + "/fuseUi/fuseBtn");
+			Assert.Equal("金币不足, 使用下列物品可获得[-][FBC912]1500[-]金币", Play.Label("/UiTransmit(Clone)/Alert/useItemAlertUi/descObj"));
+			Play.Tap("/UiTransmit(Clone)/Alert/useItemAlertUi/btnsObj/confirmBtn");
+			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 13500));
 			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
-			Assert.Equal(3, Cells());
+			Assert.Equal(4, Cells());
 		}
 	}
 }
