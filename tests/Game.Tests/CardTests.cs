@@ -54,6 +54,32 @@ public class CardTests
 		}
 	}
 
+	// Evolution: 剑士 without six equipments is refused (100113); 骑士, all six on, evolves (hero.stageup) to its top stage (100145)
+	[Fact]
+	public void EvolutionNeedsSixEquipmentsUpToTheTopStage()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnCard");
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
+			Cell("剑士").GetComponent<tk2dUIItem>().SimulateClick();
+			PlayerLoop.RunFrames(5, 0.05f);
+			Play.Tap(Main + "/evoBtn");
+			Assert.Equal("装备未穿齐, 无法进阶", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Play.Tap(Hero + "/nextHeroClick");
+			Assert.Equal("骑士+1", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
+			Play.Tap(Main + "/evoBtn");
+			Assert.True(Play.Until(() => ((BagCardItem)BagManager.msInst.CardLibrary.GetItemById(1000004)).evo == 3));
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardDetailObj/evoUpUi") != null));
+			Assert.Equal("骑士+2", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
+			Play.Tap(Hero + "/cardDetailObj/evoUpUi/closeBtn");
+			Play.Tap(Main + "/evoBtn");
+			PlayerLoop.RunFrames(2, 0.05f);
+			Assert.Equal("已进阶到最高阶段", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+		}
+	}
+
 	// The profile's head: modifyIconBtn lists the bag's heroes (cardIcon); a tapped one becomes the head (role.setpic)
 	[Fact]
 	public void ProfileHeadTakesATappedHero()

@@ -20,7 +20,7 @@ public class HeroTests
 			play.ToMain();
 			Play.Tap("/Main/menuUi/objFeature/btnCard");
 			Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
-			Assert.Equal(3, GameObject.Find(Grid).GetComponentsInChildren<HeroInfoUI>().Length);
+			Assert.Equal(4, GameObject.Find(Grid).GetComponentsInChildren<HeroInfoUI>().Length);
 			// 弓手: 12 fragments of the 10 it needs, so it can be made
 			Assert.True(Cell("弓手").summonObject.activeSelf);
 			Cell("弓手").GetComponent<tk2dUIItem>().SimulateClick();

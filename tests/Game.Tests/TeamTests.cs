@@ -31,8 +31,8 @@ public class TeamTests
 			Assert.Empty(Slots());
 			Play.Tap(Team + "/teamHero/setBtn");
 			Assert.Equal("队伍中至少需要一名英雄", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
-			// the second hero of the list joins alone and is set; the screen opened again shows that team
-			GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()[1].GetComponent<tk2dUIItem>().SimulateClick();
+			// 法师 of the list joins alone and is set; the screen opened again shows that team
+			new List<BagTeamInfoUI>(GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()).Find(c => c.heroIcon.CurrentSprite.name == "head_1000002").GetComponent<tk2dUIItem>().SimulateClick();
 			Assert.Equal(new[] { "head_1000002" }, Slots());
 			Play.Tap(Team + "/teamHero/setBtn");
 			Assert.True(Play.Until(() => TeamManager.msInst.TeamCardLibrary.GetTeamCardItem(TeamType.Pve).Count == 1));
