@@ -30,7 +30,7 @@ public class MallTests
 			Play.Tap("/Main/menuUi/objFeature/btnMall");
 			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
 			Play.Tap(Mall + "/shopBtn");
-			Assert.Equal(4, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
+			Assert.Equal(6, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
 			Assert.Equal("20", Cell("小体力药").Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
 			TapCell("小体力药");
 			Assert.Equal("小体力药", Play.Label(Qty + "/lblName"));
@@ -107,6 +107,28 @@ public class MallTests
 			PlayerLoop.RunFrames(20, 0.05f);
 			Assert.Null(GameObject.Find(Alert + "/alertItem"));
 			Assert.Equal(300, BagManager.msInst.GetIngotNum());
+		}
+	}
+	[Fact]
+	public void AGiftOfTheStripIsTakenByItsLog()
+	{
+		using (Play play = new Play())
+		{
+			// account 6: its gift log (storage.giftlog) has 金币礼包 taken
+			play.Login("6");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
+				&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			Play.Tap("/Main/menuUi/objFeature/btnMall");
+			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			Play.Tap(Mall + "/shopBtn");
+			string strip = Mall + "/mallShopUi/mallGiftUi/gridView/contentContainer";
+			MallGiftCellUi[] gifts = Play.At<Transform>(strip).GetComponentsInChildren<MallGiftCellUi>();
+			Assert.Single(gifts);
+			Assert.Equal("超值礼包", gifts[0].nameTextMesh.text);
+			Assert.Equal("50", gifts[0].priceTextMesh.text);
+			Assert.True(gifts[0].btnBuy.SimulateClick());
+			Assert.True(Play.Until(() => BagManager.msInst.GetIngotNum() == 250));
+			Assert.Empty(Play.At<Transform>(strip).GetComponentsInChildren<MallGiftCellUi>());
 		}
 	}
 }

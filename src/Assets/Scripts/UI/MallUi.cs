@@ -12,6 +12,8 @@ public class MallUi : MonoBehaviour
 	
 	public MallShopUi mallShopUi;
 	
+	public MallGiftUi mallGiftUi;
+	
 	public CapsuleUi capsuleUi;
 	
 	public tk2dUIItem btnClose;
@@ -26,6 +28,7 @@ public class MallUi : MonoBehaviour
 	void Awake()
 	{
 		mallShopUi.actionDelegate = MallShopUiCallback;
+		mallGiftUi.actionDelegate = MallGiftUICallback;
 		capsuleUi.actionDelegate = CapsuleUiCallback;
 		shopBtn.OnClick += shopBtnClick;
 		heroBtn.OnClick += heroBtnClick;
@@ -34,6 +37,7 @@ public class MallUi : MonoBehaviour
 	void OnEnable()
 	{
 		RegisterEvents();
+		BagManager.msInst.RequestGiftLog();
 	}
 	
 	void OnDestroy()
@@ -339,6 +343,7 @@ public class MallUi : MonoBehaviour
 	void OnBagGetGiftEvent(object param)
 	{
 		Events.msInst.DispatchEvent( enumGameEvent.GE_Loading, false );
+		mallGiftUi.UpdateData();
 	}
 
 	void OnItemChangeEvent (object param)
