@@ -1,0 +1,71 @@
+using UnityEngine;
+using Xunit;
+
+// 账号 5 (服务器时间 09:59:45, 耐力和体力都是 0): 夺宝的时间窗口, 耐力/体力不足, 合成与免战
+public class DobkTests
+{
+	const string D = "/UiTransmit(Clone)/parentObject/Dobk(Clone)";
+	const string Less = "/UiTransmit(Clone)/Alert/lessUseOrBuyUi";
+
+	static void Login5(Play play)
+	{
+		play.Login("5");
+		Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
+			&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+		PlayerLoop.RunFrames(20, 0.05f);
+	}
+
+	static void CloseLess(string desc)
+	{
+		Assert.True(Play.Until(() => GameObject.Find(Less) != null));
+		Assert.Equal(desc, Play.Label(Less + "/mDesc"));
+		Play.Tap(Less + "/mCloseItem");
+	}
+
+	[Fact]
+	public void TooLittleStaminaOrVitalityAsksToBuyAndGrabbingWaitsForTen()
+	{
+		using (Play play = new Play())
+		{
+			Login5(play);
+			// 10 点前不能抢
+			Play.Tap("/Main/sclContent/content/btnDobk");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p1") != null));
+			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
+			Assert.True(Play.Until(() => ArenaTests.Shown("每天10:00后才能夺宝")));
+			Play.Tap(D + "/closeBtn");
+
+			// 竞技场挑战: 耐力不足
+			const string Sel = "/UiTransmit(Clone)/parentObject/PvpSelUi(Clone)";
+			Play.Tap("/Main/sclContent/content/menuBtnArena");
+			Assert.True(Play.Until(() => GameObject.Find(Sel + "/contentObj/arenaBtn") != null));
+			Play.Tap(Sel + "/contentObj/arenaBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Sel + "/arenaUi/arenaObj/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/backBtn") != null));
+			Play.Tap(Sel + "/arenaUi/arenaObj/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/backBtn");
+			CloseLess("耐力不足");
+			Play.Tap(Sel + "/arenaUi/closeBtn");
+			Play.Tap(Sel + "/contentObj/closeBtn");
+
+			// 盗贼: 体力不足
+			const string T = "/UiTransmit(Clone)/parentObject/Thief(Clone)";
+			Assert.True(Play.Until(() => GameObject.Find("/Main/sclContent/content/btnThief") != null));
+			Play.Tap("/Main/sclContent/content/btnThief");
+			Assert.True(Play.Until(() => GameObject.Find(T + "/itemContainer/gridView/content/cellTempObj(Clone)/battleBtn") != null));
+			PlayerLoop.RunFrames(2, 0.05f);
+			Play.Tap(T + "/itemContainer/gridView/content/cellTempObj(Clone)/battleBtn");
+			CloseLess("体力不足");
+			Play.Tap(T + "/closeBtn");
+
+			// 10 点后: 夺宝清单, 抢: 耐力不足
+			Assert.True(Play.Until(() => GameObject.Find("/Main/sclContent/content/btnDobk") != null));
+			Play.Tap("/Main/sclContent/content/btnDobk");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p1") != null));
+			System.Threading.Thread.Sleep(System.Math.Max(0, (int)(new System.DateTime(RoleManager.msInst.NowRealDateTime.Year, RoleManager.msInst.NowRealDateTime.Month,
+				RoleManager.msInst.NowRealDateTime.Day, 10, 0, 1) - RoleManager.msInst.NowRealDateTime).TotalMilliseconds));
+			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/dobkGrabUi/itemContainer/gridView/content/cellTempObj(Clone)/grabBtn") != null));
+			Play.Tap(D + "/dobkGrabUi/itemContainer/gridView/content/cellTempObj(Clone)/grabBtn");
+			CloseLess("耐力不足");
+		}
+	}
+}
