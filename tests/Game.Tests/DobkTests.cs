@@ -15,6 +15,17 @@ public class DobkTests
 		PlayerLoop.RunFrames(20, 0.05f);
 	}
 
+	// 夺宝界面里选名为 name 的物品
+	static void Select(string name)
+	{
+		const string Item = D + "/fragmentUi/fragmentItemUi/nameObj";
+		Assert.True(Play.Until(() => GameObject.Find(Item) != null));
+		Transform content = GameObject.Find(D + "/fragmentUi/fragmentList/gridView/content").transform;
+		for (int i = 0; i < content.childCount && Play.Label(Item) != name; i++)
+			if (content.GetChild(i).gameObject.activeSelf) Assert.True(content.GetChild(i).Find("backBtn").GetComponent<tk2dUIItem>().SimulateClick());
+		Assert.Equal(name, Play.Label(Item));
+	}
+
 	static void CloseLess(string desc)
 	{
 		Assert.True(Play.Until(() => GameObject.Find(Less) != null));
@@ -30,7 +41,7 @@ public class DobkTests
 			Login5(play);
 			// 10 点前不能抢
 			Play.Tap("/Main/sclContent/content/btnDobk");
-			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p1") != null));
+			Select("青铜宝箱");
 			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
 			Assert.True(Play.Until(() => ArenaTests.Shown("每天10:00后才能夺宝")));
 			Play.Tap(D + "/closeBtn");
@@ -59,13 +70,35 @@ public class DobkTests
 			// 10 点后: 夺宝清单, 抢: 耐力不足
 			Assert.True(Play.Until(() => GameObject.Find("/Main/sclContent/content/btnDobk") != null));
 			Play.Tap("/Main/sclContent/content/btnDobk");
-			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p1") != null));
+			Select("青铜宝箱");
 			System.Threading.Thread.Sleep(System.Math.Max(0, (int)(new System.DateTime(RoleManager.msInst.NowRealDateTime.Year, RoleManager.msInst.NowRealDateTime.Month,
 				RoleManager.msInst.NowRealDateTime.Day, 10, 0, 1) - RoleManager.msInst.NowRealDateTime).TotalMilliseconds));
 			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
 			Assert.True(Play.Until(() => GameObject.Find(D + "/dobkGrabUi/itemContainer/gridView/content/cellTempObj(Clone)/grabBtn") != null));
 			Play.Tap(D + "/dobkGrabUi/itemContainer/gridView/content/cellTempObj(Clone)/grabBtn");
 			CloseLess("耐力不足");
+		}
+	}
+
+	[Fact]
+	public void ComposesAFullSetAndProtectsItsFragments()
+	{
+		const string Item = D + "/fragmentUi/fragmentItemUi";
+		using (Play play = new Play())
+		{
+			Login5(play);
+			Play.Tap("/Main/sclContent/content/btnDobk");
+			// 疾风秘籍: 两张残页都有
+			Select("疾风秘籍");
+
+			// 免战: 有免战牌, 保护两小时
+			Play.Tap(Item + "/lockBtn");
+			Assert.True(Play.Until(() => ArenaTests.Shown("保护成功")));
+			Assert.Matches(@"^(02:00:00|01:59:\d\d)$", Play.Label(Item + "/lockObj"));
+
+			// 合成
+			Play.Tap(Item + "/composeBtn");
+			Assert.True(Play.Until(() => ArenaTests.Shown("获得 疾风秘籍x1")));
 		}
 	}
 }

@@ -106,6 +106,7 @@ public class DobkUi : MonoBehaviour
     {
         Events.msInst.AddEventListener(enumGameEvent.GE_DOBK_GRAB_GET, getGrabData, this);
         Events.msInst.AddEventListener(enumGameEvent.GE_ITEM_CHANGE, ItemChange, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_DOBK_GET, getData, this);
         Events.msInst.AddEventListener(enumGameEvent.GE_StChg, StChgRes, this);
         InvokeRepeating("ShowLeftTime", 0f, 1f);
         getData(null);
