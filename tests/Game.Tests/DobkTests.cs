@@ -101,4 +101,22 @@ public class DobkTests
 			Assert.True(Play.Until(() => ArenaTests.Shown("获得 疾风秘籍x1")));
 		}
 	}
+
+	[Fact]
+	public void FragmentScreenFusesAHeroFromItsFragments()
+	{
+		const string F = "/UiTransmit(Clone)/parentObject/Fragment(Clone)/itemContainer/gridView/content";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnFragment");
+			Assert.True(Play.Until(() => GameObject.Find(F + "/cellTempObj(Clone)") != null));
+			Transform archer = null;
+			foreach (Transform c in GameObject.Find(F).transform)
+				if (c.Find("nameObj").GetComponent<tk2dUILabel>().text == "弓手碎片") archer = c;
+			Assert.Contains("12/10", archer.Find("needObj").GetComponent<tk2dUILabel>().text);
+			Assert.True(archer.Find("fuseBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => ArenaTests.Shown("获得 弓手x1")));
+		}
+	}
 }

@@ -223,6 +223,10 @@ public class FragmentShowLibrary{
     public List<FragmentShowItem> FilterItemByConditions(List<EItemProfType> profs, List<EItemEvaluationType> evaluations, List<EItemStarType> stars){
         List<FragmentShowItem> items = new List<FragmentShowItem>();
         foreach (var item in mFragmentShowList){
+            //卡牌碎片按职业筛选
+            if (item.fuseType != (int)EItem.card || profs.Contains((EItemProfType)ConfigMgr.Instance.HeroHero.configs[item.fuseConfig.linkid].prof)){
+                items.Add(item);
+            }
         }
         return items;
     }
