@@ -119,4 +119,24 @@ public class DobkTests
 			Assert.True(Play.Until(() => ArenaTests.Shown("获得 弓手x1")));
 		}
 	}
+
+	[Fact]
+	public void TreasureRefreshesWithTokensThenGoldStopsAtTheVipLimit()
+	{
+		const string T = "/UiTransmit(Clone)/parentObject/Treasure(Clone)";
+		using (Play play = new Play())
+		{
+			Login5(play);
+			// 免费刷新要等 4 小时; 10 张刷新令: 用令刷新
+			Play.Tap("/Main/sclContent/content/btnTreasure");
+			Assert.True(Play.Until(() => GameObject.Find(T + "/tokenRefreshBtn") != null));
+			Assert.Null(GameObject.Find(T + "/freeRefreshBtn"));
+			Play.Tap(T + "/tokenRefreshBtn");
+			Assert.True(Play.Until(() => Play.Label(T + "/itemContainer/gridView/content/cellTempObj(Clone)/nameObj") == "中体力药"));
+			// 令用完: 金币刷新, VIP1 每天 0 次
+			Assert.True(Play.Until(() => GameObject.Find(T + "/goldRefreshBtn") != null));
+			Play.Tap(T + "/goldRefreshBtn");
+			Assert.True(Play.Until(() => ArenaTests.Shown("今日金币刷新次数已用完")));
+		}
+	}
 }
