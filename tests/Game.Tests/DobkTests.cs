@@ -71,10 +71,15 @@ public class DobkTests
 			Assert.True(Play.Until(() => GameObject.Find("/Main/sclContent/content/btnDobk") != null));
 			Play.Tap("/Main/sclContent/content/btnDobk");
 			Select("青铜宝箱");
-			System.Threading.Thread.Sleep(System.Math.Max(0, (int)(new System.DateTime(RoleManager.msInst.NowRealDateTime.Year, RoleManager.msInst.NowRealDateTime.Month,
-				RoleManager.msInst.NowRealDateTime.Day, 10, 0, 1) - RoleManager.msInst.NowRealDateTime).TotalMilliseconds));
-			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
-			Assert.True(Play.Until(() => GameObject.Find(D + "/dobkGrabUi/itemContainer/gridView/content/cellTempObj(Clone)/grabBtn") != null));
+			// 等到 10 点 (真实时间), 再点缺的碎片
+			const string Grab = D + "/dobkGrabUi/itemContainer/gridView/content/cellTempObj(Clone)/grabBtn";
+			for (int i = 0; i < 40 && GameObject.Find(Grab) == null; i++)
+			{
+				System.Threading.Thread.Sleep(1000);
+				Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
+				Play.Until(() => GameObject.Find(Grab) != null || ArenaTests.Shown("每天10:00后才能夺宝"));
+			}
+			Assert.True(Play.Until(() => GameObject.Find(Grab) != null));
 			Play.Tap(D + "/dobkGrabUi/itemContainer/gridView/content/cellTempObj(Clone)/grabBtn");
 			CloseLess("耐力不足");
 		}
