@@ -52,7 +52,7 @@ public class MallPayInfo : MonoBehaviour
             this.curVipObj.gameObject.SetActive(false);
         }
 
-        if (mVip < ConfigMgr.Instance.VipVip.configs.Count)
+        if (ConfigMgr.Instance.VipVip.configs.ContainsKey(mVip + 1))// Vip_vip 从0级起
         {
             if (maxVipObj != null)
             {

@@ -52,7 +52,7 @@ public class MallVIPUi : MonoBehaviour
 	
 	void nextBtnClick()
 	{
-		if(vipIndex <  ConfigMgr.Instance.VipVip.configs.Count )
+		if(ConfigMgr.Instance.VipVip.configs.ContainsKey(vipIndex + 1))// Vip_vip 从0级起
 			vipIndex ++ ;
 		ShowData();
 	}
@@ -70,7 +70,7 @@ public class MallVIPUi : MonoBehaviour
 			preVipObj.text = (vipIndex - 1).ToString();
 		}
 
-		if( vipIndex < ConfigMgr.Instance.VipVip.configs.Count )
+		if( ConfigMgr.Instance.VipVip.configs.ContainsKey(vipIndex + 1) )
 		{
 			nextBtn.gameObject.SetActive(true);
 			nextVipObj.text = (vipIndex+1).ToString();
