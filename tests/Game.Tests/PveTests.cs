@@ -123,4 +123,60 @@ public class PveTests
 			Assert.NotNull(GameObject.Find(Chapter + "/rewardPreview"));
 		}
 	}
+	// 账号 5 (体力 0): 开始 → 体力不足, 买或用药
+	[Fact]
+	public void TooLittleVitalityAsksToBuyBeforeTheTeam()
+	{
+		using (Play play = new Play())
+		{
+			play.Login("5");
+			Assert.True(Play.Until(() => GameObject.Find("/Main/profileUi") != null && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			Play.Tap("/Main/sclContent/content/btnPve");
+			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
+			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/beginObj");
+			Assert.Equal("体力不足", Play.Label("/UiTransmit(Clone)/Alert/lessUseOrBuyUi/mDesc"));
+			Assert.Null(GameObject.Find("/TeamMainUI(Clone)"));
+		}
+	}
+
+	// 章节里亮着的副本宝箱 (格子按刷新重排, 取显示着 boxBtn 的那格)
+	static Transform BoxBtn()
+	{
+		foreach (Transform c in GameObject.Find(Chapter + "/curChapterItemUi/instanceContainer/gridView/content").transform)
+			if (c.gameObject.activeSelf && c.Find("boxBtn").gameObject.activeSelf) return c.Find("boxBtn");
+		return null;
+	}
+
+	// 账号 10: 10001-10003 三星, 10001 今日次数用完; 10001 花元宝重置次数, 副本宝箱 10004 开一次
+	[Fact]
+	public void SpentTriesAreBoughtAndTheInstanceBoxOpensOnce()
+	{
+		using (Play play = new Play())
+		{
+			play.Login("10");
+			Assert.True(Play.Until(() => GameObject.Find("/Main/profileUi") != null && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			Play.Tap("/Main/sclContent/content/btnPve");
+			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
+			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			Assert.Equal("0/5", Play.Label(Chapter + "/instanceDetailUi/battleObj"));
+			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/beginObj");
+			Assert.Equal("今日次数已用完, 是否花费20元宝重置次数?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
+			Assert.True(Play.Until(() => Play.Label(Chapter + "/instanceDetailUi/battleObj") == "5/5"));
+			Assert.True(ArenaTests.Shown("次数已重置"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetSpcialItemById(EItemSpecialId.Ingot).num == 280));
+
+			// 宝箱 10004 (10003 已胜): pve.openInsBox, 扣 6 体力; 开过后再点不再请求
+			int vitality = RoleManager.msInst.RoleInfo.vitality;
+			Assert.True(BoxBtn().Find("boxCanOpenObj").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => ArenaTests.Shown("消耗体力6, 获得 元宝x20,森林药草x1")));
+			Assert.True(Play.Until(() => BoxBtn().Find("boxOpenedObj").gameObject.activeSelf));
+			Assert.False(BoxBtn().Find("boxCanOpenObj").gameObject.activeSelf);
+			Assert.Equal(vitality - 6, RoleManager.msInst.RoleInfo.vitality);
+			Assert.True(BoxBtn().Find("boxOpenedObj").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.Equal(0, Network.msInst.ReqQueue.RequestingMsgs.Count);
+			Assert.Equal(vitality - 6, RoleManager.msInst.RoleInfo.vitality);
+		}
+	}
 }
