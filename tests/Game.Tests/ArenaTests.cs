@@ -70,9 +70,7 @@ public class ArenaTests
 			// 挑战寒星: 组队, PVP 战斗, 结果
 			Play.Tap(Sel + "/arenaUi/closeBtn");
 			Play.Tap(Arena + "/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/backBtn");
-			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Play.SetTeam();
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 		}
@@ -126,9 +124,7 @@ public class ArenaTests
 
 			// 抢铁壁: 组队, PVP 战斗, 结果
 			Assert.True(rival.Find("grabBtn").GetComponent<tk2dUIItem>().SimulateClick());
-			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Play.SetTeam();
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 		}
@@ -158,8 +154,7 @@ public class ArenaTests
 			Assert.True(other.Find("battleBtn").GetComponent<tk2dUIItem>().SimulateClick());
 			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/passCondition/confirmBtn") != null));
 			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Play.SetTeam();
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 
@@ -194,9 +189,7 @@ public class ArenaTests
 			Assert.Equal("15", Play.Label(C + "/playerScoreObj"));
 
 			Play.Tap(C + "/team1/attackBtn");
-			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Play.SetTeam();
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/credits") != null));
 		}

@@ -153,8 +153,7 @@ public class OreTests
 			Assert.Equal("10", Play.Label(islet + "isletLevel/pointLabel"));
 			Play.Tap(islet + "isletLevel/pageItemContainer/levels/item0");
 			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
-			Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+			Play.SetTeam();
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
 			Assert.Equal(EBattleType.Islet, PveManager.msInst.GetBattleType());
 			// the fight runs on the player loop to its end; islet.finbattle answers and the result shows
@@ -184,7 +183,7 @@ public class OreTests
 			Assert.Equal("600", Play.Label(card + "battleState/forceLabel"));
 			// the rival's team: dwarf.startbattle, the PVP battle, dwarf.finbattle
 			Play.Tap(card + "battleState/btnFight");
-			SetTeam();
+			Play.SetTeam();
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/dwarf") != null));
 			Assert.Equal("矮人胜利", Play.Label("/BattleResultUi(Clone)/contentObj/dwarf"));
 			Assert.Equal(EDwarfFloorState.End, DwarfManager.msInst.GetFloorState(0));
@@ -277,13 +276,6 @@ public class OreTests
 		}
 	}
 
-	// 出战: the team screen opens for the picked hero, then team.set_ore and ore.startproduce
-	static void SetTeam()
-	{
-		Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
-		Play.Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
-	}
-
 	[Fact]
 	public void OreProducesInACaveWithATeam()
 	{
@@ -294,7 +286,7 @@ public class OreTests
 			string ore = Ui + "OreMainUI(Clone)/oreObject/itemContainer/gridView/content";
 			Assert.True(Play.Until(() => OreManager.msInst.OreLib.CavesList.Count == 2));
 			Play.Tap(ore + "/cellTempObj(Clone)/btnProduce");
-			SetTeam();
+			Play.SetTeam();
 			Assert.True(Play.Until(() => OreManager.msInst.OreLib.CavesList[0].force == 1500));
 			Assert.Equal("产量较高,每小时5760金币", Shown(ore, "efficiencyLabel"));
 		}
@@ -312,7 +304,7 @@ public class OreTests
 			string snatch = ore + "snatchObject/itemContainer/gridView/content/cellTempObj(Clone)/btnSnatch";
 			Assert.True(Play.Until(() => GameObject.Find(snatch) != null));
 			Play.Tap(snatch);
-			SetTeam();
+			Play.SetTeam();
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
 			// ore.startBattle, the PVP battle on the player loop, ore.finBattle
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/ore") != null));

@@ -62,6 +62,14 @@ public sealed class Play : IDisposable
 		return At<tk2dUILabel>(path).text;
 	}
 
+	// The team screen a fight opens: the list's first hero joins, then 出战 (team.set and the fight's own request)
+	public static void SetTeam()
+	{
+		Assert.True(Until(() => GameObject.Find("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn") != null));
+		Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer/gridView/content/cellTempObj(Clone)");
+		Tap("/TeamMainUI(Clone)/bagTeam/teamHero/setBtn");
+	}
+
 	// The login screen: type the account, log in, enter the server the list offers
 	public void Login(string account)
 	{
