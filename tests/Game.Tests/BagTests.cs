@@ -23,7 +23,7 @@ public class BagTests
 			Play.Tap("/Main/menuUi/objFeature/btnBag");
 			Assert.True(Play.Until(() => GameObject.Find(Bag) != null));
 			// props: the usable ones by id downwards (秘银箱 shown), then the rename card
-			Assert.Equal(5, Cells());
+			Assert.Equal(6, Cells());
 			Assert.Equal("秘银箱", Play.Label(Bag + "/propItemUi/infoUi/nameObj"));
 			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
 			Assert.Equal(2, Cells());

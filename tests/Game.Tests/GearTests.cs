@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// A hero's gear on its detail: the bag's rune goes into 剑士's first rune slot (hero.mountrune) and is strengthened with rune
+// essence (rune.strength).
+public class GearTests
+{
+	const string Hero = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)";
+	const string Detail = Hero + "/cardDetailObj";
+	const string Rune = Detail + "/cardRuneSlotUI";
+
+	static void OpenHero(Play play, string name)
+	{
+		play.ToMain();
+		Play.Tap("/Main/menuUi/objFeature/btnCard");
+		Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
+		new List<HeroInfoUI>(GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content").GetComponentsInChildren<HeroInfoUI>()).Find(c => c.heroName.text == name).GetComponent<tk2dUIItem>().SimulateClick();
+		PlayerLoop.RunFrames(5, 0.05f);
+	}
+
+	[Fact]
+	public void RuneIsMountedAndStrengthened()
+	{
+		using (Play play = new Play())
+		{
+			OpenHero(play, "剑士");
+			Play.Tap(Detail + "/mainUi/toggleGroup/runeTab");
+			string slot = Detail + "/mainUi/slotRuneUi/slotItemContainer/slot0";
+			Assert.NotNull(GameObject.Find(slot + "/canEquipObj"));
+			Assert.NotNull(GameObject.Find(Detail + "/mainUi/slotRuneUi/slotItemContainer/slot2/notOpenObj"));
+			Play.Tap(slot);
+			Assert.Equal("力量符文", Play.Label(Rune + "/bagRuneListObj/gridViewItemContainer/gridView/content/cellTempObj(Clone)/runeNameLabel"));
+			Play.Tap(Rune + "/mountedRuneObj/mountBtn");
+			Assert.True(Play.Until(() => GameObject.Find(slot + "/equipedObj") != null));
+			Assert.Equal("符文装配成功", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Null(GameObject.Find(Rune));
+			// the mounted rune: strengthen it with one rune essence (100 exp: level 1)
+			Play.Tap(slot);
+			Assert.Equal("等级: 0/5", Play.Label(Rune + "/baseItemInfoUI/numObj"));
+			Play.Tap(Rune + "/chooseRuneStateObj/strengthBtn");
+			Play.Tap(Rune + "/runeStrengthUI/itemContainer/gridView/content/cellTempObj(Clone)");
+			Assert.EndsWith("5000", Play.Label(Rune + "/runeStrengthUI/priceLabel"));
+			Play.Tap(Rune + "/runeStrengthUI/strengthBtn");
+			Assert.True(Play.Until(() => Play.Label(Rune + "/baseItemInfoUI/numObj") == "等级: 1/5"));
+			Assert.Equal("符文强化成功", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 7000));
+		}
+	}
+}
