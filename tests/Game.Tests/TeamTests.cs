@@ -42,4 +42,22 @@ public class TeamTests
 			Assert.Equal(new[] { "head_1000002" }, Slots());
 		}
 	}
+
+	// Account 9, level 2: two slots (Role_role), both taken; a third hero of the list is refused (100117)
+	[Fact]
+	public void FullTeamRefusesAThirdHero()
+	{
+		using (Play play = new Play())
+		{
+			play.Login("9");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
+				&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			Play.Tap("/Main/menuUi/objFeature/btnTeam");
+			Assert.True(Play.Until(() => GameObject.Find(Team) != null));
+			Assert.Equal(new[] { "head_1000001", "head_1000002" }, Slots());
+			new List<BagTeamInfoUI>(GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()).Find(c => c.heroIcon.CurrentSprite.name == "head_1000003").GetComponent<tk2dUIItem>().SimulateClick();
+			Assert.Equal("队伍已满", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal(2, Slots().Count);
+		}
+	}
 }
