@@ -47,4 +47,25 @@ public class GearTests
 			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 7000));
 		}
 	}
+
+	// The hero check after a team is set (storage.get_hero): 剑士's star from hero.starup agrees, so nothing is reported (hero.fraud)
+	[Fact]
+	public void HeroCheckAgreesAfterAStarUp()
+	{
+		using (Play play = new Play())
+		{
+			OpenHero(play, "剑士");
+			Play.Tap(Detail + "/mainUi/starUpBtn");
+			Assert.True(Play.Until(() => ((BagCardItem)BagManager.msInst.CardLibrary.GetItemById(1000001)).Star == 2));
+			Play.Tap(Detail + "/starUpUi/closeBtn");
+			Play.Tap(Detail + "/btnClose");
+			Play.Tap(Hero + "/closeItem");
+			Play.Tap("/Main/menuUi/objFeature/btnTeam");
+			Play.Tap("/UiTransmit(Clone)/parentObject/Team(Clone)/bagTeam/teamHero/setBtn");
+			Assert.True(Play.Until(() => TeamManager.msInst.TeamCardLibrary.GetTeamCardItem(TeamType.Pve).Count == 2 && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			PlayerLoop.RunFrames(5, 0.05f);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Null(GameObject.Find("/UiTransmit(Clone)/Alert/alertItem"));
+		}
+	}
 }
