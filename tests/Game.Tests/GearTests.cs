@@ -68,4 +68,26 @@ public class GearTests
 			Assert.Null(GameObject.Find("/UiTransmit(Clone)/Alert/alertItem"));
 		}
 	}
+
+	// The detail's skills (Hero_stage's skills named by Skill_skill) and the jump of its soul crystals (ItemJumpUI, Jump_jump)
+	[Fact]
+	public void DetailListsSkillsAndJumpsToAMaterial()
+	{
+		using (Play play = new Play())
+		{
+			OpenHero(play, "剑士");
+			Play.Tap(Detail + "/skillBtn");
+			List<string> names = new List<HeroSkillInfoUI>(GameObject.Find(Detail + "/skillUi/gridViewItemContainer/gridView/content").GetComponentsInChildren<HeroSkillInfoUI>()).ConvertAll(c => System.Text.RegularExpressions.Regex.Replace(c.nameLabel.text, @"\[[0-9A-F]{6}\]", "")).FindAll(n => n != "");
+			// its stage's skill 10001, then its two evolutions
+			Assert.Equal(new[] { "斩击", "剑士+1", "剑士+2" }, names);
+			Play.Tap(Detail + "/skillRtnBtn");
+			Play.Tap(Detail + "/mainUi/expAddBtn");
+			const string Jump = "/UiTransmit(Clone)/parentObject/ItemJumpUI(Clone)";
+			Assert.Equal("(100/50)", Play.Label(Jump + "/itemNumber"));
+			Assert.Equal("灵魂结晶", Play.Label(Jump + "/itemName"));
+			Assert.Equal("通关副本和完成任务获得", Play.Label(Jump + "/itemDesc"));
+			Play.Tap(Jump + "/closeBtn");
+			Assert.Null(GameObject.Find(Jump));
+		}
+	}
 }

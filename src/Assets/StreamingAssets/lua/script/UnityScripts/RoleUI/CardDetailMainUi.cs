@@ -175,7 +175,7 @@ public class CardDetailMainUi : MonoBehaviour {
 	{
 		ItemJumpInfo info = new ItemJumpInfo ();
 		info.itemId = (int)mCardItem.StrengthenMaterialItem.item.id;
-		info.itemNum = cardFraNum;
+		info.itemNum = (int)mCardItem.StrengthenMaterialItem.item.num;
 		info.needCount = mCardItem.StrengthenMaterialItem.needCount;
 		UiTransmit.msInst.ShowJump (info);
 	}
