@@ -90,4 +90,28 @@ public class GearTests
 			Assert.Null(GameObject.Find(Jump));
 		}
 	}
+
+	// Enchant: 剑士's sword put on, then the bag's other sword spent on it (hero.ehat, 10 mana of 100)
+	[Fact]
+	public void EquippedSwordIsEnchanted()
+	{
+		using (Play play = new Play())
+		{
+			OpenHero(play, "剑士");
+			string item = Detail + "/cardEquipItemUi";
+			Play.Tap(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/backObj");
+			Play.Tap(item + "/equipBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/equipedObj") != null));
+			Play.Tap(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/backObj");
+			Play.Tap(item + "/manaBtn");
+			Assert.Equal("0/100", Play.Label(item + "/manaUi/expLabel"));
+			Play.Tap(item + "/manaUi/itemContainer/gridView/content/cellTempObj(Clone)");
+			Assert.EndsWith("500", Play.Label(item + "/manaUi/priceLabel"));
+			Play.Tap(item + "/manaUi/equipManaBtn");
+			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 11500));
+			PlayerLoop.RunFrames(5, 0.05f);
+			Assert.Equal("装备附魔成功", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			Assert.Equal("10/100", Play.Label(item + "/manaUi/expLabel"));
+		}
+	}
 }

@@ -31,6 +31,12 @@ public class EnchantListUI : StrengthItemExpUI
 		}
 	}
 	
+	void OnEnable()
+	{
+		Events.msInst.AddEventListener(enumGameEvent.GE_BAG_USE, OnUseItem, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_Ehat_Win, OnStrengthItemWin, this);
+	}
+
 	void OnDisable()
 	{
 		itemContainer.gridView.OnScroll -= OnContentScroll;
