@@ -114,4 +114,37 @@ public class GearTests
 			Assert.Equal("10/100", Play.Label(item + "/manaUi/expLabel"));
 		}
 	}
+
+	// Compose a slot's missing equipment: 项链 (Equip_fuse: 铁剑 + 战靴) in one go while 战靴 is still fragments (storage.fuse3),
+	// or 战靴 first from its fragments (storage.fuse), then 项链 from both (hero.equipfuse)
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void MissingEquipmentIsComposed(bool bootsFirst)
+	{
+		using (Play play = new Play())
+		{
+			OpenHero(play, "剑士");
+			string item = Detail + "/cardEquipItemUi", content = item + "/composeUi/contentUi";
+			string slots = Detail + "/mainUi/slotEquipUi/slotItemContainer/";
+			if (bootsFirst)
+			{
+				Play.Tap(slots + "slot4/backObj");
+				Play.Tap(item + "/composeBtn");
+				Assert.Equal("100", Play.Label(content + "/moneyObj"));
+				Play.Tap(content + "/composeBtn");
+				Assert.True(Play.Until(() => BagManager.msInst.GetItemById(2000005) != null && BagManager.msInst.GetItemById(2000005).num == 1));
+				Assert.True(Play.Until(() => GameObject.Find(item + "/composeUi") == null));
+			}
+			Play.Tap(slots + "slot5/backObj");
+			Assert.Equal("项链", Play.Label(item + "/nameObj"));
+			Play.Tap(item + "/composeBtn");
+			Assert.Equal("500", Play.Label(content + "/moneyObj"));
+			Play.Tap(content + (bootsFirst ? "/composeBtn" : "/composeOneKeyBtn"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(2000006) != null && BagManager.msInst.GetItemById(2000006).num == 1));
+			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 11400));
+			Assert.True(Play.Until(() => GameObject.Find(item + "/composeUi") == null));
+			Assert.NotNull(GameObject.Find(item + "/equipBtn"));
+		}
+	}
 }
