@@ -145,12 +145,22 @@ namespace UnityEngine
                 foreach (GameObject go in sScene)
                     if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
                     {
-                        Transform t = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
+                        Transform t = parts.Length > 1 ? ActiveAt(go.transform, parts[1].Split('/'), 0) : go.transform;
                         if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
                     }
                 return null;
             }
             return sScene.Find(go => go.name == name && go.activeInHierarchy);
+        }
+
+        // the path's first active object (as Unity's Find, an inactive one of the same name earlier doesn't hide it)
+        static Transform ActiveAt(Transform t, string[] parts, int i)
+        {
+            if (i == parts.Length) return t;
+            if (parts[i].Length == 0) return ActiveAt(t, parts, i + 1);
+            foreach (Transform c in t.mChildren)
+                if (c.name == parts[i] && c.gameObject.activeSelf && ActiveAt(c, parts, i + 1) is Transform r) return r;
+            return null;
         }
 
         internal override void DestroyNow()
