@@ -91,6 +91,13 @@ public sealed class Play : IDisposable
 
 	public void Dispose()
 	{
+		// the game's connections close first, so no late answer or disconnect reaches the next test's game
+		if (Network.msInst != null)
+		{
+			Network.msInst.DisConnectLoginSrv();
+			Network.msInst.DisConnectDirSrv();
+			Network.msInst.DisConnectLogicSrv();
+		}
 		PlayerLoop.Reset();
 		Srv.Stop();
 		Application.persistentDataPath = null;
