@@ -2,7 +2,7 @@
 // (login and directory on the login port, logic on the logic port) are answered by cmd from answers.json, framed with
 // the game's own MsgHeadSerializer, SecurityUtility and ObjectPacker; the update port serves the files of update/ over HTTP.
 // Answers: key "cmd@<player id of the connection's first message>", then "cmd#<the request's data.id>", before "cmd"; an object (the response) or an array
-// (the response then pushes). "$path" takes the request's value there ("$srv.host", "$srv.login_port", "$srv.logic_port",
+// of messages sent in its order: the response (no cmd of its own) and pushes (each naming its cmd). "$path" takes the request's value there ("$srv.host", "$srv.login_port", "$srv.logic_port",
 // "$srv.update_port": this server's own); "set": { key: answer } replaces those answers, resolved against this request.
 // JSON integers are sent as integers (fit int and float fields), numbers with a point as doubles (float fields only).
 using System;
@@ -155,12 +155,13 @@ public class GameServer : IDisposable
 				msgs.Add(new Dictionary<string, object> { ["errno"] = 1L });
 			}
 		}
-		for (int i = 0; i < msgs.Count; i++)
+		foreach (Dictionary<string, object> msg in msgs)
 		{
-			msgs[i].TryAdd("cmd", cmd);
-			msgs[i].TryAdd("errno", 0L);
-			if (i == 0) msgs[i]["seq"] = req.TryGetValue("seq", out object seq) ? seq : 0L;
-			else msgs[i].TryAdd("seq", 0L);
+			// the response: the message that names no cmd of its own (a push names its cmd), sent where the array puts it
+			bool response = msg.TryAdd("cmd", cmd) || (msg["cmd"] as string) == cmd;
+			msg.TryAdd("errno", 0L);
+			if (response) msg["seq"] = req.TryGetValue("seq", out object seq) ? seq : 0L;
+			else msg.TryAdd("seq", 0L);
 		}
 		return msgs;
 	}
