@@ -31,7 +31,7 @@ public class FragmentShowUi : MonoBehaviour{
     }
 
     void OnEnable(){
-        InitFilterData();
+        if (null == mFiltedProfs) InitFilterData(); // 从筛选界面回来时保留筛选条件
 
         btnGroup.SelectedIndex = 0;
         mIndex = -1;
