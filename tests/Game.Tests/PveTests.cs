@@ -179,4 +179,29 @@ public class PveTests
 			Assert.Equal(vitality - 6, RoleManager.msInst.RoleInfo.vitality);
 		}
 	}
+
+	// 账号 10: 第一关 10001 的探索 (Chapter_search): PVE.search 扣 3 体力, 次数 3/3 → 2/3
+	[Fact]
+	public void ExploreOfTheFirstInstanceSpendsVitalityAndATry()
+	{
+		const string Explore = Chapter + "/exploreUi";
+		using (Play play = new Play())
+		{
+			play.Login("10");
+			Assert.True(Play.Until(() => GameObject.Find("/Main/profileUi") != null && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			Play.Tap("/Main/sclContent/content/btnPve");
+			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
+			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/exploreObj");
+			Assert.Equal("探索 林间小道", Play.Label(Explore + "/nameObj"));
+			Assert.Equal("3", Play.Label(Explore + "/powerObj"));
+			Assert.Equal("3/3", Play.Label(Explore + "/leftTimeObj"));
+			Assert.Equal("森林药草", Play.Label(Explore + "/itemContainer" + Cell + "/nameLabel"));
+			int vitality = RoleManager.msInst.RoleInfo.vitality;
+			Play.Tap(Explore + "/exploreBtn");
+			Assert.True(Play.Until(() => Play.Label(Explore + "/leftTimeObj") == "2/3"));
+			Assert.Equal(vitality - 3, RoleManager.msInst.RoleInfo.vitality);
+			Assert.True(Play.Until(() => GameObject.Find(Explore + "/rightObj").transform.localPosition.x == 400));
+		}
+	}
 }

@@ -12,6 +12,7 @@ public class InstanceJumpUI : MonoBehaviour
     public GameObject  cleanup10Obj;         //Cleanup buttons
     public GameObject cleanup10LockObj;
     public tk2dUILabel cleanup10TxtObj;
+    public ExploreUi exploreUi;              //探索
     #endregion
     
 	#region Local variables
@@ -126,6 +127,16 @@ public class InstanceJumpUI : MonoBehaviour
 				InstanceJumpUITutorialEx.OnItemClick (this);
             }
         }
+    }
+
+    private void OnExplore()
+    {
+        ChapterSearchConfig config;
+        if (!ConfigMgr.Instance.ChapterSearch.configs.TryGetValue(mItem.id, out config)) return;     // 此副本不能探索
+        ExploreItem item = new ExploreItem();
+        item.id = mItem.id;
+        item.leftTimes = config.times;
+        exploreUi.ShowData(item);
     }
 
     private void OnCleanup()
