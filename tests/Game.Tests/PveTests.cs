@@ -202,6 +202,17 @@ public class PveTests
 			Assert.True(Play.Until(() => Play.Label(Explore + "/leftTimeObj") == "2/3"));
 			Assert.Equal(vitality - 3, RoleManager.msInst.RoleInfo.vitality);
 			Assert.True(Play.Until(() => GameObject.Find(Explore + "/rightObj").transform.localPosition.x == 400));
+
+			// 次数用完: 没有探索令时先买一个 (storage.buy), 再用掉它 (PVE.addsearchtimes) 加一次
+			Play.Tap(Explore + "/exploreBtn");
+			Assert.True(Play.Until(() => Play.Label(Explore + "/leftTimeObj") == "1/3"));
+			Play.Tap(Explore + "/exploreBtn");
+			Assert.True(Play.Until(() => Play.Label(Explore + "/leftTimeObj") == "0/3"));
+			Play.Tap(Explore + "/exploreBtn");
+			Assert.StartsWith("今日探索次数已用完, 是否购买1个探索令", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
+			Assert.True(Play.Until(() => Play.Label(Explore + "/leftTimeObj") == "1/3"));
+			Assert.Equal(280, BagManager.msInst.GetSpcialItemById(EItemSpecialId.Ingot).num);
 		}
 	}
 }
