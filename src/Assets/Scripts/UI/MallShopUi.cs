@@ -93,7 +93,9 @@ public class MallShopUi : MonoBehaviour
 			cell = obj.GetComponent<MallShopCellUi>();
 			cell.actionDelegate = MallShopCellAction;
 		}
-		cell.SetUIData( list[row + col * 2]);
+		// 单数个时最后一格空着
+		cell.gameObject.SetActive(row + col * 2 < list.Count);
+		if (row + col * 2 < list.Count) cell.SetUIData( list[row + col * 2]);
 		return cell;
 	}
 	
