@@ -37,7 +37,9 @@ public class MainMarkTests
 			Assert.NotNull(GameObject.Find(MailMark));
 			Play.Tap(Scr + "Mail(Clone)/systemUi/detailUi/closeBtn");
 			Assert.True(Cell(list, "好友来信").GetComponent<tk2dUIItem>().SimulateClick());
-			Assert.True(Play.Until(() => GameObject.Find(MailMark) == null));
+			Assert.True(Play.Until(() => !MailManager.msInst.hasSystemNewMail));
+			// 邮件的好友页里还有晓月的申请: 红点还在
+			Assert.NotNull(GameObject.Find(MailMark));
 			Play.Tap(Scr + "Mail(Clone)/systemUi/detailUi/closeBtn");
 			Play.Tap(Scr + "Mail(Clone)/closeBtn");
 
@@ -47,7 +49,7 @@ public class MainMarkTests
 			Play.Tap(Scr + "Friend(Clone)/applyBtn");
 			Assert.True(Play.Until(() => Cells(applies).Length == 1));
 			Play.Tap(applies + "/" + Cells(applies)[0].name + "/cancelBtn");
-			Assert.True(Play.Until(() => GameObject.Find(FriendMark) == null));
+			Assert.True(Play.Until(() => GameObject.Find(FriendMark) == null && GameObject.Find(MailMark) == null));
 		}
 	}
 }

@@ -56,6 +56,24 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void MailFriendTabAcceptsTheRequest()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnMail");
+			Assert.True(Play.Until(() => GameObject.Find(Screens + "Mail(Clone)") != null));
+			Play.Tap(Screens + "Mail(Clone)/friendBtn");
+			// 登录时推来的晓月的申请
+			string list = Screens + "Mail(Clone)/friendUi/itemContainer/gridView/content";
+			Assert.Equal("晓月申请加你为好友", Text(Cells(list).Single(), "descObj"));
+			Play.Tap(list + "/" + Cells(list)[0].name + "/recvBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "已添加好友"));
+			Assert.Empty(Cells(list));
+		}
+	}
+
+	[Fact]
 	public void ChatLoadsTheHistorySendsWhatWasTypedAndInvitesASender()
 	{
 		using (Play play = new Play())

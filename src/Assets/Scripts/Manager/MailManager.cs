@@ -51,7 +51,7 @@ public class MailManager: MonoBehaviour{
 	public MailFriendLibrary MailFriend_ItemLibray
 	{
 		get{
-			return mMailFriend_ItemLibrary;
+			return FriendManager.msInst.FriendApply_Library;
 		}
 	}
 	public MailBattleLibrary MailBattle_ItemLibray
@@ -363,6 +363,7 @@ public class MailManager: MonoBehaviour{
 					}
 				}
 				Events.msInst.DispatchEvent(enumGameEvent.GE_Alert_Msg_String,Utility.GetFormatString(100048,null,mFriendCancelName));
+				Events.msInst.DispatchEvent(enumGameEvent.GE_Mail_Friend_Get,null);
 				Events.msInst.DispatchEvent(enumGameEvent.GE_Friend_Get,null);
 				Events.msInst.DispatchEvent(enumGameEvent.GE_Friend_State_Change,null);
 			}else {

@@ -4,6 +4,7 @@ public class MailUi : MonoBehaviour {
 
     public tk2dUIItem closeBtn;
     public MailSystemUi systemUi;
+    public MailFriendUi friendUi;
     //新手引导
     int UpdateIndex = 0;
     void Awake()
@@ -80,16 +81,19 @@ public class MailUi : MonoBehaviour {
     {
         state = 0;
         systemUi.Show();
+        friendUi.gameObject.SetActive(false);
     }
     void friendBtnClick()
     {
         state = 1;
         systemUi.gameObject.SetActive(false);
+        friendUi.Show();
     }
     void battleBtnClick()
     {
         state = 2;
         systemUi.gameObject.SetActive(false);
+        friendUi.gameObject.SetActive(false);
     }
     int state = 0;
     void closeBtnClick()
