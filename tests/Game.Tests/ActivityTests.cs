@@ -95,4 +95,25 @@ public class ActivityTests
 			Assert.False(Cells(days)[0].transform.Find("recvBtn").gameObject.activeSelf);
 		}
 	}
+
+	[Fact]
+	public void PayRewardTabAsksTheListAndClaimsACell()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnActivity");
+			Assert.True(Play.Until(() => GameObject.Find(Act + "bntGroup/payRewardBtn") != null));
+			Play.Tap(Act + "bntGroup/payRewardBtn");
+			// activity.get 的两个 id, 每格的名字和金额是第一版写死的空值
+			string list = Act + "panels/payRewardPanel/itemContainer/gridView/content";
+			Assert.True(Play.Until(() => GameObject.Find(list) != null && Cells(list).Length == 2));
+			Assert.Equal("0", Text(Cells(list)[0], "needPayObj"));
+			bool recv = false;
+			Events.msInst.AddEventListener(enumGameEvent.GE_Activity_PayRecv, p => recv = true);
+			Assert.True(Cells(list)[1].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => recv));
+			Assert.Equal(2, Cells(list).Length);
+		}
+	}
 }

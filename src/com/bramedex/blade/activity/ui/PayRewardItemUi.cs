@@ -38,7 +38,7 @@ public class PayRewardItemUi : BaseItem {
 			nameObj.text = mItem.name;
 			payObj.text = mItem.pay.ToString();
 			needPayObj.text = mItem.needPay.ToString();
-			Utility.SetUIItemState(recvBtn,mItem.canRecv);
+			Utility.SetUIItemState(recvBtn,!mItem.canRecv);
 		}
 	}
 }

@@ -8,6 +8,7 @@ public class PayRewardUi : MonoBehaviour {
 		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_PayRecv,getData,this);
 		Events.msInst.AddEventListener(enumGameEvent.GE_Activity_Get,getData,this);
 		getData(null);
+		ActivityManager.msInst.RequestActivity_Get();
 	}
 	
 	void OnDisable(){

@@ -241,6 +241,13 @@ public class ActivityManager : MonoBehaviour {
         {
             if (response.errno == (int)ENUM_ERROR.ERROR_SUCCESS)
             {
+                //充值奖励的列表
+                Get.ResponseItemData[] list = response.data.list ?? new Get.ResponseItemData[0];
+                for (int i = 0; i < list.Length; i++)
+                {
+                    mPayReward_ItemLibrary.getItemAtIndexWillSetData(i).id = list[i].id;
+                }
+                mPayReward_ItemLibrary.removeAfterIndex(list.Length);
                 Events.msInst.DispatchEvent(enumGameEvent.GE_Activity_Get, null);
             }
             else
