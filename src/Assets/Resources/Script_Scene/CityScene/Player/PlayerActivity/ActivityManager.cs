@@ -242,7 +242,7 @@ public class ActivityManager : MonoBehaviour {
             if (response.errno == (int)ENUM_ERROR.ERROR_SUCCESS)
             {
                 //充值奖励的列表
-                Get.ResponseItemData[] list = response.data.list ?? new Get.ResponseItemData[0];
+                Get.ResponseItemData[] list = response.data.list;
                 for (int i = 0; i < list.Length; i++)
                 {
                     mPayReward_ItemLibrary.getItemAtIndexWillSetData(i).id = list[i].id;
