@@ -74,6 +74,25 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void MailFriendTabDeletesATickedRequestByRefusingIt()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnMail");
+			Assert.True(Play.Until(() => GameObject.Find(Screens + "Mail(Clone)") != null));
+			Play.Tap(Screens + "Mail(Clone)/friendBtn");
+			string list = Screens + "Mail(Clone)/friendUi/itemContainer/gridView/content";
+			Play.Tap(Screens + "Mail(Clone)/friendUi/delTopBtn");
+			Play.Tap(list + "/" + Cells(list)[0].name);
+			Assert.True(Cells(list)[0].transform.Find("selObj").gameObject.activeSelf);
+			Play.Tap(Screens + "Mail(Clone)/friendUi/delBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "成功移除记录"));
+			Assert.Empty(Cells(list));
+		}
+	}
+
+	[Fact]
 	public void ChatLoadsTheHistorySendsWhatWasTypedAndInvitesASender()
 	{
 		using (Play play = new Play())

@@ -487,7 +487,7 @@ public class MailManager: MonoBehaviour{
 	}
 	
 	public void ResetDel(){
-		foreach(MailFriendItem item in mMailFriend_ItemLibrary.mMailFriendList){
+		foreach(MailFriendItem item in MailFriend_ItemLibray.mMailFriendList){
 			item.isWillDel = false;
 		}
 		foreach(MailSystemItem item in mMailSystem_ItemLibrary.mMailSystemList){
@@ -501,7 +501,7 @@ public class MailManager: MonoBehaviour{
 	public void RequestMail_Del_From_Lib(){
 		List<int> listDel = new List<int>();
 		List<ulong> listReflushDel = new List<ulong>();
-		foreach(MailFriendItem item in mMailFriend_ItemLibrary.mMailFriendList){
+		foreach(MailFriendItem item in MailFriend_ItemLibray.mMailFriendList){
 			if(item.isWillDel){
 				if(item.type == MailFriendItemType.MAIL_FRIEND_TYPE_APPLY){
 					listReflushDel.Add(item.uid);
