@@ -9,10 +9,7 @@ public class DobkTests
 
 	static void Login5(Play play)
 	{
-		play.Login("5");
-		Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
-			&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
-		PlayerLoop.RunFrames(20, 0.05f);
+		play.ToMain("5");
 	}
 
 	// 夺宝界面里选名为 name 的物品

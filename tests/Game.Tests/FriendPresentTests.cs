@@ -106,10 +106,7 @@ public class FriendPresentTests
 		using (Play play = new Play())
 		{
 			// 账号7: 服务器时间 09:26
-			play.Login("7");
-			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
-				&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
-			PlayerLoop.RunFrames(20, 0.05f);
+			play.ToMain("7");
 			Play.Tap("/Main/menuUi/objFeature/btnActivity");
 			Assert.True(Play.Until(() => GameObject.Find(Act + "bntGroup/powerBtn") != null));
 			Play.Tap(Act + "bntGroup/powerBtn");

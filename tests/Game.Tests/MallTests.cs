@@ -115,9 +115,7 @@ public class MallTests
 		using (Play play = new Play())
 		{
 			// account 6: its gift log (storage.giftlog) has 金币礼包 taken
-			play.Login("6");
-			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
-				&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			play.ToMain("6");
 			Play.Tap("/Main/menuUi/objFeature/btnMall");
 			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
 			Play.Tap(Mall + "/shopBtn");

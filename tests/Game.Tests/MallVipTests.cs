@@ -11,9 +11,7 @@ public class MallVipTests
 		using (Play play = new Play())
 		{
 			// account 6: 30 charged (6000005) is VIP 2 of Vip_vip; VIP 3 needs 100 (shown x10); the panel shows the row's desc
-			play.Login("6");
-			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
-				&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			play.ToMain("6");
 			Play.Tap("/Main/profileUi/titleObj/goldBtn");
 			Assert.Equal("2", Play.At<tk2dTextMesh>(Ad + "payInfo/curVipObj").text);
 			Assert.Equal("3", Play.At<tk2dTextMesh>(Ad + "payInfo/nextVipObj").text);

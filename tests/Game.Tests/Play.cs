@@ -79,10 +79,10 @@ public sealed class Play : IDisposable
 		Tap("/Login/userObj/enterBtn");
 	}
 
-	// Account 1 (an existing role) to the main screen
-	public void ToMain()
+	// An account (1: an existing role) to the main screen
+	public void ToMain(string account = "1")
 	{
-		Login("1");
+		Login(account);
 		// the main screen shown and every request of the login answered
 		Assert.True(Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
 			&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));

@@ -6,6 +6,15 @@ public class PveTests
 	const string Chapter = "/ChapterUi(Clone)";
 	const string Cell = "/gridView/content/cellTempObj(Clone)";
 
+	// 账号登录, 进章节, 点开第一关的详情
+	static void ToFirstInstance(Play play, string account)
+	{
+		play.ToMain(account);
+		Play.Tap("/Main/sclContent/content/btnPve");
+		Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
+		Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+	}
+
 	// 第一关的详情 → 开始 → 出战 (队伍 1000001, 1000002) → 战斗
 	static void ToBattle()
 	{
@@ -129,11 +138,7 @@ public class PveTests
 	{
 		using (Play play = new Play())
 		{
-			play.Login("5");
-			Assert.True(Play.Until(() => GameObject.Find("/Main/profileUi") != null && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
-			Play.Tap("/Main/sclContent/content/btnPve");
-			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
-			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			ToFirstInstance(play, "5");
 			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/beginObj");
 			Assert.Equal("体力不足", Play.Label("/UiTransmit(Clone)/Alert/lessUseOrBuyUi/mDesc"));
 			Assert.Null(GameObject.Find("/TeamMainUI(Clone)"));
@@ -154,11 +159,7 @@ public class PveTests
 	{
 		using (Play play = new Play())
 		{
-			play.Login("10");
-			Assert.True(Play.Until(() => GameObject.Find("/Main/profileUi") != null && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
-			Play.Tap("/Main/sclContent/content/btnPve");
-			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
-			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			ToFirstInstance(play, "10");
 			Assert.Equal("0/5", Play.Label(Chapter + "/instanceDetailUi/battleObj"));
 			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/beginObj");
 			Assert.Equal("今日次数已用完, 是否花费20元宝重置次数?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
@@ -187,11 +188,7 @@ public class PveTests
 		const string Explore = Chapter + "/exploreUi";
 		using (Play play = new Play())
 		{
-			play.Login("10");
-			Assert.True(Play.Until(() => GameObject.Find("/Main/profileUi") != null && Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
-			Play.Tap("/Main/sclContent/content/btnPve");
-			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
-			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			ToFirstInstance(play, "10");
 			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/exploreObj");
 			Assert.Equal("探索 林间小道", Play.Label(Explore + "/nameObj"));
 			Assert.Equal("3", Play.Label(Explore + "/powerObj"));

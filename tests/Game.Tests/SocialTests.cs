@@ -55,17 +55,23 @@ public class SocialTests
 		}
 	}
 
+	// 邮件的好友页, 返回申请列表的路径
+	static string ToMailFriendTab(Play play)
+	{
+		play.ToMain();
+		Play.Tap("/Main/menuUi/objFeature/btnMail");
+		Assert.True(Play.Until(() => GameObject.Find(Screens + "Mail(Clone)") != null));
+		Play.Tap(Screens + "Mail(Clone)/friendBtn");
+		return Screens + "Mail(Clone)/friendUi/itemContainer/gridView/content";
+	}
+
 	[Fact]
 	public void MailFriendTabAcceptsTheRequest()
 	{
 		using (Play play = new Play())
 		{
-			play.ToMain();
-			Play.Tap("/Main/menuUi/objFeature/btnMail");
-			Assert.True(Play.Until(() => GameObject.Find(Screens + "Mail(Clone)") != null));
-			Play.Tap(Screens + "Mail(Clone)/friendBtn");
 			// 登录时推来的晓月的申请
-			string list = Screens + "Mail(Clone)/friendUi/itemContainer/gridView/content";
+			string list = ToMailFriendTab(play);
 			Assert.Equal("晓月申请加你为好友", Text(Cells(list).Single(), "descObj"));
 			Play.Tap(list + "/" + Cells(list)[0].name + "/recvBtn");
 			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "已添加好友"));
@@ -78,11 +84,7 @@ public class SocialTests
 	{
 		using (Play play = new Play())
 		{
-			play.ToMain();
-			Play.Tap("/Main/menuUi/objFeature/btnMail");
-			Assert.True(Play.Until(() => GameObject.Find(Screens + "Mail(Clone)") != null));
-			Play.Tap(Screens + "Mail(Clone)/friendBtn");
-			string list = Screens + "Mail(Clone)/friendUi/itemContainer/gridView/content";
+			string list = ToMailFriendTab(play);
 			Play.Tap(Screens + "Mail(Clone)/friendUi/delTopBtn");
 			Play.Tap(list + "/" + Cells(list)[0].name);
 			Assert.True(Cells(list)[0].transform.Find("selObj").gameObject.activeSelf);

@@ -49,9 +49,7 @@ public class TeamTests
 	{
 		using (Play play = new Play())
 		{
-			play.Login("9");
-			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
-				&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			play.ToMain("9");
 			Play.Tap("/Main/menuUi/objFeature/btnTeam");
 			Assert.True(Play.Until(() => GameObject.Find(Team) != null));
 			Assert.Equal(new[] { "head_1000001", "head_1000002" }, Slots());

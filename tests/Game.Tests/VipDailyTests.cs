@@ -8,9 +8,7 @@ public class VipDailyTests
 	static void ToActivity(Play play)
 	{
 		// account 6: VIP 2, a 30-day month card last used the day before
-		play.Login("6");
-		Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
-			&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+		play.ToMain("6");
 		Play.Tap("/Main/menuUi/objFeature/btnActivity");
 		Assert.True(Play.Until(() => GameObject.Find(Act + "bntGroup/vipDailyBtn") != null));
 	}

@@ -11,9 +11,7 @@ public class VipTests
 		using (Play play = new Play())
 		{
 			// account 6: 30 charged ingots (6000005) make VIP 2; the VIP 1 gift is taken already
-			play.Login("6");
-			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Main && GameObject.Find("/Main/profileUi") != null
-				&& Network.msInst.ReqQueue.RequestingMsgs.Count == 0));
+			play.ToMain("6");
 			Assert.Equal(2, RoleManager.msInst.RoleInfo.vip);
 			Play.Tap("/Main/menuUi/objFeature/btnActivity");
 			Assert.True(Play.Until(() => GameObject.Find(Act + "bntGroup/vipGiftBtn") != null));
