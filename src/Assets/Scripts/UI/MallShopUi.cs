@@ -94,8 +94,9 @@ public class MallShopUi : MonoBehaviour
 			cell.actionDelegate = MallShopCellAction;
 		}
 		// 单数个时最后一格空着
-		cell.gameObject.SetActive(row + col * 2 < list.Count);
-		if (row + col * 2 < list.Count) cell.SetUIData( list[row + col * 2]);
+		int index = row + col * 2;
+		cell.gameObject.SetActive(index < list.Count);
+		if (index < list.Count) cell.SetUIData( list[index]);
 		return cell;
 	}
 	
