@@ -3,12 +3,12 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// A hero and a monster made through ActorMgr fight on the player loop with their normal attacks.
+// Heroes and monsters made through ActorMgr fight on the player loop: normal attacks, a heal, a buff, the choice of target.
 public class BattleTests
 {
-    const int Attack = 9001;
+    const int Attack = 9001, Heal = 9002, Might = 9003, MightBuff = 9101;
 
-    // The battle level's parts, the tables the two actors read, and an actor model in a resources folder of its own.
+    // The battle level's parts, the tables the actors read, and an actor model in a resources folder of its own.
     static string Field()
     {
         PlayerLoop.Reset();
@@ -42,6 +42,14 @@ public class BattleTests
         cfg.SkillSkill.configs[Attack] = new SkillSkillConfig { id = Attack, type = (int)enumSkillType.ST_Passive, process = 1, atkanim = (int)AnimType.An_Attack1,
             flyanchor = 1, tarbase = 1, tarcate = 2, tarcamp = 3, tararea = 1, tarnum = 1, scope = 300, cd = 1f, output = 1,
             buff = new int[2], tparam = new int[2], aparam = new float[2], oparam = new float[] { 1f, 0f } };
+        // a heal of the caster's magic power on the own side's one that has lost most hp (tarbase 2, tarcate 5, tparam 1 1)
+        cfg.SkillSkill.configs[Heal] = new SkillSkillConfig { id = Heal, type = (int)enumSkillType.ST_Passive, process = 1, atkanim = (int)AnimType.An_Attack1,
+            flyanchor = 1, tarbase = 2, tarcate = 5, tarcamp = 2, tararea = 1, tarnum = 1, scope = 300, cd = 1f, output = 3,
+            buff = new int[2], tparam = new int[] { 1, 1 }, aparam = new float[2], oparam = new float[] { 1f, 0f } };
+        // a buff on the caster: for 3 s, each second its physical power bonus grows by 0.125 x the caster's magic power
+        cfg.SkillSkill.configs[Might] = new SkillSkillConfig { id = Might, type = (int)enumSkillType.ST_Passive, process = 1, flyanchor = 1, tarbase = 1, tarcate = 1,
+            tarcamp = 1, tararea = 1, tarnum = 1, cd = 5f, buff = new int[] { MightBuff, 0 }, tparam = new int[2], aparam = new float[2], oparam = new float[2] };
+        cfg.SkillBuff.configs[MightBuff] = new SkillBuffConfig { id = MightBuff, persist = 3f, interval = 1f, effecttype = (int)_BEFlag.ES_PHurtChg, param = new float[] { 0f, 125f } };
         cfg.HeroHero.configs[0] = new HeroHeroConfig { id = 0, model = "Actor/fighter", prof = 1, location = 1, hpbase = 100, phyatk = 40, view = 600, speed = 100, ava = new int[2] };
         cfg.HeroStar.configs[1] = new HeroStarConfig { star = 1, coef = 1f };
         cfg.HeroStagecoef.configs[1] = new HeroStagecoefConfig { stage = 1, coef = 1f };
@@ -51,7 +59,40 @@ public class BattleTests
         cfg.HeroStage.configs[1] = stage;
         cfg.MonsterMonster.configs[2001] = new MonsterMonsterConfig { id = 2001, model = "Actor/fighter", prof = 1, location = 1, scale = 1f, hpbase = 60, phyatk = 25,
             view = 600, cskill = Attack, pskill = new int[8], cpskill = new int[2] };
+        cfg.MonsterMonster.configs[2002] = new MonsterMonsterConfig { id = 2002, model = "Actor/fighter", prof = 1, location = 1, scale = 1f, hpbase = 100, phyatk = 40,
+            magicatk = 20, view = 600, cskill = Heal, pskill = new int[8], cpskill = new int[2] };
         return root;
+    }
+
+    static Actor Hero(float x)
+    {
+        Actor hero = ActorMgr.msInst.CreateHero(ActorCamp.AC_SelfH, 1, 0, 1, 1, 1, 100);
+        hero.SetStandPos(new Vector3(x, Scene.HeightGround(100), 100));
+        hero.SetPosition(hero.GetStandPos());
+        return hero;
+    }
+
+    // A monster that stands where it is put (ai 3).
+    static Actor Monster(int resid, float x, float z)
+    {
+        Actor monster = ActorMgr.msInst.CreateMonster(ActorCamp.AC_Monster, 2, resid, 1, 1, 1, 3);
+        Scene.msInst.InsertActor(monster, new Vector3(x, Scene.HeightGround(z), z));
+        return monster;
+    }
+
+    static void OnField(System.Action test)
+    {
+        string root = Field();
+        try
+        {
+            test();
+        }
+        finally
+        {
+            PlayerLoop.Reset();
+            Resources.Root = null;
+            Directory.Delete(root, true);
+        }
     }
 
     static void CopyDir(string from, string to)
@@ -64,17 +105,14 @@ public class BattleTests
     [Fact]
     public void NormalAttacksHurtByTheAttackersPowerAndTheKillerIsRewardedAsTheDeadLeaveTheField()
     {
-        string root = Field();
-        try
+        OnField(() =>
         {
             List<float> heroHp = new List<float>();
             List<Actor> died = new List<Actor>();
             Events.msInst.AddEventListener(enumGameEvent.GE_ActorBehit, p => heroHp.Add(((Actor)p).GetHp()));
             Events.msInst.AddEventListener(enumGameEvent.GE_ActorDie, p => died.Add((Actor)p));
 
-            Actor hero = ActorMgr.msInst.CreateHero(ActorCamp.AC_SelfH, 1, 0, 1, 1, 1, 100);
-            hero.SetStandPos(new Vector3(-100, Scene.HeightGround(100), 100));
-            hero.SetPosition(hero.GetStandPos());
+            Actor hero = Hero(-100);
             Actor monster = ActorMgr.msInst.CreateMonster(ActorCamp.AC_Monster, 2, 2001, 1, 1, 1, 5);
             Scene.msInst.InsertActor(monster, new Vector3(100, Scene.HeightGround(100), 100));
 
@@ -92,12 +130,74 @@ public class BattleTests
             float hp = hero.GetHp();
             PlayerLoop.RunFrames(120, 1f / 60f);
             Assert.Equal(hp, hero.GetHp());
-        }
-        finally
+        });
+    }
+
+    [Fact]
+    public void AHealerHealsTheMostHurtAllyByItsMagicPowerUpToFullHp()
+    {
+        OnField(() =>
         {
-            PlayerLoop.Reset();
-            Resources.Root = null;
-            Directory.Delete(root, true);
-        }
+            Monster(2002, 200, 100);
+            Actor a = Monster(2001, 100, 50), b = Monster(2001, 100, 150);
+            a.GetProperty().mfHpCur = 45;
+            b.GetProperty().mfHpCur = 30;
+            List<string> heals = new List<string>();
+            float ha = 45, hb = 30;
+            for (int f = 0; f < 60 * 8; f++)
+            {
+                PlayerLoop.RunFrame(1f / 60f);
+                if (a.GetHp() != ha) heals.Add("a " + (ha = a.GetHp()));
+                if (b.GetHp() != hb) heals.Add("b " + (hb = b.GetHp()));
+            }
+            // 20 a heal (magic power 20) to whoever has lost most of 60: b 30→50, then a (15 lost) 45→60 (not 65), then b 50→60 (not 70)
+            Assert.Equal(new[] { "b 50", "a 60", "b 60" }, heals);
+        });
+    }
+
+    [Fact]
+    public void ABuffTicksEachIntervalOfItsTimeAndIsUndoneWhenItEnds()
+    {
+        OnField(() =>
+        {
+            ConfigMgr.Instance.MonsterMonster.configs[2002].cskill = Might;
+            Actor priest = Monster(2002, 100, 100);
+            // each frame: the buff on or off and the physical power, in runs
+            List<string> runs = new List<string>();
+            string last = null;
+            int n = 0;
+            for (int f = 0; f < 32 * 9; f++)
+            {
+                PlayerLoop.RunFrame(1f / 32f);
+                string now = (priest.CheckBuffEffect(_BEFlag.ES_PHurtChg) ? "on " : "off ") + priest.GetProperty().mfPHurt;
+                if (now != last && last != null) { runs.Add(last + " x" + n); n = 0; }
+                last = now;
+                n++;
+            }
+            runs.Add(last);
+            // cast once (cd 5 s), 32 frames a second: on but no tick in its first second (the cast frame's update counts); each tick adds
+            // 0.125 x magic power 20 = 2.5 to the bonus, power 40 x (1 + bonus / 5); the third tick at 3 s, then the buff ends and its 7.5 is taken back
+            Assert.Equal(new[] { "on 40 x31", "on 60 x32", "on 80 x32", "on 100 x1", "off 40" }, runs.GetRange(1, 5));
+        });
+    }
+
+    [Fact]
+    public void AHeroAttacksTheNearestMonsterFirst()
+    {
+        OnField(() =>
+        {
+            ConfigMgr.Instance.MonsterMonster.configs[2001].cskill = 0; // monsters that never strike back
+            Hero(-300);
+            List<Actor> died = new List<Actor>();
+            Events.msInst.AddEventListener(enumGameEvent.GE_ActorDie, p => died.Add((Actor)p));
+            Actor[] ms = new Actor[3];
+            float[] xs = { 400, -50, 150 };
+            for (int i = 0; i < 3; i++) ms[i] = Monster(2001, xs[i], 100);
+
+            PlayerLoop.RunFrames(60 * 20, 1f / 60f);
+
+            // the monsters (listed far, near, middle) are attacked nearest first from where the hero stands
+            Assert.Equal(new[] { ms[1], ms[2], ms[0] }, died);
+        });
     }
 }

@@ -79,6 +79,7 @@ public class Buff
     {
         mCaster = caster;
         mCPCache.mfIpCur = proper.mfIpCur;
+        mCPCache.mfMHurt = proper.mfMHurt; // 按施法者法术攻击力加成的效果(param[1])要用
         mCastee = castee;
 
         if (mBuffDB.condition > 0 && mBuffDB.mStrigger != null)
