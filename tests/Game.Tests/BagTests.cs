@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -75,6 +76,49 @@ public class BagTests
 			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 13500));
 			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
 			Assert.Equal(4, Cells());
+		}
+	}
+
+	// the tab's cells in grid order, by their icons (the items' heads)
+	static List<string> Heads()
+	{
+		List<BagItemUi> cells = new List<BagItemUi>(GameObject.Find(Bag + "/itemContainer/gridView/content").GetComponentsInChildren<BagItemUi>());
+		cells.Sort((a, b) => a.Row != b.Row ? a.Row - b.Row : a.Col - b.Col);
+		return cells.ConvertAll(c => c.iconSprite.CurrentSprite.name);
+	}
+
+	// Each tab's order and items: props the usable ones by id downwards, then the rest; fragments (of equipment or props,
+	// not heroes) those enough to fuse first, then by count; runes only those on no hero (剑士's mounted first, hero.mountrune)
+	[Fact]
+	public void TabsKeepTheirItemsInTheirOrder()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			const string Hero = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)", Detail = Hero + "/cardDetailObj";
+			Play.Tap("/Main/menuUi/objFeature/btnCard");
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
+			new List<HeroInfoUI>(GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content").GetComponentsInChildren<HeroInfoUI>()).Find(c => c.heroName.text == "剑士").GetComponent<tk2dUIItem>().SimulateClick();
+			PlayerLoop.RunFrames(5, 0.05f);
+			Play.Tap(Detail + "/mainUi/toggleGroup/runeTab");
+			Play.Tap(Detail + "/mainUi/slotRuneUi/slotItemContainer/slot0");
+			Play.Tap(Detail + "/cardRuneSlotUI/mountedRuneObj/mountBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Detail + "/mainUi/slotRuneUi/slotItemContainer/slot0/equipedObj") != null));
+			Play.Tap(Detail + "/btnClose");
+			Play.Tap(Hero + "/closeItem");
+			Play.Tap("/Main/menuUi/objFeature/btnBag");
+			Assert.True(Play.Until(() => GameObject.Find(Bag) != null));
+			// usable: 秘银箱 5000122, 钱袋 5000120, 装备箱 5000100, 小体力药 5000011; then 改名卡 and 符文精华 (either order)
+			List<string> props = Heads(), rest = props.GetRange(4, 2);
+			Assert.Equal(new[] { "head_5000122", "icon_5000120", "head_5000100", "icon_5000011" }, props.GetRange(0, 4));
+			rest.Sort();
+			Assert.Equal(new[] { "icon_5000124", "icon_rename" }, rest);
+			// 战靴碎片 6/5 and 秘银甲碎片 2/2 can fuse, 铁盔碎片 3/5 can't; 弓手碎片 and 剑士碎片 stay out
+			Play.Tap(Bag + "/toggleBtnGroup/fragmentTab");
+			Assert.Equal(new[] { "head_4000012", "head_5000121", "head_4000011" }, Heads());
+			Play.Tap(Bag + "/toggleBtnGroup/runeTab");
+			Assert.Empty(Heads());
+			Assert.Null(GameObject.Find(Bag + "/runeItemUi"));
 		}
 	}
 }

@@ -12,6 +12,14 @@ public class HeroTests
 		return new List<HeroInfoUI>(GameObject.Find(Grid).GetComponentsInChildren<HeroInfoUI>()).Find(c => c.heroName.text == name);
 	}
 
+	// the cells' names in grid order
+	static string[] Names()
+	{
+		List<HeroInfoUI> cells = new List<HeroInfoUI>(GameObject.Find(Grid).GetComponentsInChildren<HeroInfoUI>());
+		cells.Sort((a, b) => a.Row != b.Row ? a.Row - b.Row : a.Col - b.Col);
+		return cells.ConvertAll(c => c.heroName.text).ToArray();
+	}
+
 	[Fact]
 	public void HeroListShowsFragmentsAndFusesAHero()
 	{
@@ -20,12 +28,35 @@ public class HeroTests
 			play.ToMain();
 			Play.Tap("/Main/menuUi/objFeature/btnCard");
 			Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
-			Assert.Equal(4, GameObject.Find(Grid).GetComponentsInChildren<HeroInfoUI>().Length);
+			// one that can be made first, then the owned by power: 剑士 (Lv5) 147, 骑士+1 (Lv3, stage 2, six equipments) 134.4, 法师 (Lv4) 126
+			Assert.Equal(new[] { "弓手", "剑士", "骑士 +1", "法师" }, Names());
 			// 弓手: 12 fragments of the 10 it needs, so it can be made
 			Assert.True(Cell("弓手").summonObject.activeSelf);
 			Cell("弓手").GetComponent<tk2dUIItem>().SimulateClick();
 			Assert.True(Play.Until(() => Cell("弓手") != null && Cell("弓手").obtainCardObject.activeSelf));
 			Assert.Equal("Lv.1", Cell("弓手").heroLevel.text);
+		}
+	}
+
+	// Account 6 (剑士, 法师; 弓手碎片 12): 骑士, not owned and without fragments, comes last and opens the jump to them (0 of
+	// the 10 Hero_star asks) instead of hero.fuse; the fighter tab keeps the owned of location 1 and 2 (剑士; not 法师 of 3, nor 弓手 unowned)
+	[Fact]
+	public void AHeroShortOfFragmentsJumpsToThem()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain("6");
+			Play.Tap("/Main/menuUi/objFeature/btnCard");
+			Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
+			Assert.Equal(new[] { "弓手", "剑士", "法师", "骑士" }, Names());
+			Assert.True(Cell("骑士").otherCardObject.activeSelf);
+			Assert.Equal("0 / 10", Cell("骑士").heroDebrisProgressLabel.text);
+			Cell("骑士").GetComponent<tk2dUIItem>().SimulateClick();
+			PlayerLoop.RunFrames(5, 0.05f);
+			Assert.Equal("(0/10)", Play.Label("/UiTransmit(Clone)/parentObject/ItemJumpUI(Clone)/itemNumber"));
+			Play.Tap("/UiTransmit(Clone)/parentObject/ItemJumpUI(Clone)/closeBtn");
+			Play.Tap("/UiTransmit(Clone)/parentObject/HeroUi(Clone)/cardInfoObj/toggleButtonGroup/fighterBtn");
+			Assert.Equal(new[] { "剑士" }, Names());
 		}
 	}
 }
