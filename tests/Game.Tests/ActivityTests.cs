@@ -36,14 +36,6 @@ public class ActivityTests
 		}
 	}
 
-	// The shown cells of a grid view, in their rows' order
-	static GameObject[] Cells(string content)
-	{
-		Transform t = GameObject.Find(content).transform;
-		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i)).Where(c => c.gameObject.activeSelf)
-			.OrderBy(c => c.GetComponent<tk2dUIGridViewCell>().Row).Select(c => c.gameObject).ToArray();
-	}
-
 	static string Text(GameObject go, string child)
 	{
 		return go.transform.Find(child).GetComponent<tk2dUILabel>().text;
@@ -61,8 +53,8 @@ public class ActivityTests
 			Assert.True(Play.Until(() => GameObject.Find(Act + "bntGroup/taskBtn") != null));
 			Play.Tap(Act + "bntGroup/taskBtn");
 			string daily = Act + "panels/dailyPanel/gridView/content";
-			Assert.Equal(new[] { "每日修行", "每日历练" }, Cells(daily).Select(c => Text(c, "lblName")));
-			Assert.Equal("(1/3)", Text(Cells(daily)[1], "lblState"));
+			Assert.Equal(new[] { "每日修行", "每日历练" }, Play.Cells(daily).Select(c => Text(c, "lblName")));
+			Assert.Equal("(1/3)", Text(Play.Cells(daily)[1], "lblState"));
 
 			// 体力: 服务器时间 (北京时间) 12:26, 在 12-14 点里能领50点; 再领: 100162
 			Play.Tap(Act + "bntGroup/powerBtn");
@@ -76,23 +68,23 @@ public class ActivityTests
 			// 等级礼包: 5级的能领, 10级的还不能
 			Play.Tap(Act + "bntGroup/levelGiftBtn");
 			string gifts = Act + "panels/levelGiftPanel/itemContainer/gridView/content";
-			Assert.Equal(new[] { "5级礼包", "10级礼包" }, Cells(gifts).Select(c => Text(c, "titleObj")));
-			Assert.False(Cells(gifts)[1].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
-			Assert.True(Cells(gifts)[0].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.Equal(new[] { "5级礼包", "10级礼包" }, Play.Cells(gifts).Select(c => Text(c, "titleObj")));
+			Assert.False(Play.Cells(gifts)[1].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Cells(gifts)[0].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
 			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "获得 小体力药x2,中体力药x1"));
-			Assert.Equal(new[] { "10级礼包" }, Cells(gifts).Select(c => Text(c, "titleObj")));
+			Assert.Equal(new[] { "10级礼包" }, Play.Cells(gifts).Select(c => Text(c, "titleObj")));
 			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(5000011u).num == 4));
 
 			// 七日登录: 第一天能领, 领了就显示已领
 			Play.Tap(Act + "bntGroup/login7DayBtn");
 			string days = Act + "panels/login7DayPanel/itemContainer/gridView/content";
-			Assert.Equal(7, Cells(days).Length);
-			Assert.Equal("第一天", Text(Cells(days)[0], "titleObj"));
-			Assert.False(Cells(days)[1].transform.Find("recvBtn").gameObject.activeSelf);
-			Play.Tap(days + "/" + Cells(days)[0].name + "/recvBtn");
+			Assert.Equal(7, Play.Cells(days).Length);
+			Assert.Equal("第一天", Text(Play.Cells(days)[0], "titleObj"));
+			Assert.False(Play.Cells(days)[1].transform.Find("recvBtn").gameObject.activeSelf);
+			Play.Tap(days + "/" + Play.Cells(days)[0].name + "/recvBtn");
 			Assert.True(Play.Until(() => Play.Label(Alert) == "获得 小耐力药x2"));
-			Assert.True(Cells(days)[0].transform.Find("recvedObj").gameObject.activeSelf);
-			Assert.False(Cells(days)[0].transform.Find("recvBtn").gameObject.activeSelf);
+			Assert.True(Play.Cells(days)[0].transform.Find("recvedObj").gameObject.activeSelf);
+			Assert.False(Play.Cells(days)[0].transform.Find("recvBtn").gameObject.activeSelf);
 		}
 	}
 
@@ -107,13 +99,13 @@ public class ActivityTests
 			Play.Tap(Act + "bntGroup/payRewardBtn");
 			// activity.get 的两个 id, 每格的名字和金额是第一版写死的空值
 			string list = Act + "panels/payRewardPanel/itemContainer/gridView/content";
-			Assert.True(Play.Until(() => GameObject.Find(list) != null && Cells(list).Length == 2));
-			Assert.Equal("0", Text(Cells(list)[0], "needPayObj"));
+			Assert.True(Play.Until(() => GameObject.Find(list) != null && Play.Cells(list).Length == 2));
+			Assert.Equal("0", Text(Play.Cells(list)[0], "needPayObj"));
 			bool recv = false;
 			Events.msInst.AddEventListener(enumGameEvent.GE_Activity_PayRecv, p => recv = true);
-			Assert.True(Cells(list)[1].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Cells(list)[1].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
 			Assert.True(Play.Until(() => recv));
-			Assert.Equal(2, Cells(list).Length);
+			Assert.Equal(2, Play.Cells(list).Length);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -82,9 +83,7 @@ public class BagTests
 	// the tab's cells in grid order, by their icons (the items' heads)
 	static List<string> Heads()
 	{
-		List<BagItemUi> cells = new List<BagItemUi>(GameObject.Find(Bag + "/itemContainer/gridView/content").GetComponentsInChildren<BagItemUi>());
-		cells.Sort((a, b) => a.Row != b.Row ? a.Row - b.Row : a.Col - b.Col);
-		return cells.ConvertAll(c => c.iconSprite.CurrentSprite.name);
+		return Play.Cells(Bag + "/itemContainer/gridView/content").Select(c => c.GetComponent<BagItemUi>().iconSprite.CurrentSprite.name).ToList();
 	}
 
 	// Each tab's order and items: props the usable ones by id downwards, then the rest; fragments (of equipment or props,

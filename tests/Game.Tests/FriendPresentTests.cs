@@ -11,9 +11,7 @@ public class FriendPresentTests
 
 	static Transform[] Cells(string content)
 	{
-		Transform t = GameObject.Find(content).transform;
-		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i)).Where(c => c.gameObject.activeSelf)
-			.OrderBy(c => c.GetComponent<tk2dUIGridViewCell>().Row).ToArray();
+		return Play.Cells(content).Select(c => c.transform).ToArray();
 	}
 
 	static void Click(Transform cell, string child)

@@ -15,9 +15,7 @@ public class HeroTests
 	// the cells' names in grid order
 	static string[] Names()
 	{
-		List<HeroInfoUI> cells = new List<HeroInfoUI>(GameObject.Find(Grid).GetComponentsInChildren<HeroInfoUI>());
-		cells.Sort((a, b) => a.Row != b.Row ? a.Row - b.Row : a.Col - b.Col);
-		return cells.ConvertAll(c => c.heroName.text).ToArray();
+		return System.Array.ConvertAll(Play.Cells(Grid), c => c.GetComponent<HeroInfoUI>().heroName.text);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -60,6 +61,14 @@ public sealed class Play : IDisposable
 	public static string Label(string path)
 	{
 		return At<tk2dUILabel>(path).text;
+	}
+
+	// The shown cells of a grid view, in their rows' and columns' order
+	public static GameObject[] Cells(string content)
+	{
+		Transform t = GameObject.Find(content).transform;
+		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i)).Where(c => c.gameObject.activeSelf)
+			.Select(c => c.GetComponent<tk2dUIGridViewCell>()).OrderBy(c => c.Row).ThenBy(c => c.Col).Select(c => c.gameObject).ToArray();
 	}
 
 	// The team screen a fight opens: the list's first hero joins, then 出战 (team.set and the fight's own request)

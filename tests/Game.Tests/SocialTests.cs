@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,16 +7,6 @@ public class SocialTests
 {
 	const string Screens = "/UiTransmit(Clone)/parentObject/";
 	const string Alert = "/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh";
-
-	// The shown cells of a grid view, in their rows' order
-	static List<GameObject> Cells(string content)
-	{
-		Transform t = GameObject.Find(content).transform;
-		List<tk2dUIGridViewCell> cells = new List<tk2dUIGridViewCell>();
-		for (int i = 0; i < t.childCount; i++)
-			if (t.GetChild(i).gameObject.activeSelf) cells.Add(t.GetChild(i).GetComponent<tk2dUIGridViewCell>());
-		return cells.OrderBy(c => c.Row * 100 + c.Col).Select(c => c.gameObject).ToList();
-	}
 
 	static string Text(GameObject go, string child)
 	{
@@ -32,10 +21,10 @@ public class SocialTests
 			play.ToMain();
 			Play.Tap("/Main/menuUi/objFeature/btnMail");
 			string list = Screens + "Mail(Clone)/systemUi/itemContainer/gridView/content";
-			Assert.True(Play.Until(() => GameObject.Find(list) != null && Cells(list).Count == 3));
+			Assert.True(Play.Until(() => GameObject.Find(list) != null && Play.Cells(list).Length == 3));
 			// 未读在前: 开服礼物, mail.new 推来的信, 已读的公告
-			Assert.Equal(new[] { "欢迎来到晨曦", "好友来信", "维护公告" }, Cells(list).Select(c => Text(c, "titleObj")));
-			Assert.True(Cells(list)[0].GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.Equal(new[] { "欢迎来到晨曦", "好友来信", "维护公告" }, Play.Cells(list).Select(c => Text(c, "titleObj")));
+			Assert.True(Play.Cells(list)[0].GetComponent<tk2dUIItem>().SimulateClick());
 			Assert.True(Play.Until(() => GameObject.Find(Alert) != null));
 			Assert.Equal("获得 金币x500", Play.Label(Alert));
 			Assert.Equal("欢迎来到晨曦", Play.Label(Screens + "Mail(Clone)/systemUi/detailUi/titleObj"));
@@ -46,12 +35,12 @@ public class SocialTests
 			Play.Tap(Screens + "Mail(Clone)/systemUi/delBtn");
 			Assert.Equal("请先选择要删除的邮件", Play.Label(Alert));
 			Play.Tap(Screens + "Mail(Clone)/systemUi/delTopBtn");
-			Assert.Equal(new[] { "好友来信", "欢迎来到晨曦", "维护公告" }, Cells(list).Select(c => Text(c, "titleObj")));
-			Assert.True(Cells(list)[2].GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.Equal(new[] { "好友来信", "欢迎来到晨曦", "维护公告" }, Play.Cells(list).Select(c => Text(c, "titleObj")));
+			Assert.True(Play.Cells(list)[2].GetComponent<tk2dUIItem>().SimulateClick());
 			Play.Tap(Screens + "Mail(Clone)/systemUi/delBtn");
-			Assert.True(Play.Until(() => Cells(list).Count == 2));
+			Assert.True(Play.Until(() => Play.Cells(list).Length == 2));
 			Play.Tap(Screens + "Mail(Clone)/systemUi/cancelBtn");
-			Assert.Equal(new[] { "好友来信", "欢迎来到晨曦" }, Cells(list).Select(c => Text(c, "titleObj")));
+			Assert.Equal(new[] { "好友来信", "欢迎来到晨曦" }, Play.Cells(list).Select(c => Text(c, "titleObj")));
 		}
 	}
 
@@ -72,10 +61,10 @@ public class SocialTests
 		{
 			// 登录时推来的晓月的申请
 			string list = ToMailFriendTab(play);
-			Assert.Equal("晓月申请加你为好友", Text(Cells(list).Single(), "descObj"));
-			Play.Tap(list + "/" + Cells(list)[0].name + "/recvBtn");
+			Assert.Equal("晓月申请加你为好友", Text(Play.Cells(list).Single(), "descObj"));
+			Play.Tap(list + "/" + Play.Cells(list)[0].name + "/recvBtn");
 			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "已添加好友"));
-			Assert.Empty(Cells(list));
+			Assert.Empty(Play.Cells(list));
 		}
 	}
 
@@ -86,11 +75,11 @@ public class SocialTests
 		{
 			string list = ToMailFriendTab(play);
 			Play.Tap(Screens + "Mail(Clone)/friendUi/delTopBtn");
-			Play.Tap(list + "/" + Cells(list)[0].name);
-			Assert.True(Cells(list)[0].transform.Find("selObj").gameObject.activeSelf);
+			Play.Tap(list + "/" + Play.Cells(list)[0].name);
+			Assert.True(Play.Cells(list)[0].transform.Find("selObj").gameObject.activeSelf);
 			Play.Tap(Screens + "Mail(Clone)/friendUi/delBtn");
 			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "成功移除记录"));
-			Assert.Empty(Cells(list));
+			Assert.Empty(Play.Cells(list));
 		}
 	}
 
@@ -102,8 +91,8 @@ public class SocialTests
 			play.ToMain();
 			Play.Tap("/Main/menuUi/objFeature/btnChat");
 			string list = "/Chat(Clone)/gridView/content";
-			Assert.True(Play.Until(() => GameObject.Find(list) != null && Cells(list).Count == 2));
-			Assert.StartsWith("[00AAE7]星河[-][5F453A]:有人一起打副本吗[-]", Text(Cells(list)[0], "lblMessage"));
+			Assert.True(Play.Until(() => GameObject.Find(list) != null && Play.Cells(list).Length == 2));
+			Assert.StartsWith("[00AAE7]星河[-][5F453A]:有人一起打副本吗[-]", Text(Play.Cells(list)[0], "lblMessage"));
 
 			// 超过120个字: 100103, 不发
 			Play.Type("/Chat(Clone)/txtInput", new string('a', 121));
@@ -112,10 +101,10 @@ public class SocialTests
 			Play.Type("/Chat(Clone)/txtInput", "晚上八点集合");
 			Play.Tap("/Chat(Clone)/sendBtn");
 			// 星河把打的字说回来 (chat.post 之后 chat.newmsg, chat.get)
-			Assert.True(Play.Until(() => Cells(list).Count == 4));
-			Assert.StartsWith("[00AAE7]星河[-][5F453A]:晚上八点集合[-]", Text(Cells(list)[3], "lblMessage"));
+			Assert.True(Play.Until(() => Play.Cells(list).Length == 4));
+			Assert.StartsWith("[00AAE7]星河[-][5F453A]:晚上八点集合[-]", Text(Play.Cells(list)[3], "lblMessage"));
 
-			Assert.True(Cells(list)[0].GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Cells(list)[0].GetComponent<tk2dUIItem>().SimulateClick());
 			Assert.Equal("加星河为好友?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
 			Assert.True(Play.Until(() => GameObject.Find(Alert) != null && Play.Label(Alert) == "好友邀请已发送"));
