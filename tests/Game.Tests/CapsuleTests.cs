@@ -28,6 +28,7 @@ public class CapsuleTests
 			Assert.True(Play.Until(() => GameObject.Find(Summon) != null));
 			Assert.Equal("弓手", Play.Label(Cell + "/lblName"));
 			Assert.NotNull(GameObject.Find(Summon + "/newTipObj"));
+			Assert.Equal("弓手", Play.Label(Summon + "/heroName"));
 			Play.Tap(Summon + "/confirmBtn");
 			Assert.True(Play.Until(() => GameObject.Find(Mall + "/capsuleUi/btnContainer") != null));
 			// 弓手 is in the bag now: drawn again, it comes as its fragments

@@ -238,7 +238,7 @@ public class HeroListUI : MonoBehaviour {
     }
 
     private void CardFuseRes(object obj) {
-        if (!TutorialManager.msInst.IsFinishStep(TutorialManager.msInst.getStep("Hero_Get_New"))) {
+        if (TutorialManager.msInst.getStep("Hero_Get_New") != -1 && !TutorialManager.msInst.IsFinishStep(TutorialManager.msInst.getStep("Hero_Get_New"))) {
             TutorialManager.msInst.SetFinishStep(TutorialManager.msInst.getStep("Hero_Get_New"), true, false, true);
             HeroListUITutorialEx.ClearCardCompose(this);
         }
