@@ -187,6 +187,9 @@ public class OreTests
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/dwarf") != null));
 			Assert.Equal("矮人胜利", Play.Label("/BattleResultUi(Clone)/contentObj/dwarf"));
 			Assert.Equal(EDwarfFloorState.End, DwarfManager.msInst.GetFloorState(0));
+			// back from the result: the won floor opens the next one (the box floor)
+			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
+			Assert.True(Play.Until(() => GameObject.Find(card + "boxState/btnOpenBox") != null));
 		}
 	}
 
