@@ -34,6 +34,9 @@ public class CardTests
 			Assert.True(Play.Until(() => Play.Label(Main + "/expObj") == "90/20"));
 			Assert.Equal("2", Play.Label(Main + "/lvObj"));
 			Assert.Equal("2/10", Play.Label(Main + "/starObj"));
+			// the gains fly up (FlyUi); the last one flown, its mask goes
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/flyUi/maskObj") != null));
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/flyUi/maskObj") == null));
 			Play.Tap(Main + "/starUpBtn");
 			PlayerLoop.RunFrames(2, 0.05f);
 			Assert.Equal("碎片不足, 无法升星", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));

@@ -87,6 +87,15 @@ public class FlyUi : MonoBehaviour {
         Invoke("EndOneShow", 0.75f);
     }
 
+    // 一条飘字结束: 没有待显示的则收起遮罩
+    void EndOneShow()
+    {
+        if (list.Count == 0)
+        {
+            maskObj.gameObject.SetActive(false);
+        }
+    }
+
     public void ClearAll()
     {
         maskObj.gameObject.SetActive(false);
