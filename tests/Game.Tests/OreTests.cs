@@ -185,7 +185,7 @@ public class OreTests
 			Play.Tap(card + "battleState/btnFight");
 			Play.SetTeam();
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/dwarf") != null));
-			Assert.Equal("矮人胜利", Play.Label("/BattleResultUi(Clone)/contentObj/dwarf"));
+			Assert.Equal("挑战胜利", Play.Label("/BattleResultUi(Clone)/contentObj/dwarf"));
 			Assert.Equal(EDwarfFloorState.End, DwarfManager.msInst.GetFloorState(0));
 			// back from the result: the won floor opens the next one (the box floor)
 			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
@@ -211,13 +211,17 @@ public class OreTests
 			Assert.True(Play.Until(() => GameObject.Find(card + "dwarfAnimUI/dwarfBoxItem/closeItemObj") != null));
 			Assert.Equal("3", Play.Label(card + "dwarfAnimUI/dwarfBoxItem/item0/numLabel"));
 			Assert.Equal(3, BagManager.msInst.GetItemById(5000502).num);
+			// closed, the box floor stays ended (dwarf.get)
+			Play.Tap(card + "dwarfAnimUI/dwarfBoxItem/closeItemObj");
+			Assert.True(Play.Until(() => GameObject.Find(card + "boxEndState") != null));
+			Assert.Null(GameObject.Find(card + "boxState/btnOpenBox"));
 			// the box gave 40 dwarf coins (6000007): the shop's 矮人宝石 for 30 (dwarf.exchange)
 			Play.Tap(Ui + "DwarfUI(Clone)/btnShop");
 			string cell = Ui + "DwarfUI(Clone)/shopObj/itemContainer/gridView/content/cellTempObj(Clone)";
 			Assert.True(Play.Until(() => GameObject.Find(cell) != null));
 			Play.Tap(cell);
 			Play.Tap(Ui + "DwarfUI(Clone)/shopObj/exchangeObj/btnBuy");
-			Assert.True(Play.Until(() => BagManager.msInst.GetDwarfNum() == 10));
+			Assert.True(Play.Until(() => Play.Label(Ui + "DwarfUI(Clone)/shopObj/pointLabel") == "10"));
 			Assert.Equal("购买成功: 矮人宝石x1", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 		}
 	}
@@ -250,7 +254,7 @@ public class OreTests
 			Assert.Equal("猎龙宝箱", Play.Label(islet + "shopObj/exchangeObj/infoUi/nameObj"));
 			Assert.Equal("[FFFFFF]20", Play.Label(islet + "shopObj/exchangeObj/priceObj"));
 			Play.Tap(islet + "shopObj/exchangeObj/btnBuy");
-			Assert.True(Play.Until(() => BagManager.msInst.GetIsletTokenNum() == 10));
+			Assert.True(Play.Until(() => Play.Label(islet + "shopObj/pointLabel") == "10"));
 			Assert.Equal("购买成功: 猎龙宝箱x1", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 		}
 	}
