@@ -104,8 +104,8 @@ public class tk2dUIGridView : tk2dUIScrollableArea
     public tk2dUIGridViewCell DequeueCell()
     {
         if (queue.Count == 0) return null;
-        tk2dUIGridViewCell c = queue[queue.Count - 1];
-        queue.RemoveAt(queue.Count - 1);
+        tk2dUIGridViewCell c = queue[0];
+        queue.RemoveAt(0);
         c.gameObject.SetActive(true);
         return c;
     }

@@ -26,6 +26,8 @@ public class HeroTests
 			play.ToMain();
 			Play.Tap("/Main/menuUi/objFeature/btnCard");
 			Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
+			// the screen shown, the loading mask goes (UiTransmit.OnHeroState shows it)
+			Assert.Null(GameObject.Find("/UiTransmit(Clone)/Loading/uiObj"));
 			// one that can be made first, then the owned by power: 剑士 (Lv5) 147, 骑士+1 (Lv3, stage 2, six equipments) 134.4, 法师 (Lv4) 126
 			Assert.Equal(new[] { "弓手", "剑士", "骑士 +1", "法师" }, Names());
 			// 弓手: 12 fragments of the 10 it needs, so it can be made

@@ -122,13 +122,13 @@ public class PveTests
 			Assert.Equal("150", Play.Label("/CleanUpUi(Clone)/itemContainer" + Cell + "/mGold"));
 			Assert.Equal(4, BagManager.msInst.GetSpcialItemById(EItemSpecialId.TreasureToken).num);
 			Play.Tap("/CleanUpUi(Clone)/closeBtn");
-			// the chapter's 3-star box: pve.openChapBox once (the opened box moves last), then only its preview
+			// the chapter's 3-star box: pve.openChapBox once, then only its preview
 			Transform boxes = GameObject.Find(Chapter + "/curChapterItemUi/rewardUi/itemContainer/gridView/content").transform;
 			Play.Tap(Box + "/backBtn");
-			Assert.True(Play.Until(() => boxes.GetChild(2).Find("state2").gameObject.activeSelf));
+			Assert.True(Play.Until(() => boxes.GetChild(0).Find("state2").gameObject.activeSelf));
 			Assert.Equal("获得 金币x1000", Play.Label(Alert));
 			Assert.Null(GameObject.Find(Chapter + "/rewardPreview"));
-			Assert.True(boxes.GetChild(2).Find("backBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(boxes.GetChild(0).Find("backBtn").GetComponent<tk2dUIItem>().SimulateClick());
 			Assert.NotNull(GameObject.Find(Chapter + "/rewardPreview"));
 		}
 	}

@@ -45,6 +45,7 @@ public class HeroListUI : MonoBehaviour {
         closeItem.OnClick += OnCloseClick;
         toggleButtonGroup.OnChange += OnChangeShowHero;
         UpdateHeroList();
+        Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, false);
     }
 
     private void OnDisable() {
