@@ -30,10 +30,13 @@ public class BagTests
 			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
 			Assert.Equal(2, Cells());
 			Assert.Equal("铁剑", Play.Label(Bag + "/equipItemUi/infoUi/nameObj"));
-			// a sword sells one at a time (storage.sell)
+			// two swords (a stack, gid 0): max is both, one less sells one (storage.sell)
 			Play.Tap(Bag + "/equipItemUi/sellBtn");
 			Play.Tap(Bag + "/sellUi/maxBtn");
-			Assert.Equal("1/1", Play.Label(Bag + "/sellUi/numObj"));
+			Assert.Equal("2/2", Play.Label(Bag + "/sellUi/numObj"));
+			Assert.Equal("200", Play.Label(Bag + "/sellUi/priceObj"));
+			Play.Tap(Bag + "/sellUi/decBtn");
+			Assert.Equal("1/2", Play.Label(Bag + "/sellUi/numObj"));
 			Assert.Equal("100", Play.Label(Bag + "/sellUi/priceObj"));
 			Play.Tap(Bag + "/sellUi/sellBtn");
 			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 12100));
@@ -48,6 +51,7 @@ public class BagTests
 			PlayerLoop.RunFrames(5, 0.05f);
 			Assert.Equal("获得铁盔", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Assert.Equal("钱袋", Play.Label(Bag + "/propItemUi/infoUi/nameObj"));
+			Assert.Equal("[533D30]拥有[-][018031] 3 [-][533D30]件[-]", Play.Label(Bag + "/propItemUi/infoUi/numObj"));
 			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
 			Assert.Equal(3, Cells());
 			Play.Tap(Bag + "/toggleBtnGroup/runeTab");
