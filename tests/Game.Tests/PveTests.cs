@@ -114,8 +114,8 @@ public class PveTests
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/pve") != null));
 			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_ISel && GameObject.Find(Chapter) != null));
-			// three stars: pve.quickFin, one sweep with its exp, gold and drop; a sweep token spent
-			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
+			// the detail left open reads the won instance: a try spent, three stars; pve.quickFin, one sweep with its exp, gold and drop; a sweep token spent
+			Assert.Equal("4/5", Play.Label(Chapter + "/instanceDetailUi/battleObj"));
 			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/cleanup1Obj");
 			Assert.True(Play.Until(() => GameObject.Find("/CleanUpUi(Clone)/itemContainer" + Cell + "/mGold") != null));
 			Assert.Equal("第1次", Play.Label("/CleanUpUi(Clone)/itemContainer" + Cell + "/exploreIndexObj"));

@@ -32,6 +32,8 @@ public class InstanceDetailItemUi : MonoBehaviour
         //引导
         Events.msInst.DispatchEvent(enumGameEvent.GE_UI_Mask, ETutorialUIType.InstanceDetail);
         Events.msInst.AddEventListener(enumGameEvent.GE_Chapter_History, InstanceChangeRes, this);
+        //战斗回来: 次数和星级记在章节记录里
+        if (mItem != null) SetData(ChapterManager.msInst.Query_Unlock_Instance(mItem.id));
     }
 
     void OnDisable()
