@@ -57,6 +57,10 @@ public class HeroTests
 			Play.Tap("/UiTransmit(Clone)/parentObject/ItemJumpUI(Clone)/closeBtn");
 			Play.Tap("/UiTransmit(Clone)/parentObject/HeroUi(Clone)/cardInfoObj/toggleButtonGroup/fighterBtn");
 			Assert.Equal(new[] { "剑士" }, Names());
+			// its detail closed, the tab's list is there again
+			Cell("剑士").GetComponent<tk2dUIItem>().SimulateClick();
+			Play.Tap("/UiTransmit(Clone)/parentObject/HeroUi(Clone)/cardDetailObj/btnClose");
+			Assert.Equal(new[] { "剑士" }, Names());
 		}
 	}
 }

@@ -15,6 +15,9 @@ public class TeamTests
 
 	static List<string> Slots() { return Filled().ConvertAll(c => c.heroIcon.CurrentSprite.name); }
 
+	// the list's heroes
+	static List<string> List() { return new List<BagTeamInfoUI>(GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()).ConvertAll(c => c.heroIcon.CurrentSprite.name); }
+
 	[Fact]
 	public void EmptyTeamIsRefusedAndASetTeamShowsAgain()
 	{
@@ -36,10 +39,15 @@ public class TeamTests
 			Assert.Equal(new[] { "head_1000002" }, Slots());
 			Play.Tap(Team + "/teamHero/setBtn");
 			Assert.True(Play.Until(() => TeamManager.msInst.TeamCardLibrary.GetTeamCardItem(TeamType.Pve).Count == 1));
+			Play.Tap(Team + "/toggleButtonGroup/backBtn");
 			Play.Tap("/UiTransmit(Clone)/parentObject/Team(Clone)/closeBtn");
 			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
 			Play.Tap("/Main/menuUi/objFeature/btnTeam");
 			Assert.Equal(new[] { "head_1000002" }, Slots());
+			// opened again on 全部: the back row's tab still keeps 法师 alone
+			Assert.Equal(3, List().Count);
+			Play.Tap(Team + "/toggleButtonGroup/backBtn");
+			Assert.Equal(new[] { "head_1000002" }, List());
 		}
 	}
 

@@ -2,6 +2,8 @@ public partial class BagTeamUI
 {
     void OnEnable()
     {
+        //再次打开时回到全部 (SetTeamType 按全部刷新列表)
+        toggleButtonGroup.SelectedIndex = selectedIndex = 0;
         toggleButtonGroup.OnChange += OnChangeShowHero;
         BagTeamUITutorialEx.Enter(this);
     }
