@@ -29,6 +29,8 @@ public class GearTests
 			string slot = Detail + "/mainUi/slotRuneUi/slotItemContainer/slot0";
 			Assert.NotNull(GameObject.Find(slot + "/canEquipObj"));
 			Assert.NotNull(GameObject.Find(Detail + "/mainUi/slotRuneUi/slotItemContainer/slot2/notOpenObj"));
+			Play.Tap(Detail + "/mainUi/slotRuneUi/slotItemContainer/slot2");
+			Assert.Equal("英雄等级不足, 10级开放", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Play.Tap(slot);
 			Assert.Equal("力量符文", Play.Label(Rune + "/bagRuneListObj/gridViewItemContainer/gridView/content/cellTempObj(Clone)/runeNameLabel"));
 			Play.Tap(Rune + "/mountedRuneObj/mountBtn");
@@ -77,9 +79,9 @@ public class GearTests
 		{
 			OpenHero(play, "剑士");
 			Play.Tap(Detail + "/skillBtn");
-			List<string> names = new List<HeroSkillInfoUI>(GameObject.Find(Detail + "/skillUi/gridViewItemContainer/gridView/content").GetComponentsInChildren<HeroSkillInfoUI>()).ConvertAll(c => System.Text.RegularExpressions.Regex.Replace(c.nameLabel.text, @"\[[0-9A-F]{6}\]", "")).FindAll(n => n != "");
-			// its stage's skill 10001, then its two evolutions
-			Assert.Equal(new[] { "斩击", "剑士+1", "剑士+2" }, names);
+			List<string> names = new List<HeroSkillInfoUI>(GameObject.Find(Detail + "/skillUi/gridViewItemContainer/gridView/content").GetComponentsInChildren<HeroSkillInfoUI>()).ConvertAll(c => System.Text.RegularExpressions.Regex.Replace(c.nameLabel.text, @"\[[0-9A-F]{6}\]", ""));
+			// the stage's active skill (none: askill 0), its skill 10001, then its two evolutions; the empty passive slots (stage 0) left out
+			Assert.Equal(new[] { "", "斩击", "剑士+1", "剑士+2" }, names);
 			Play.Tap(Detail + "/skillRtnBtn");
 			Play.Tap(Detail + "/mainUi/expAddBtn");
 			const string Jump = "/UiTransmit(Clone)/parentObject/ItemJumpUI(Clone)";
@@ -88,6 +90,10 @@ public class GearTests
 			Assert.Equal("通关副本和完成任务获得", Play.Label(Jump + "/itemDesc"));
 			Play.Tap(Jump + "/closeBtn");
 			Assert.Null(GameObject.Find(Jump));
+			// the property panel: attributes by name (Msg_desc), the hero's introduction
+			Play.Tap(Detail + "/propertyBtn");
+			Assert.Contains("物防:", Play.Label(Detail + "/AttriUi/attriObj"));
+			Assert.Equal("手持长剑冲锋在前, 生命与物攻兼备", Play.Label(Detail + "/AttriUi/introObj"));
 		}
 	}
 
@@ -100,6 +106,7 @@ public class GearTests
 			OpenHero(play, "剑士");
 			string item = Detail + "/cardEquipItemUi";
 			Play.Tap(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/backObj");
+			Assert.Equal("生命 +20 物攻 +3", Play.Label(item + "/usedescObj"));
 			Play.Tap(item + "/equipBtn");
 			Assert.True(Play.Until(() => GameObject.Find(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/equipedObj") != null));
 			Play.Tap(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/backObj");
