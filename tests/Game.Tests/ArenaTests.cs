@@ -112,7 +112,7 @@ public class ArenaTests
 			play.ToMain();
 			Play.Tap("/Main/sclContent/content/btnDobk");
 			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p0") != null));
-			Assert.Equal("青铜宝箱", Play.Label(D + "/fragmentUi/fragmentItemUi/nameObj"));
+			Assert.Equal("青铜秘籍", Play.Label(D + "/fragmentUi/fragmentItemUi/nameObj"));
 			Assert.Equal(2, Cells(D + "/fragmentUi/fragmentList"));
 
 			// 缺的碎片: 夺宝清单 (服务器时间 12:26, 10 点后可抢)
@@ -127,6 +127,10 @@ public class ArenaTests
 			Play.SetTeam();
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
+			// 回到夺宝: 抢到的残页在它的格子里
+			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p1/numObj") != null));
+			Assert.Equal("x1", Play.Label(D + "/fragmentUi/fragmentItemUi/fc2/p1/numObj"));
 		}
 	}
 

@@ -38,7 +38,7 @@ public class DobkTests
 			Login5(play);
 			// 10 点前不能抢
 			Play.Tap("/Main/sclContent/content/btnDobk");
-			Select("青铜宝箱");
+			Select("青铜秘籍");
 			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p1");
 			Assert.True(Play.Until(() => ArenaTests.Shown("每天10:00后才能夺宝")));
 			Play.Tap(D + "/closeBtn");
@@ -67,7 +67,7 @@ public class DobkTests
 			// 10 点后: 夺宝清单, 抢: 耐力不足
 			Assert.True(Play.Until(() => GameObject.Find("/Main/sclContent/content/btnDobk") != null));
 			Play.Tap("/Main/sclContent/content/btnDobk");
-			Select("青铜宝箱");
+			Select("青铜秘籍");
 			// 等到 10 点 (真实时间), 再点缺的碎片
 			const string Grab = D + "/dobkGrabUi/itemContainer/gridView/content/cellTempObj(Clone)/grabBtn";
 			for (int i = 0; i < 40 && GameObject.Find(Grab) == null; i++)
