@@ -97,7 +97,7 @@ public class GearTests
 		}
 	}
 
-	// Enchant: 剑士's sword put on, then the bag's other sword spent on it (hero.ehat, 10 mana of 100)
+	// Enchant: 剑士's sword put on, then the first material, 皮甲, spent on it (hero.ehat, 10 mana of 100)
 	[Fact]
 	public void EquippedSwordIsEnchanted()
 	{
@@ -119,6 +119,8 @@ public class GearTests
 			PlayerLoop.RunFrames(5, 0.05f);
 			Assert.Equal("装备附魔成功", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Assert.Equal("10/100", Play.Label(item + "/manaUi/expLabel"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(2000002).num == 0));
+			Assert.Equal(1, BagManager.msInst.GetItemById(2000001).num);
 		}
 	}
 
