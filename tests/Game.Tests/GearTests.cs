@@ -97,7 +97,7 @@ public class GearTests
 		}
 	}
 
-	// Enchant: 剑士's sword put on, then the first material, 皮甲, spent on it (hero.ehat, 10 mana of 100)
+	// Enchant: 剑士's sword put on, then a material spent on it (hero.ehat, 10 mana of 100)
 	[Fact]
 	public void EquippedSwordIsEnchanted()
 	{
@@ -112,6 +112,8 @@ public class GearTests
 			Play.Tap(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/backObj");
 			Play.Tap(item + "/manaBtn");
 			Assert.Equal("0/100", Play.Label(item + "/manaUi/expLabel"));
+			// the first material (the other 铁剑 or 皮甲: either may come first)
+			uint spent = uint.Parse(Play.At<tk2dSprite>(item + "/manaUi/itemContainer/gridView/content/cellTempObj(Clone)/iconSprite").CurrentSprite.name.Substring(6));
 			Play.Tap(item + "/manaUi/itemContainer/gridView/content/cellTempObj(Clone)");
 			Assert.EndsWith("500", Play.Label(item + "/manaUi/priceLabel"));
 			Play.Tap(item + "/manaUi/equipManaBtn");
@@ -119,8 +121,9 @@ public class GearTests
 			PlayerLoop.RunFrames(5, 0.05f);
 			Assert.Equal("装备附魔成功", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Assert.Equal("10/100", Play.Label(item + "/manaUi/expLabel"));
-			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(2000002).num == 0));
-			Assert.Equal(1, BagManager.msInst.GetItemById(2000001).num);
+			// the material spent leaves the bag, the other stays
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(spent).num == 0));
+			Assert.Equal(1, BagManager.msInst.GetItemById(spent == 2000001 ? 2000002u : 2000001u).num);
 		}
 	}
 
