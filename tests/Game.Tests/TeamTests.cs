@@ -61,6 +61,10 @@ public class TeamTests
 			Play.Tap("/Main/menuUi/objFeature/btnTeam");
 			Assert.True(Play.Until(() => GameObject.Find(Team) != null));
 			Assert.Equal(new[] { "head_1000001", "head_1000002" }, Slots());
+			// the locked slots show their lock, no hp or mp bars
+			List<TeamHeroInfoUI> locked = new List<TeamHeroInfoUI>(GameObject.Find(Team + "/teamHero/itemContainer/gridView/content").GetComponentsInChildren<TeamHeroInfoUI>()).FindAll(c => c.unlockObj.activeSelf);
+			Assert.NotEmpty(locked);
+			Assert.DoesNotContain(locked, c => c.heroInfoObj.activeSelf);
 			new List<BagTeamInfoUI>(GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()).Find(c => c.heroIcon.CurrentSprite.name == "head_1000003").GetComponent<tk2dUIItem>().SimulateClick();
 			Assert.Equal("队伍已满", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Assert.Equal(2, Slots().Count);
