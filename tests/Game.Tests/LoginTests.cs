@@ -39,6 +39,11 @@ public class LoginTests
 			Assert.True(Play.Until(() => RoleManager.msInst.RoleInfo.Name == "新名字"));
 			PlayerLoop.RunFrames(5, 0.05f);
 			Assert.Equal("新名字", Play.Label("/Main/personalDetailUi/objContent/lblName"));
+			// the rename panel closes after its hide animation, then the detail with its close button: the top bar shows again
+			Assert.True(Play.Until(() => GameObject.Find("/Main/personalDetailUi/objRename") == null));
+			Play.Tap("/Main/personalDetailUi/objContent/btnClose");
+			Assert.True(Play.Until(() => GameObject.Find("/Main/personalDetailUi") == null));
+			Assert.Equal("新名字", Play.Label("/Main/profileUi/titleObj/lblName"));
 		}
 	}
 

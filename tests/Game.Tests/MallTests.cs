@@ -30,7 +30,7 @@ public class MallTests
 			Play.Tap("/Main/menuUi/objFeature/btnMall");
 			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
 			Play.Tap(Mall + "/shopBtn");
-			Assert.Equal(7, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
+			Assert.Equal(8, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
 			Assert.Equal("20", Cell("小体力药").Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
 			TapCell("小体力药");
 			Assert.Equal("小体力药", Play.Label(Qty + "/lblName"));
@@ -42,6 +42,29 @@ public class MallTests
 			Assert.True(Play.Until(() => GameObject.Find(Alert + "/alertMsgItem") != null));
 			Assert.Equal("购买成功: 小体力药x1", Play.Label(Alert + "/alertMsgItem/txtMesh"));
 			Assert.True(Play.Until(() => BagManager.msInst.GetIngotNum() == 280));
+		}
+	}
+
+	// the top bar's gold, vitality and stamina buttons open the shop on the item each names (5000007, 5000016, 5000019)
+	[Fact]
+	public void TopBarButtonsOpenTheShopOnTheirItem()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/profileUi/titleObj/moneyBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Qty) != null));
+			Assert.Equal("钱袋", Play.Label(Qty + "/lblName"));
+			Play.Tap(Qty + "/btnConfirm");
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(5000120).num == 4));
+			foreach (string[] bar in new[] { new[] { "vitalityBtn", "小体力药" }, new[] { "staminaBtn", "小耐力药" } })
+			{
+				Play.Tap(Mall + "/btnClose");
+				Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
+				Play.Tap("/Main/profileUi/titleObj/" + bar[0]);
+				Assert.True(Play.Until(() => GameObject.Find(Qty) != null));
+				Assert.Equal(bar[1], Play.Label(Qty + "/lblName"));
+			}
 		}
 	}
 
