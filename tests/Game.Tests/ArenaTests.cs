@@ -100,6 +100,8 @@ public class ArenaTests
 			Play.Tap(Cell);
 			Play.Tap(T + "/exchangeUi/exchangeBtn");
 			Assert.True(Play.Until(() => Named(T + "/itemContainer", "小体力药").Find("lockObj").gameObject.activeSelf));
+			// market.exchange: 200 gold for 3 小体力药
+			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 11800 && BagManager.msInst.GetItemById(5000011).num == 5));
 		}
 	}
 
