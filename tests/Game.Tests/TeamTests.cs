@@ -15,8 +15,10 @@ public class TeamTests
 
 	static List<string> Slots() { return Filled().ConvertAll(c => c.heroIcon.CurrentSprite.name); }
 
-	// the list's heroes
-	static List<string> List() { return new List<BagTeamInfoUI>(GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()).ConvertAll(c => c.heroIcon.CurrentSprite.name); }
+	// the list's cells, and their heroes
+	static List<BagTeamInfoUI> ListCells() { return new List<BagTeamInfoUI>(GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()); }
+
+	static List<string> List() { return ListCells().ConvertAll(c => c.heroIcon.CurrentSprite.name); }
 
 	[Fact]
 	public void EmptyTeamIsRefusedAndASetTeamShowsAgain()
@@ -35,7 +37,7 @@ public class TeamTests
 			Play.Tap(Team + "/teamHero/setBtn");
 			Assert.Equal("队伍中至少需要一名英雄", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			// 法师 of the list joins alone and is set; the screen opened again shows that team
-			new List<BagTeamInfoUI>(GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()).Find(c => c.heroIcon.CurrentSprite.name == "head_1000002").GetComponent<tk2dUIItem>().SimulateClick();
+			ListCells().Find(c => c.heroIcon.CurrentSprite.name == "head_1000002").GetComponent<tk2dUIItem>().SimulateClick();
 			Assert.Equal(new[] { "head_1000002" }, Slots());
 			Play.Tap(Team + "/teamHero/setBtn");
 			Assert.True(Play.Until(() => TeamManager.msInst.TeamCardLibrary.GetTeamCardItem(TeamType.Pve).Count == 1));
@@ -65,7 +67,7 @@ public class TeamTests
 			List<TeamHeroInfoUI> locked = new List<TeamHeroInfoUI>(GameObject.Find(Team + "/teamHero/itemContainer/gridView/content").GetComponentsInChildren<TeamHeroInfoUI>()).FindAll(c => c.unlockObj.activeSelf);
 			Assert.NotEmpty(locked);
 			Assert.DoesNotContain(locked, c => c.heroInfoObj.activeSelf);
-			new List<BagTeamInfoUI>(GameObject.Find(Team + "/gridViewItemContainer/gridView/content").GetComponentsInChildren<BagTeamInfoUI>()).Find(c => c.heroIcon.CurrentSprite.name == "head_1000003").GetComponent<tk2dUIItem>().SimulateClick();
+			ListCells().Find(c => c.heroIcon.CurrentSprite.name == "head_1000003").GetComponent<tk2dUIItem>().SimulateClick();
 			Assert.Equal("队伍已满", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Assert.Equal(2, Slots().Count);
 		}
