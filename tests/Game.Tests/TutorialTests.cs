@@ -35,6 +35,16 @@ public class TutorialTests
 			PlayerLoop.RunFrames(20, 0.05f);
 			Assert.Equal("林远", Play.Label("/Main/profileUi/titleObj/lblName"));
 			Assert.Equal("1", Play.Label("/Main/profileUi/titleObj/lblLevel"));
+			// 1级的主界面引导: 手指在活动按钮上, 点中它引导完成, 活动界面打开
+			Assert.Equal("新手任务开放了! 点击活动, 领取任务奖励", Play.Label(Tut + "objMsg/msg0"));
+			PlayerLoop.RunFrames(40, 0.05f);
+			Vector3 finger = GameObject.Find(Tut + "objFinger").transform.localPosition;
+			Vector3 target = Play.At<tk2dUIItem>("/Main/menuUi/objFeature/btnActivity").GetBoxCenter();
+			Assert.Equal(new Vector2(target.x, target.y), new Vector2(finger.x, finger.y));
+			Play.Tap("/Main/menuUi/objFeature/btnActivity");
+			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_Activity));
+			Assert.Null(GameObject.Find("/UiTransmit(Clone)/Tutorial"));
+			Assert.True(TutorialManager.msInst.isFinished(4));
 		}
 	}
 }

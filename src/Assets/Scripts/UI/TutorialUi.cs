@@ -67,6 +67,13 @@ public class TutorialUi : MonoBehaviour {
     private void Start()
     {
         msg1Btn.OnClick += msg1BtnClick;
+        tk2dUIManager.Instance.OnAnyPress += AnyPress;
+    }
+
+    //按下任何按钮都通知各界面的引导
+    private void AnyPress()
+    {
+        Events.msInst.DispatchEvent(enumGameEvent.GE_UIItem_Click, tk2dUIManager.Instance.PressedUIItem);
     }
 
     private void msg1BtnClick()

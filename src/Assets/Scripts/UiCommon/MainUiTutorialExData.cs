@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public static partial class MainUiTutorialEx
 {
     public static void ClearTutorialData(this MainUi ui)
@@ -5,8 +7,17 @@ public static partial class MainUiTutorialEx
         Events.msInst.RemoveEventListener(tmp);
     }
 
+    //手指指向当前引导的按钮, 监听点击推动引导
     public static void UpdateTutorialData(this MainUi ui)
     {
+        TutorialStep step = TutorialManager.msInst.NowTutorialStep;
+        if (step != null && (step.Identify.EndsWith("_Activity") || step.Identify.EndsWith("_Main")))
+        {
+            tk2dUIItem target = step.Identify.EndsWith("_Activity") ? ui.btnActivity : ui.menuUi.switchUiItem;
+            Vector3 pos = target.GetBoxCenter();
+            TutorialManager.msInst.UpdateTutorialData(step.Identify, pos, new Vector3(target.GetBoxWidth(), target.GetBoxHeight(), 0), pos);
+        }
+        Events.msInst.AddEventListener(enumGameEvent.GE_UIItem_Click, ui.OnUIItemClick, tmp);
         TutorialHook.ShowNow();
     }
 
