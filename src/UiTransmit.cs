@@ -997,6 +997,7 @@ public class UiTransmit : MonoBehaviour
     public void Trans2Login()
     {
         this.mSceneState = ESceneState.Login;
+        isSetMain = false; // 再次登录时重新进入主界面状态
         if (null != LoginUi.msInst)
         {
             Destroy(LoginUi.msInst.gameObject);

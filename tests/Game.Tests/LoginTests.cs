@@ -100,6 +100,9 @@ public class LoginTests
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
 			Assert.True(Play.Until(() => GameObject.Find("/Login/userObj/loginObj/loginBtn") != null));
 			Assert.Equal(0ul, LoginManager.msInst.UserId);
+			// 再次登录, 主界面照常进入 (GS_Main, 头像可点)
+			play.ToMain();
+			Assert.NotNull(GameObject.Find("/Main/profileUi/headObj"));
 		}
 	}
 

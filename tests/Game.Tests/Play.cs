@@ -84,7 +84,7 @@ public sealed class Play : IDisposable
 	{
 		Type("/Login/userObj/loginObj/loginInputObj", account);
 		Tap("/Login/userObj/loginObj/loginBtn");
-		Assert.True(Until(() => LoginManager.msInst.SrvList.Count > 0));
+		Assert.True(Until(() => Label("/Login/userObj/srvObj") != ""));
 		Tap("/Login/userObj/enterBtn");
 	}
 
