@@ -245,6 +245,11 @@ public class OreTests
 			Assert.Equal("获得奖励", Play.Label("/UiTransmit(Clone)/Alert/showItemsUi/descObj"));
 			Assert.Equal("12", Play.Label(islet + "isletLevel/pointLabel"));
 			Assert.True(Play.Until(() => BagManager.msInst.GetIsletTokenNum() == 30));
+			// the opened box shows what it gives (IsletRewardUI)
+			Play.Tap(box + "openObject");
+			string rewards = islet + "isletLevel/isletRewardUI/sliderItemContainer/items/";
+			Assert.Equal("金币    x100", Play.Label(rewards + "item1/itemInfoLabel"));
+			Assert.Equal("寻宝令    x30", Play.Label(rewards + "item3/itemInfoLabel"));
 			// the shop: 猎龙宝箱 for 20 tokens (islet.exchange)
 			Play.Tap(islet + "isletLevel/btnBack");
 			Play.Tap(islet + "mainObj/btnShop");
@@ -256,6 +261,10 @@ public class OreTests
 			Play.Tap(islet + "shopObj/exchangeObj/btnBuy");
 			Assert.True(Play.Until(() => Play.Label(islet + "shopObj/pointLabel") == "10"));
 			Assert.Equal("购买成功: 猎龙宝箱x1", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			// 兑换过的: 100141
+			Assert.True(Play.Until(() => IsletManager.msInst.ShopList[0].exchanged == 1));
+			Play.Tap(cell);
+			Assert.Equal("该物品已兑换完", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 		}
 	}
 

@@ -165,7 +165,7 @@ public class PveTests
 			Assert.Equal("今日次数已用完, 是否花费20元宝重置次数?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
 			Assert.True(Play.Until(() => Play.Label(Chapter + "/instanceDetailUi/battleObj") == "5/5"));
-			Assert.True(ArenaTests.Shown("次数已重置"));
+			Assert.True(ArenaTests.Shown("购买成功"));
 			Assert.True(Play.Until(() => BagManager.msInst.GetSpcialItemById(EItemSpecialId.Ingot).num == 280));
 
 			// 宝箱 10004 (10003 已胜): pve.openInsBox, 扣 6 体力; 开过后再点不再请求

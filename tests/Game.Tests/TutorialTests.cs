@@ -11,6 +11,7 @@ public class TutorialTests
 		Assert.True(Play.Until(() => GameObject.Find(Tut + "msg1Btn") != null));
 		Assert.Equal(msg, Play.Label(Tut + "objMsg1/lblMsg1"));
 		Play.Tap(Tut + "msg1Btn");
+		Assert.Null(GameObject.Find("/TutorialBattlePic(Clone)")); // 第二关的黑边随消息收起
 		Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/pveTutorial") != null));
 		Assert.Equal("战斗胜利", Play.Label("/BattleResultUi(Clone)/contentObj/pveTutorial"));
 		Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
