@@ -54,9 +54,17 @@ static class Program
                     break;
                 case "tap":
                     tk2dUIItem item = w.Length > 1 ? Find<tk2dUIItem>(w[1]) : null;
-                    if (item != null && !item.SimulateClick())
+                    try
                     {
-                        Console.WriteLine("not tappable: " + w[1]);
+                        if (item != null && !item.SimulateClick())
+                        {
+                            Console.WriteLine("not tappable: " + w[1]);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        // as the player does, an exception in a tap's handlers is logged and the program goes on
+                        Debug.LogException(e);
                     }
                     PlayerLoop.RunFrames(1);
                     break;

@@ -12,6 +12,9 @@ public class LoginTests
 			Play.Tap("/Login/userObj/noticeBtn");
 			Assert.Equal("更新后的公告", Play.Label("/Login/loginNoticeUi/scrollArea/contentContainer/noticeItemUi(Clone)/titleObj"));
 			Play.Tap("/Login/loginNoticeUi/closeBtn");
+			Play.Tap("/Login/noticeBtn"); // 登录界面的另一个公告按钮, 同一公告
+			Assert.Equal("更新后的公告", Play.Label("/Login/loginNoticeUi/scrollArea/contentContainer/noticeItemUi(Clone)/titleObj"));
+			Play.Tap("/Login/loginNoticeUi/closeBtn");
 			play.ToMain();
 			Assert.Equal(1ul, LoginManager.msInst.UserId);
 			Assert.Equal("晨风", Play.Label("/Main/profileUi/titleObj/lblName"));
