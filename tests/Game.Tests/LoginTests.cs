@@ -47,6 +47,13 @@ public class LoginTests
 			Play.Tap("/Main/personalDetailUi/objContent/btnClose");
 			Assert.True(Play.Until(() => GameObject.Find("/Main/personalDetailUi") == null));
 			Assert.Equal("新名字", Play.Label("/Main/profileUi/titleObj/lblName"));
+			// 改名卡已用掉: 花元宝买一张 (storage.buy) 后再改
+			Assert.True(Play.Until(() => BagManager.msInst.PropLibrary.GetItemById(5000063u) == null));
+			Play.Tap("/Main/profileUi/headObj");
+			Play.Tap("/Main/personalDetailUi/objContent/btnRename");
+			Assert.Equal("没有改名卡, 花费50元宝购买一张?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
+			Assert.True(Play.Until(() => GameObject.Find("/Main/personalDetailUi/objRename/objContent/btnConfirm") != null));
 		}
 	}
 
