@@ -190,6 +190,7 @@ public class OreTests
 			// back from the result: the won floor opens the next one (the box floor)
 			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
 			Assert.True(Play.Until(() => GameObject.Find(card + "boxState/btnOpenBox") != null));
+			Assert.Equal("2/3", Play.Label(card + "keyNumberLabel"));
 		}
 	}
 

@@ -113,6 +113,7 @@ public class DwarfCardUI : MonoBehaviour
 		resp = (DwarfNP.Get.ResponseData)msg;
 
 		if(isFinBattle) {
+			UpdateKeyNumber();
 			SetCloseColliderObjActive(true);
 			floorType = EDwarfNewFloorType.Finbattle;
 			int tempCurMaxFloor = DwarfManager.msInst.Floor - 1;
