@@ -47,9 +47,9 @@ public class BagTests
 			GameObject.Find(Bag + "/boxSelUi/itemContainer/gridView/content").GetComponentsInChildren<BaseItemUi>()[1].GetComponent<tk2dUIItem>().SimulateClick();
 			Assert.Equal("铁盔", Play.Label("/ItemTipsUi(Clone)/topObj/nameObj"));
 			Play.Tap(Bag + "/boxSelUi/okBtn");
-			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(2000003) != null && BagManager.msInst.GetItemById(2000003).num == 1));
-			PlayerLoop.RunFrames(5, 0.05f);
-			Assert.Equal("获得铁盔", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+			// the reply (its message) comes after the item pushes
+			Assert.True(Play.Until(() => GameObject.Find("/UiTransmit(Clone)/Alert/alertMsgItem") != null && Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh") == "获得铁盔"));
+			Assert.Equal(1, BagManager.msInst.GetItemById(2000003).num);
 			Assert.Equal("钱袋", Play.Label(Bag + "/propItemUi/infoUi/nameObj"));
 			Assert.Equal("[533D30]拥有[-][018031] 3 [-][533D30]件[-]", Play.Label(Bag + "/propItemUi/infoUi/numObj"));
 			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
