@@ -33,6 +33,18 @@ public class FilterTests
 			Play.Tap("/UiTransmit(Clone)/parentObject/Filter(Clone)/btnConfirm");
 			// 剑士 is a 战士, 弓手 is not
 			Assert.True(Play.Until(() => GameObject.Find(F) != null && Names() == "剑士碎片"));
+			// 装备分页的筛选: 星级和职业两组, 回来仍在装备分页
+			Play.Tap(F + "/btnGroup/equipBtn");
+			Play.Tap(F + "/filterBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Box + "/templateCheckbox(Clone)") != null));
+			Assert.Equal(2, GameObject.Find("/UiTransmit(Clone)/parentObject/Filter(Clone)/objContainer").transform.childCount);
+			Play.Tap("/UiTransmit(Clone)/parentObject/Filter(Clone)/btnConfirm");
+			Assert.True(Play.Until(() => GameObject.Find(F) != null));
+			Assert.Equal(1, Play.At<tk2dUIToggleButtonGroup>(F + "/btnGroup").SelectedIndex);
+			// 关掉再打开: 没有筛选
+			Play.Tap(F + "/closeBtn");
+			Play.Tap("/Main/menuUi/objFeature/btnFragment");
+			Assert.True(Play.Until(() => GameObject.Find(F) != null && Names() == "弓手碎片,剑士碎片"));
 		}
 	}
 }

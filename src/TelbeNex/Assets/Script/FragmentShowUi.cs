@@ -21,6 +21,7 @@ public class FragmentShowUi : MonoBehaviour{
     List<EItemProfType> mFiltedProfs;
 
     int mIndex = -1;
+    int mFilterIndex = -1; // 去筛选界面时的分页 (本界面那时被隐藏, mIndex 清掉)
 
     void Start(){
         filterBtn.OnClick += filterBtnClick;
@@ -33,8 +34,8 @@ public class FragmentShowUi : MonoBehaviour{
     void OnEnable(){
         if (null == mFiltedProfs) InitFilterData(); // 从筛选界面回来时保留筛选条件
 
-        btnGroup.SelectedIndex = 0;
-        mIndex = -1;
+        btnGroup.SelectedIndex = Mathf.Max(mFilterIndex, 0);
+        mIndex = mFilterIndex;
         Events.msInst.AddEventListener(enumGameEvent.GE_ITEM_CHANGE, getData);
         Events.msInst.AddEventListener(enumGameEvent.GE_Storage_Fuse, getData);
         Events.msInst.AddEventListener(enumGameEvent.GE_BAG_GET, getData);
@@ -46,6 +47,8 @@ public class FragmentShowUi : MonoBehaviour{
     }
 
     void closeBtnClick(){
+        ClearFilterData();
+        mFilterIndex = -1;
         State.msInst.PopState();
     }
 
@@ -122,8 +125,9 @@ public class FragmentShowUi : MonoBehaviour{
         if (null == mFiltedProfs){
             InitFilterData();
         }
+        mFilterIndex = mIndex;
         State.msInst.SetGameState(enumGameState.GS_Filter);
-        switch (mIndex){
+        switch (mFilterIndex){
         case -1:
         case 0:
             ShowFilterCard();
@@ -140,7 +144,7 @@ public class FragmentShowUi : MonoBehaviour{
     }
     public void FilterUiCallback(FilterUi filter, FilterUiAction action){
         if (action == FilterUiAction.Confirm){
-            switch (mIndex){
+            switch (mFilterIndex){
             case -1:
             case 0:
                 mFiltedProfs = Indices2Profs(filter.filterConditions[0].checkboxGroup.SelectedIndices());
