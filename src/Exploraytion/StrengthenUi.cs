@@ -70,6 +70,7 @@ public class StrengthenUi : MonoBehaviour
     void LoadFinish(object param)
     {
         Events.msInst.RemoveEventListener(tmp);
+        State.msInst.SetGameState(enumGameState.GS_Main); // 英雄界面关闭后回主界面, 不回战斗
         State.msInst.SetGameState(enumGameState.GS_Hero);
     }
 }

@@ -56,6 +56,18 @@ public class PveTests
 			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
 			Assert.Null(GameObject.Find(Chapter));
 			Assert.NotNull(GameObject.Find("/Main/sclContent/content/btnPve"));
+			// lost again: the reinforcement screen's hero button opens the hero list, closing it returns to the main screen
+			Play.Tap("/Main/sclContent/content/btnPve");
+			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
+			ToBattle();
+			Assert.True(Play.Until(() => GameObject.Find("/Battle/PveUi/Parent/Return") != null));
+			Play.Tap("/Battle/PveUi/Parent/Return");
+			Play.Tap("/Battle/PveUi/Parent/Pause/GiveupBtn");
+			Assert.True(Play.Until(() => GameObject.Find("/Strengthen(Clone)/heroBtn") != null));
+			Play.Tap("/Strengthen(Clone)/heroBtn");
+			Assert.True(Play.Until(() => GameObject.Find("/UiTransmit(Clone)/parentObject/HeroUi(Clone)/closeItem") != null));
+			Play.Tap("/UiTransmit(Clone)/parentObject/HeroUi(Clone)/closeItem");
+			Assert.Equal(enumGameState.GS_Main, State.msInst.GetGameState());
 		}
 	}
 
