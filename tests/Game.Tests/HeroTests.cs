@@ -63,4 +63,33 @@ public class HeroTests
 			Assert.Equal(new[] { "剑士" }, Names());
 		}
 	}
+	// The detail's next hero follows the list as it is after a change: on the fighter tab a mounted equipment (an itemchange
+	// that rebuilds the list) keeps the tab's heroes, and on the whole list 法师's level-up (now above 骑士) is followed by 骑士
+	[Fact]
+	public void TheDetailsNextHeroFollowsTheListAfterAChange()
+	{
+		const string Hero = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)";
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnCard");
+			Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
+			Play.Tap(Hero + "/cardInfoObj/toggleButtonGroup/fighterBtn");
+			Cell("剑士").GetComponent<tk2dUIItem>().SimulateClick();
+			Play.Tap(Hero + "/cardDetailObj/mainUi/slotEquipUi/slotItemContainer/slot0/backObj");
+			Play.Tap(Hero + "/cardDetailObj/cardEquipItemUi/equipBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardDetailObj/mainUi/slotEquipUi/slotItemContainer/slot0/equipedObj") != null));
+			Play.Tap(Hero + "/nextHeroClick");
+			Assert.Equal("骑士+1", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
+			Play.Tap(Hero + "/cardDetailObj/btnClose");
+			Assert.Equal(new[] { "剑士", "骑士 +1" }, Names());
+
+			Play.Tap(Hero + "/cardInfoObj/toggleButtonGroup/allBtn");
+			Cell("法师").GetComponent<tk2dUIItem>().SimulateClick();
+			Play.Tap(Hero + "/cardDetailObj/mainUi/levelUpBtn");
+			Assert.True(Play.Until(() => Play.Label(Hero + "/cardDetailObj/mainUi/lvObj") == "5"));
+			Play.Tap(Hero + "/nextHeroClick");
+			Assert.Equal("骑士+1", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
+		}
+	}
 }

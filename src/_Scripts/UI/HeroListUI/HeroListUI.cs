@@ -75,6 +75,9 @@ public class HeroListUI : MonoBehaviour {
         heroLibrary.AddCard(BagManager.msInst.CardLibrary.BagItems);
         heroLibrary.SortAndUpdate();
         heroLibrary.UpdateBagCardFra();
+        // 分页的列表和打开的英雄随重排更新
+        if (heroLibrary.CardLocation != (int)HeroLibLocationEnum.All) heroLibrary.GetCardTargetLocation(heroLibrary.CardLocation);
+        if (null != cardDetail.CardItem) heroLibrary.SetOpenCardItem(BagManager.msInst.CardLibrary.GetItemById(cardDetail.CardItem.id) as BagCardItem);
 
         UpdateHeroList();
     }
