@@ -46,6 +46,7 @@ public class PveTests
 			// won once, the battle offers its pause: give up, a loss opens the reinforcement screen
 			ToBattle();
 			Assert.True(Play.Until(() => GameObject.Find("/Battle/PveUi/Parent/Return") != null));
+			Assert.NotNull(GameObject.Find("/Battle/PveUi/Parent/EsOps/Unit1/Item")); // the heroes' skill buttons
 			Play.Tap("/Battle/PveUi/Parent/Return");
 			Play.Tap("/Battle/PveUi/Parent/Pause/GiveupBtn");
 			Assert.True(Play.Until(() => GameObject.Find("/Strengthen(Clone)/retnBtn") != null));

@@ -22,6 +22,8 @@ public class EsOps : MonoBehaviour
 			mUnits[i].Set(i < heros.Count ? heros[i] : null);
 		}
 		mfDelay = delay;
+		if (mfDelay <= 0.0f)
+			TutorialAllHerosOn();
 	}
 
 	public void OnUpdate(float dt)
