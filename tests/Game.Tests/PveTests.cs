@@ -94,6 +94,11 @@ public class PveTests
 			Assert.Equal("等级达到10级开启", Play.Label(Alert));
 			TapCell(cells, 2);
 			Assert.Equal("今日次数已用完", Play.Label(Alert));
+			// the team screen closes without a fight, then the trial is chosen again
+			TapCell(cells, 0);
+			Play.Tap("/TeamMainUI(Clone)/closeBtn");
+			Assert.Null(GameObject.Find("/TeamMainUI(Clone)"));
+			Assert.Equal(enumGameState.GS_HeroTrial, State.msInst.GetGameState());
 			TapCell(cells, 0);
 			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
 			Play.Tap("/TeamMainUI(Clone)/bagTeam/gridViewItemContainer" + Cell);
