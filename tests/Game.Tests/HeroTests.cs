@@ -5,7 +5,16 @@ using Xunit;
 // The hero list from the main screen: every hero of Hero_hero by tab; one whose fragments are enough is made (hero.fuse).
 public class HeroTests
 {
-	const string Grid = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)/cardInfoObj/gridViewItemContainer/gridView/content";
+	const string Hero = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)";
+	const string Grid = Hero + "/cardInfoObj/gridViewItemContainer/gridView/content";
+
+	// an account's hero list from the main screen
+	static void OpenList(Play play, string account = "1")
+	{
+		play.ToMain(account);
+		Play.Tap("/Main/menuUi/objFeature/btnCard");
+		Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
+	}
 
 	static HeroInfoUI Cell(string name)
 	{
@@ -23,9 +32,7 @@ public class HeroTests
 	{
 		using (Play play = new Play())
 		{
-			play.ToMain();
-			Play.Tap("/Main/menuUi/objFeature/btnCard");
-			Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
+			OpenList(play);
 			// the screen shown, the loading mask goes (UiTransmit.OnHeroState shows it)
 			Assert.Null(GameObject.Find("/UiTransmit(Clone)/Loading/uiObj"));
 			// one that can be made first, then the owned by power: 剑士 (Lv5) 147, 骑士+1 (Lv3, stage 2, six equipments) 134.4, 法师 (Lv4) 126
@@ -45,9 +52,7 @@ public class HeroTests
 	{
 		using (Play play = new Play())
 		{
-			play.ToMain("6");
-			Play.Tap("/Main/menuUi/objFeature/btnCard");
-			Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
+			OpenList(play, "6");
 			Assert.Equal(new[] { "弓手", "剑士", "法师", "骑士" }, Names());
 			Assert.True(Cell("骑士").otherCardObject.activeSelf);
 			Assert.Equal("0 / 10", Cell("骑士").heroDebrisProgressLabel.text);
@@ -55,11 +60,11 @@ public class HeroTests
 			PlayerLoop.RunFrames(5, 0.05f);
 			Assert.Equal("(0/10)", Play.Label("/UiTransmit(Clone)/parentObject/ItemJumpUI(Clone)/itemNumber"));
 			Play.Tap("/UiTransmit(Clone)/parentObject/ItemJumpUI(Clone)/closeBtn");
-			Play.Tap("/UiTransmit(Clone)/parentObject/HeroUi(Clone)/cardInfoObj/toggleButtonGroup/fighterBtn");
+			Play.Tap(Hero + "/cardInfoObj/toggleButtonGroup/fighterBtn");
 			Assert.Equal(new[] { "剑士" }, Names());
 			// its detail closed, the tab's list is there again
 			Cell("剑士").GetComponent<tk2dUIItem>().SimulateClick();
-			Play.Tap("/UiTransmit(Clone)/parentObject/HeroUi(Clone)/cardDetailObj/btnClose");
+			Play.Tap(Hero + "/cardDetailObj/btnClose");
 			Assert.Equal(new[] { "剑士" }, Names());
 		}
 	}
@@ -68,12 +73,9 @@ public class HeroTests
 	[Fact]
 	public void TheDetailsNextHeroFollowsTheListAfterAChange()
 	{
-		const string Hero = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)";
 		using (Play play = new Play())
 		{
-			play.ToMain();
-			Play.Tap("/Main/menuUi/objFeature/btnCard");
-			Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
+			OpenList(play);
 			Play.Tap(Hero + "/cardInfoObj/toggleButtonGroup/fighterBtn");
 			Cell("剑士").GetComponent<tk2dUIItem>().SimulateClick();
 			Play.Tap(Hero + "/cardDetailObj/mainUi/slotEquipUi/slotItemContainer/slot0/backObj");
