@@ -11,9 +11,10 @@ public static partial class MainUiTutorialEx
     public static void UpdateTutorialData(this MainUi ui)
     {
         TutorialStep step = TutorialManager.msInst.NowTutorialStep;
-        if (step != null && (step.Identify.EndsWith("_Activity") || step.Identify.EndsWith("_Main")))
+        tk2dUIItem target = step == null ? null : step.Identify.EndsWith("_Activity") ? ui.btnActivity
+            : step.Identify.EndsWith("_Main") ? ui.menuUi.switchUiItem : null;
+        if (target != null)
         {
-            tk2dUIItem target = step.Identify.EndsWith("_Activity") ? ui.btnActivity : ui.menuUi.switchUiItem;
             Vector3 pos = target.GetBoxCenter();
             TutorialManager.msInst.UpdateTutorialData(step.Identify, pos, new Vector3(target.GetBoxWidth(), target.GetBoxHeight(), 0), pos);
         }
