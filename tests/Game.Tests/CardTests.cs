@@ -57,6 +57,28 @@ public class CardTests
 		}
 	}
 
+	// One-key level-up: 骑士 (Lv3) takes the levels its 100 soul crystals pay for up to the role's level 5 (30 + 40), in one
+	// hero.lvup; at the role's level it is refused (100051)
+	[Fact]
+	public void OneKeyLevelUpStopsAtTheRolesLevel()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMain();
+			Play.Tap("/Main/menuUi/objFeature/btnCard");
+			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
+			Cell("骑士 +1").GetComponent<tk2dUIItem>().SimulateClick();
+			PlayerLoop.RunFrames(5, 0.05f);
+			Assert.Equal("3", Play.Label(Main + "/lvObj"));
+			Play.Tap(Main + "/levelUpOneKeyBtn");
+			Assert.True(Play.Until(() => Play.Label(Main + "/lvObj") == "5"));
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(5000001).num == 30));
+			Play.Tap(Main + "/levelUpOneKeyBtn");
+			PlayerLoop.RunFrames(2, 0.05f);
+			Assert.Equal("不能超过角色等级", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
+		}
+	}
+
 	// Evolution: 剑士 without six equipments is refused (100113); 骑士, all six on, evolves (hero.stageup) to its top stage (100145)
 	[Fact]
 	public void EvolutionNeedsSixEquipmentsUpToTheTopStage()

@@ -148,6 +148,14 @@ public class GearTests
 				Assert.True(Play.Until(() => BagManager.msInst.GetItemById(2000005) != null && BagManager.msInst.GetItemById(2000005).num == 1));
 				Assert.True(Play.Until(() => GameObject.Find(item + "/composeUi") == null));
 			}
+			else
+			{
+				// the panel opened and closed again composes nothing
+				Play.Tap(slots + "slot4/backObj");
+				Play.Tap(item + "/composeBtn");
+				Play.Tap(item + "/composeUi/closeBtn");
+				Assert.Null(GameObject.Find(item + "/composeUi"));
+			}
 			Play.Tap(slots + "slot5/backObj");
 			Assert.Equal("项链", Play.Label(item + "/nameObj"));
 			Play.Tap(item + "/composeBtn");

@@ -69,7 +69,8 @@ public class HeroTests
 		}
 	}
 	// The detail's next hero follows the list as it is after a change: on the fighter tab a mounted equipment (an itemchange
-	// that rebuilds the list) keeps the tab's heroes, and on the whole list 法师's level-up (now above 骑士) is followed by 骑士
+	// that rebuilds the list) keeps the tab's heroes, and on the whole list 法师's level-up (now above 骑士) is followed by 骑士,
+	// whose last hero is 法师 again
 	[Fact]
 	public void TheDetailsNextHeroFollowsTheListAfterAChange()
 	{
@@ -93,6 +94,8 @@ public class HeroTests
 			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(5000001).num == 90)); // its itemchange re-sorts the list
 			Play.Tap(Hero + "/nextHeroClick");
 			Assert.Equal("骑士+1", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
+			Play.Tap(Hero + "/lastHeroClick");
+			Assert.Equal("法师", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
 		}
 	}
 }
