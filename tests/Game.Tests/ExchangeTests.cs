@@ -18,6 +18,9 @@ public class ExchangeTests
 			Assert.Equal("1", Play.At<tk2dTextMesh>(Ex + "titleObj").text);
 			Assert.Equal("3", Play.At<tk2dTextMesh>(Ex + "countObj").text);
 			Assert.Contains("X20", Play.Label(Ex + "awardItem1/lblNum"));
+			// a tapped award shows its tips
+			Play.Tap(Ex + "awardItem1");
+			Assert.Equal("元宝", Play.Label("/ItemTipsUi(Clone)/topObj/nameObj"));
 			Play.Tap(Ex + "btnReceive");
 			Assert.True(Play.Until(() => BagManager.msInst.GetIngotNum() == 320));
 			// the next one needs a 兑换券 the bag doesn't have: Receive is hidden
