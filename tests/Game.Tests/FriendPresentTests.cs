@@ -71,6 +71,11 @@ public class FriendPresentTests
 			Click(Cells(found)[0], "addBtn");
 			Assert.True(AlertIs("好友邀请已发送"));
 			Assert.True(Cells(found)[0].Find("addObj").gameObject.activeSelf);
+			// 查找开关: 再点一次收起查找, 回到推荐 (没有推荐)
+			Play.Tap(Fr + "addUi/showSearchBtn");
+			Play.Tap(Fr + "addUi/showSearchBtn");
+			Assert.Null(GameObject.Find(Fr + "addUi/searchTextObj"));
+			Assert.Empty(Cells(found));
 		}
 	}
 
