@@ -175,6 +175,10 @@ public class OreTests
 			Assert.True(Play.Until(() => GameObject.Find(card + "startButtonObj") != null));
 			// dwarf.start: the cards turn over and are shuffled (the cover lifts), then one is picked (dwarf.open)
 			Play.Tap(card + "startButtonObj");
+			// pressed while the cards show, a card says what it is (Item_item)
+			Assert.True(Play.Until(() => GameObject.Find(card + "closeColliderObj") != null));
+			Play.Tap(card + "pageItemContainer/cards/item0");
+			Assert.Equal(DwarfManager.msInst.RandomCardList[0].battle > 0 ? "矮人守卫" : "矮人宝石", Play.Label("/ItemTipsUi(Clone)/topObj/nameObj"));
 			Assert.True(Play.Until(() => GameObject.Find(card + "closeColliderObj") == null));
 			Play.Tap(card + "pageItemContainer/cards/item1");
 			Assert.True(Play.Until(() => GameObject.Find(card + "battleState/name") != null));
