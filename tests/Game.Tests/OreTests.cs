@@ -17,6 +17,15 @@ public class OreTests
 		return string.Join(",", shown);
 	}
 
+	// a screen's help panel opens and closes
+	static void Help(string screen)
+	{
+		Play.Tap(screen + "helpBtn");
+		Assert.NotNull(GameObject.Find(screen + "helpObj"));
+		Play.Tap(screen + "helpObj/closeBtn");
+		Assert.Null(GameObject.Find(screen + "helpObj"));
+	}
+
 	[Fact]
 	public void AuguryShowsTheStageAndWhatAnAuguryGives()
 	{
@@ -72,11 +81,13 @@ public class OreTests
 			Play.Tap(cell + "btnGather");
 			Assert.True(Play.Until(() => BagManager.msInst.GetMoneyNum() == 15960));
 			Assert.Equal("3960", Play.Label(ore + "oreObject/oreTipBox/moneyTrans/moneyLabel"));
+			Help(ore + "oreObject/");
 			Play.Tap(ore + "grabBtn");
 			string rival = ore + "snatchObject/itemContainer/gridView/content/cellTempObj(Clone)/nameLabel";
 			Assert.True(Play.Until(() => GameObject.Find(rival) != null));
 			Assert.Equal("矿工老张", Play.Label(rival));
 			Assert.Equal("(1/1)", Play.Label(ore + "snatchObject/refreshperyNumber"));
+			Help(ore + "snatchObject/");
 			Play.Tap(ore + "snatchObject/btnRefresh");
 			Assert.True(Play.Until(() => Play.Label(rival) == "矿主小李"));
 			Assert.Equal("(0/1)", Play.Label(ore + "snatchObject/refreshperyNumber"));
@@ -95,6 +106,7 @@ public class OreTests
 			string islet = Ui + "IsletUI(Clone)/";
 			Assert.True(Play.Until(() => Play.Label(islet + "mainObj/resetNumberLabel") == "1"));
 			Assert.Equal("简单", Shown(islet + "mainObj/itemContainer/gridView/content", "difficultyDescLabel"));
+			Help(islet);
 			// the buff list comes with islet.getbuffshop, asked after the log
 			Assert.True(Play.Until(() => IsletManager.msInst.GetIsletBuffBuyInfoList().Length == 2));
 			Play.Tap(islet + "mainObj/btnBuffShop");
@@ -127,6 +139,7 @@ public class OreTests
 			string dwarf = Ui + "DwarfUI(Clone)/";
 			Assert.True(Play.Until(() => Play.Label(dwarf + "resetNumberLabel") == "1"));
 			Assert.Equal("2/3", Play.Label(dwarf + "cardUi/keyNumberLabel"));
+			Help(dwarf);
 			Play.Tap(dwarf + "btnReset");
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item0");
 			Assert.True(Play.Until(() => Play.Label(dwarf + "resetNumberLabel") == "0"));
