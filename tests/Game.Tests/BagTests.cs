@@ -30,6 +30,8 @@ public class BagTests
 			Play.Tap(Bag + "/toggleBtnGroup/equipTab");
 			Assert.Equal(2, Cells());
 			Assert.Equal("铁剑", Play.Label(Bag + "/equipItemUi/infoUi/nameObj"));
+			// its attributes by name (Equip_equip hpbase, phyatk), as the battle reads them
+			Assert.Equal("生命 +20\n物攻 +3", Play.Label(Bag + "/equipItemUi/infoUi/usedescObj"));
 			// two swords (a stack, gid 0): max is both, one less sells one (storage.sell)
 			Play.Tap(Bag + "/equipItemUi/sellBtn");
 			Play.Tap(Bag + "/sellUi/maxBtn");

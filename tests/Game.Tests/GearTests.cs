@@ -109,6 +109,10 @@ public class GearTests
 			Assert.Equal("生命 +20 物攻 +3", Play.Label(item + "/usedescObj"));
 			Play.Tap(item + "/equipBtn");
 			Assert.True(Play.Until(() => GameObject.Find(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/equipedObj") != null));
+			// its 生命 and 物攻 count in the hero's attributes (170 and 50 without it)
+			Play.Tap(Detail + "/propertyBtn");
+			Assert.StartsWith("[D83D1E]生命:[-] 190\n[D83D1E]物攻:[-] 53\n", Play.Label(Detail + "/AttriUi/attriObj"));
+			Play.Tap(Detail + "/propertyRtnBtn");
 			Play.Tap(Detail + "/mainUi/slotEquipUi/slotItemContainer/slot0/backObj");
 			Play.Tap(item + "/manaBtn");
 			Assert.Equal("0/100", Play.Label(item + "/manaUi/expLabel"));

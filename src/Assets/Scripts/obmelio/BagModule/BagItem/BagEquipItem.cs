@@ -355,7 +355,7 @@ public class BagEquipItem : BagItem
             if (hpValue > 0)
             {
                 CardAddAttriItem addItem = new CardAddAttriItem();
-                addItem.type = AttriType.Stamina_Grad;
+                addItem.type = AttriType.HP;
                 addItem.value = hpValue;
                 addItem.levelupValue = manaLv * EquipConfig.hpgrow;
                 mAddAttriList1.Add(addItem);   
@@ -364,7 +364,7 @@ public class BagEquipItem : BagItem
             if (physicValue > 0)
             {
                 CardAddAttriItem addItem = new CardAddAttriItem();
-                addItem.type = AttriType.Force_Grad;
+                addItem.type = AttriType.Strength;
                 addItem.value = physicValue;
                 addItem.levelupValue = manaLv * EquipConfig.phyatkgrow;
                 mAddAttriList1.Add(addItem);
@@ -373,7 +373,7 @@ public class BagEquipItem : BagItem
             if (magicValue > 0)
             {
                 CardAddAttriItem addItem = new CardAddAttriItem();
-                addItem.type = AttriType.Intelligence_Grad;
+                addItem.type = AttriType.Magic;
                 addItem.value = magicValue;
                 addItem.levelupValue = manaLv * EquipConfig.magicatkgrow;
                 mAddAttriList1.Add(addItem);   
