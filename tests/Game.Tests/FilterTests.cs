@@ -38,6 +38,7 @@ public class FilterTests
 			Play.Tap(F + "/filterBtn");
 			Assert.True(Play.Until(() => GameObject.Find(Box + "/templateCheckbox(Clone)") != null));
 			Assert.Equal(2, GameObject.Find("/UiTransmit(Clone)/parentObject/Filter(Clone)/objContainer").transform.childCount);
+			Assert.Equal("三星", GameObject.Find(Box).transform.GetChild(0).Find("lblDesc").GetComponent<tk2dUILabel>().text);
 			Play.Tap("/UiTransmit(Clone)/parentObject/Filter(Clone)/btnConfirm");
 			Assert.True(Play.Until(() => GameObject.Find(F) != null));
 			Assert.Equal(1, Play.At<tk2dUIToggleButtonGroup>(F + "/btnGroup").SelectedIndex);
