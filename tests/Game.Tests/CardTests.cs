@@ -10,22 +10,15 @@ public class CardTests
 	const string Hero = "/UiTransmit(Clone)/parentObject/HeroUi(Clone)";
 	const string Main = Hero + "/cardDetailObj/mainUi";
 
-	static HeroInfoUI Cell(string name)
-	{
-		return new List<HeroInfoUI>(GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content").GetComponentsInChildren<HeroInfoUI>()).Find(c => c.heroName.text == name);
-	}
-
 	[Fact]
 	public void DetailLevelsUpAndStarsUpAHero()
 	{
 		using (Play play = new Play())
 		{
-			play.ToMain();
-			Play.Tap("/Main/menuUi/objFeature/btnCard");
-			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
-			Cell("弓手").GetComponent<tk2dUIItem>().SimulateClick();
-			Assert.True(Play.Until(() => Cell("弓手") != null && Cell("弓手").obtainCardObject.activeSelf));
-			Cell("弓手").GetComponent<tk2dUIItem>().SimulateClick();
+			HeroTests.OpenList(play);
+			HeroTests.Cell("弓手").GetComponent<tk2dUIItem>().SimulateClick();
+			Assert.True(Play.Until(() => HeroTests.Cell("弓手") != null && HeroTests.Cell("弓手").obtainCardObject.activeSelf));
+			HeroTests.Cell("弓手").GetComponent<tk2dUIItem>().SimulateClick();
 			PlayerLoop.RunFrames(5, 0.05f);
 			Assert.Equal("弓手", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
 			Assert.Equal("1", Play.Label(Main + "/lvObj"));
@@ -64,11 +57,7 @@ public class CardTests
 	{
 		using (Play play = new Play())
 		{
-			play.ToMain();
-			Play.Tap("/Main/menuUi/objFeature/btnCard");
-			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
-			Cell("骑士 +1").GetComponent<tk2dUIItem>().SimulateClick();
-			PlayerLoop.RunFrames(5, 0.05f);
+			GearTests.OpenHero(play, "骑士 +1");
 			Assert.Equal("3", Play.Label(Main + "/lvObj"));
 			Play.Tap(Main + "/levelUpOneKeyBtn");
 			Assert.True(Play.Until(() => Play.Label(Main + "/lvObj") == "5"));
@@ -85,11 +74,7 @@ public class CardTests
 	{
 		using (Play play = new Play())
 		{
-			play.ToMain();
-			Play.Tap("/Main/menuUi/objFeature/btnCard");
-			Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
-			Cell("剑士").GetComponent<tk2dUIItem>().SimulateClick();
-			PlayerLoop.RunFrames(5, 0.05f);
+			GearTests.OpenHero(play, "剑士");
 			Play.Tap(Main + "/evoBtn");
 			Assert.Equal("装备未穿齐, 无法进阶", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			Play.Tap(Hero + "/nextHeroClick");

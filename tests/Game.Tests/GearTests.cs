@@ -10,12 +10,11 @@ public class GearTests
 	const string Detail = Hero + "/cardDetailObj";
 	const string Rune = Detail + "/cardRuneSlotUI";
 
-	static void OpenHero(Play play, string name)
+	// role 1's hero list, then a hero's detail
+	internal static void OpenHero(Play play, string name)
 	{
-		play.ToMain();
-		Play.Tap("/Main/menuUi/objFeature/btnCard");
-		Assert.True(Play.Until(() => GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content") != null));
-		new List<HeroInfoUI>(GameObject.Find(Hero + "/cardInfoObj/gridViewItemContainer/gridView/content").GetComponentsInChildren<HeroInfoUI>()).Find(c => c.heroName.text == name).GetComponent<tk2dUIItem>().SimulateClick();
+		HeroTests.OpenList(play);
+		HeroTests.Cell(name).GetComponent<tk2dUIItem>().SimulateClick();
 		PlayerLoop.RunFrames(5, 0.05f);
 	}
 

@@ -9,14 +9,14 @@ public class HeroTests
 	const string Grid = Hero + "/cardInfoObj/gridViewItemContainer/gridView/content";
 
 	// an account's hero list from the main screen
-	static void OpenList(Play play, string account = "1")
+	internal static void OpenList(Play play, string account = "1")
 	{
 		play.ToMain(account);
 		Play.Tap("/Main/menuUi/objFeature/btnCard");
 		Assert.True(Play.Until(() => GameObject.Find(Grid) != null));
 	}
 
-	static HeroInfoUI Cell(string name)
+	internal static HeroInfoUI Cell(string name)
 	{
 		return new List<HeroInfoUI>(GameObject.Find(Grid).GetComponentsInChildren<HeroInfoUI>()).Find(c => c.heroName.text == name);
 	}
