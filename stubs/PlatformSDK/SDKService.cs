@@ -19,7 +19,6 @@ public class SDKService
 	public static bool TestPaid;
 
 	public bool isLogin { get; private set; }
-	public string account { get; private set; }
 	public event Action<string> OnLogin;
 	public event Action<bool> OnPurchase;
 
@@ -30,7 +29,7 @@ public class SDKService
 			Debug.Log("SDKService Login: no channel SDK on Test");
 			return;
 		}
-		account = Environment.UserName;
+		string account = Environment.UserName;
 		isLogin = true;
 		Debug.Log("SDKService Login " + PlatformSDK.mPlatform + ": " + account);
 		if (OnLogin != null) OnLogin(account);

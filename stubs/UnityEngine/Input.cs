@@ -1,12 +1,10 @@
-// Stand-in for Unity's Input and TouchScreenKeyboard: plain state that the host sets (mouse position and buttons).
+// Stand-in for Unity's Input and TouchScreenKeyboard: plain state (mouse position and buttons); no button is pressed.
 namespace UnityEngine
 {
     public static class Input
     {
         static bool[] sDown = new bool[3], sWasDown = new bool[3];
         public static Vector3 mousePosition { get; set; }
-        // Host side: press or release a mouse button; GetMouseButtonUp reports a release until the end of the frame.
-        public static void SetMouseButton(int button, bool down) { sDown[button] = down; }
         public static bool GetMouseButton(int button) { return sDown[button]; }
         public static bool GetMouseButtonUp(int button) { return !sDown[button] && sWasDown[button]; }
         internal static void EndFrame() { sDown.CopyTo(sWasDown, 0); }

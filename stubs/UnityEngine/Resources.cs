@@ -99,7 +99,6 @@ namespace UnityEngine
     public class Sprite : Object { }
     public class AudioClip : Object
     {
-        public float length { get { return 0f; } }
     }
     public class AnimationClip : Object
     {

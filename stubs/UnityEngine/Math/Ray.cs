@@ -7,6 +7,5 @@ namespace UnityEngine
         public Vector3 origin;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; mDirection = direction.normalized; }
         public Vector3 direction { get => mDirection; set => mDirection = value.normalized; }
-        public Vector3 GetPoint(float distance) => origin + mDirection * distance;
     }
 }
