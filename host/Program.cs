@@ -1,12 +1,13 @@
 // The start: does the Unity player's part. Sets the resources folder, makes the boot object with Game, runs the
 // player loop, and stands in for screen and touch with typed commands.
 using System;
+using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
 static class Program
 {
-    const string Help = "commands: run [N] | show | tap PATH | type PATH TEXT | quit";
+    const string Help = "commands: run [N] | show | tap PATH[#N] | type PATH[#N] TEXT | quit";
 
     static int Main(string[] args)
     {
@@ -44,13 +45,7 @@ static class Program
                     }
                     break;
                 case "show":
-                    foreach (Transform root in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
-                    {
-                        if (root.parent == null && root.gameObject.activeInHierarchy)
-                        {
-                            Show(root, "");
-                        }
-                    }
+                    Walk(Show);
                     break;
                 case "tap":
                     tk2dUIItem item = w.Length > 1 ? Find<tk2dUIItem>(w[1]) : null;
@@ -87,9 +82,12 @@ static class Program
         return 0;
     }
 
+    // PATH#N: the Nth active object at PATH in show's order; PATH alone is the first
     static T Find<T>(string path) where T : Component
     {
-        GameObject go = GameObject.Find(path);
+        string want = "/" + (path.EndsWith("#1") ? path.Substring(0, path.Length - 2) : path).TrimStart('/');
+        GameObject go = null;
+        Walk((p, t) => { if (go == null && p == want) go = t.gameObject; });
         T c = go == null ? null : go.GetComponent<T>();
         if (c == null)
         {
@@ -98,9 +96,35 @@ static class Program
         return c;
     }
 
-    static void Show(Transform t, string path)
+    // the active objects in show's order with their paths; from the second object at one path on, the path ends in #N
+    static void Walk(Action<string, Transform> visit)
+    {
+        Dictionary<string, int> seen = new Dictionary<string, int>();
+        foreach (Transform root in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        {
+            if (root.parent == null && root.gameObject.activeInHierarchy)
+            {
+                Walk(root, "", seen, visit);
+            }
+        }
+    }
+
+    static void Walk(Transform t, string path, Dictionary<string, int> seen, Action<string, Transform> visit)
     {
         path += "/" + t.name;
+        seen[path] = seen.TryGetValue(path, out int n) ? n + 1 : 1;
+        visit(n > 0 ? path + "#" + (n + 1) : path, t);
+        for (int i = 0; i < t.childCount; i++)
+        {
+            if (t.GetChild(i).gameObject.activeSelf)
+            {
+                Walk(t.GetChild(i), path, seen, visit);
+            }
+        }
+    }
+
+    static void Show(string path, Transform t)
+    {
         StringBuilder sb = new StringBuilder(path);
         foreach (tk2dUILabel l in t.GetComponents<tk2dUILabel>()) sb.Append(" label=\"" + l.text + "\"");
         foreach (tk2dTextMesh l in t.GetComponents<tk2dTextMesh>()) sb.Append(" text=\"" + l.text + "\"");
@@ -108,12 +132,5 @@ static class Program
         if (t.GetComponent<tk2dUIItem>() != null) sb.Append(" [tap]");
         foreach (tk2dUITextInput i in t.GetComponents<tk2dUITextInput>()) sb.Append(" [type] text=\"" + i.Text + "\"");
         Console.WriteLine(sb);
-        for (int i = 0; i < t.childCount; i++)
-        {
-            if (t.GetChild(i).gameObject.activeSelf)
-            {
-                Show(t.GetChild(i), path);
-            }
-        }
     }
 }

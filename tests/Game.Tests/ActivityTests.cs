@@ -55,6 +55,10 @@ public class ActivityTests
 			string daily = Act + "panels/dailyPanel/gridView/content";
 			Assert.Equal(new[] { "每日修行", "每日历练" }, Play.Cells(daily).Select(c => Text(c, "lblName")));
 			Assert.Equal("(1/3)", Text(Play.Cells(daily)[1], "lblState"));
+			// 每日历练还没完成: 服务器拒绝领取 (errno 10301), 界面显示原因
+			Assert.True(Play.Cells(daily)[1].transform.Find("recvBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find("/UiTransmit(Clone)/Alert/alertItem") != null));
+			Assert.Equal("任务还未完成", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
 
 			// 体力: 服务器时间 (北京时间) 12:26, 在 12-14 点里能领50点; 再领: 100162
 			Play.Tap(Act + "bntGroup/powerBtn");

@@ -133,6 +133,12 @@ public class ArenaTests
 			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");
 			Assert.True(Play.Until(() => GameObject.Find(D + "/fragmentUi/fragmentItemUi/fc2/p1/numObj") != null));
 			Assert.Equal("x1", Play.Label(D + "/fragmentUi/fragmentItemUi/fc2/p1/numObj"));
+
+			// 免战没有免战牌: 先花元宝买一张 (storage.buy), 再保护 (pvp.protect)
+			Play.Tap(D + "/fragmentUi/fragmentItemUi/lockBtn");
+			Assert.Equal("是否购买1个免战牌(20元宝)并使用?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
+			Assert.True(Play.Until(() => Shown("保护成功")));
 		}
 	}
 

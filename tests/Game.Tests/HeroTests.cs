@@ -91,7 +91,7 @@ public class HeroTests
 			Cell("法师").GetComponent<tk2dUIItem>().SimulateClick();
 			Play.Tap(Hero + "/cardDetailObj/mainUi/levelUpBtn");
 			Assert.True(Play.Until(() => Play.Label(Hero + "/cardDetailObj/mainUi/lvObj") == "5"));
-			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(5000001).num == 90)); // its itemchange re-sorts the list
+			Assert.True(Play.Until(() => BagManager.msInst.GetItemById(5000001).num == 60)); // its itemchange (40 crystals spent) re-sorts the list
 			Play.Tap(Hero + "/nextHeroClick");
 			Assert.Equal("骑士+1", Play.Label(Hero + "/cardDetailObj/infoUi/lblName"));
 			Play.Tap(Hero + "/lastHeroClick");

@@ -54,6 +54,8 @@ public class LoginTests
 			Assert.Equal("没有改名卡, 花费50元宝购买一张?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
 			Assert.True(Play.Until(() => GameObject.Find("/Main/personalDetailUi/objRename/objContent/btnConfirm") != null));
+			// 元宝变了: 经验从背包的总经验重算, 仍是 role.info 的 30
+			Assert.Equal("30/500", Play.Label("/Main/personalDetailUi/objContent/lblExp"));
 		}
 	}
 

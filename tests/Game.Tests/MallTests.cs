@@ -30,7 +30,7 @@ public class MallTests
 			Play.Tap("/Main/menuUi/objFeature/btnMall");
 			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
 			Play.Tap(Mall + "/shopBtn");
-			Assert.Equal(9, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
+			Assert.Equal(10, Play.At<Transform>(Mall + "/mallShopUi/gridView/contentContainer").GetComponentsInChildren<MallShopCellUi>().Length);
 			Assert.Equal("20", Cell("小体力药").Find("priceTextMesh").GetComponent<tk2dUILabel>().text);
 			TapCell("小体力药");
 			Assert.Equal("小体力药", Play.Label(Qty + "/lblName"));

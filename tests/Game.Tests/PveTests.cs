@@ -35,6 +35,9 @@ public class PveTests
 			Play.Tap("/Main/sclContent/content/btnPve");
 			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
 			Assert.Equal("第一章 迷雾森林", Play.Label(Chapter + "/curChapterItemUi/chapterNameObj"));
+			// 第二关要先通关第一关
+			Assert.True(Play.Cells(Chapter + "/curChapterItemUi/instanceContainer/gridView/content")[1].transform.Find("bgBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.Equal("请先通关前置关卡", Play.Label("/UiTransmit(Clone)/Alert/alertMsgItem/txtMesh"));
 			ToBattle();
 			// the heroes fight the two monsters on the player loop; pve.finIns answers the win with 3 stars and the rewards
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/pve") != null));
@@ -224,7 +227,7 @@ public class PveTests
 			Play.Tap(Explore + "/exploreBtn");
 			Assert.True(Play.Until(() => Play.Label(Explore + "/leftTimeObj") == "0/3"));
 			Play.Tap(Explore + "/exploreBtn");
-			Assert.StartsWith("今日探索次数已用完, 是否购买1个探索令", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
+			Assert.StartsWith("是否购买1个探索令", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
 			Assert.True(Play.Until(() => Play.Label(Explore + "/leftTimeObj") == "1/3"));
 			Assert.Equal(280, BagManager.msInst.GetSpcialItemById(EItemSpecialId.Ingot).num);

@@ -45,6 +45,7 @@ public class ChatUi : MonoBehaviour {
     {
         Events.msInst.AddEventListener(enumGameEvent.GE_CHAT_POST, OnChatPostEvent, this);
         Events.msInst.AddEventListener(enumGameEvent.GE_CHAT_GET, OnChatGetEvent, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_MANAGER_ERROR, OnManagerErrorEvent, this);
 
         OnChatGetEvent(null);
     }

@@ -29,6 +29,7 @@ public partial class ExchangeUi : MonoBehaviour {
         Events.msInst.AddEventListener(enumGameEvent.GE_BAG_EXCHANGE_LIST, OnExchangeListEvent, this);
         Events.msInst.AddEventListener(enumGameEvent.GE_BAG_EXCHANGE, OnExchangeEvent, this);
         Events.msInst.AddEventListener(enumGameEvent.GE_ITEM_CHANGE, OnExchangeListEvent, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_MANAGER_ERROR, OnManagerErrorEvent, this);
     }
 
     tk2dUIGridViewCell GridCellForPos(tk2dUIGridView gridView, int row, int col) {

@@ -58,6 +58,7 @@ public class MainPersonalDetailUi : MonoBehaviour {
 		Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_Modify_Icon, OnItemChangeEvent, this);
 		Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_VITALITY_UPDATE, OnItemChangeEvent, this);
 		Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_STAMINA_UPDATE, OnItemChangeEvent, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_MANAGER_ERROR, OnManagerErrorEvent, this);
 	}
 	
 	void OnItemChangeEvent(object param)

@@ -37,6 +37,7 @@ public class MainRenameUi : MonoBehaviour
 	void RegisterEvents()
 	{
 		Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_SETNAME, OnRoleSetNameEvent, this);
+		Events.msInst.AddEventListener(enumGameEvent.GE_MANAGER_ERROR, OnManagerErrorEvent, this);
 	}
 	
 	public void Show()

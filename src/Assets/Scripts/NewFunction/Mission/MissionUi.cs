@@ -34,6 +34,7 @@ public class MissionUi : MonoBehaviour
         Events.msInst.AddEventListener(enumGameEvent.GE_MISSION_COMPLETE, OnMissionCompleteEvent, this);
         Events.msInst.AddEventListener(enumGameEvent.GE_MISSION_DONE, OnMissionDoneEvent, this);
         Events.msInst.AddEventListener(enumGameEvent.GE_ROLE_LEVELUP, LevelUpRes, this);
+        Events.msInst.AddEventListener(enumGameEvent.GE_MANAGER_ERROR, OnManagerErrorEvent, this);
 
         TimerUtility.msInst.AddTimer(-1, -1, 0,0,1, DayLsn,true);
     }
