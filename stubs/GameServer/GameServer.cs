@@ -1,7 +1,7 @@
 // Stand-in for the game's login, directory and logic servers and the update web server, not rebuilt. Game connections
 // (login and directory on the login port, logic on the logic port) are answered by cmd from answers.json, framed with
 // the game's own MsgHeadSerializer, SecurityUtility and ObjectPacker; the update port serves the files of update/ over HTTP.
-// Answers: key "cmd@<player id of the connection's first message>", then "cmd#<the request's data.id, data.items.0.id or data.pos>", before "cmd"; an object (the response) or an array
+// Answers: key "cmd@<player id of the connection's first message>", then "cmd#<the request's data.id, data.items.0.id, data.pos or data.u_id>", before "cmd"; an object (the response) or an array
 // of messages sent in its order: the response (no cmd of its own) and pushes (each naming its cmd). "$path" takes the request's value there ("$srv.host", "$srv.login_port", "$srv.logic_port",
 // "$srv.update_port": this server's own); "set": { key: answer } replaces those answers, resolved against this request.
 // JSON integers are sent as integers (fit int and float fields), numbers with a point as doubles (float fields only).
@@ -138,9 +138,9 @@ public class GameServer : IDisposable
 		var msgs = new List<Dictionary<string, object>>();
 		lock (mAnswers)
 		{
-			// the request's id, its first item's (storage.sell) or its slot (hero.mountequip names a hero and a slot)
+			// the request's id, its first item's (storage.sell), its slot (hero.mountequip names a hero and a slot) or its rival (pvp.darerank)
 			string id = "";
-			foreach (string path in new[] { "data.id", "data.items.0.id", "data.pos" })
+			foreach (string path in new[] { "data.id", "data.items.0.id", "data.pos", "data.u_id" })
 				if (id == "" && Lookup(path, req, out object key) && mAnswers.ContainsKey(cmd + "#" + key)) id = "#" + key;
 			if (mAnswers.TryGetValue(cmd + "@" + player, out object answer) || mAnswers.TryGetValue(cmd + id, out answer) || mAnswers.TryGetValue(cmd, out answer))
 			{

@@ -67,11 +67,12 @@ public class ArenaTests
 			Play.Tap(Sel + "/arenaUi/shopUi/itemContainer/gridView/content/cellTempObj(Clone)");
 			Assert.True(Play.Until(() => Shown("该物品已兑换")));
 
-			// 挑战寒星: 组队, PVP 战斗, 结果
+			// 挑战流云 (第二个对手): 组队, PVP 战斗里是流云, 结果
 			Play.Tap(Sel + "/arenaUi/closeBtn");
-			Play.Tap(Arena + "/randomUi/itemContainer/gridView/content/cellTempObj(Clone)/backBtn");
+			Assert.True(Play.Cells(Arena + "/randomUi/itemContainer/gridView/content")[1].transform.Find("backBtn").GetComponent<tk2dUIItem>().SimulateClick());
 			Play.SetTeam();
-			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVP));
+			Assert.True(Play.Until(() => GameObject.Find("/Battle/PvpUi/Parent/OppoName") != null));
+			Assert.Equal("流云", Play.Label("/Battle/PvpUi/Parent/OppoName"));
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 		}
 	}
@@ -139,6 +140,12 @@ public class ArenaTests
 			Assert.Equal("是否购买1个免战牌(20元宝)并使用?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
 			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
 			Assert.True(Play.Until(() => Shown("保护成功")));
+
+			// 保护中抢另一张残页: 先问 (抢夺解除保护), 确定后是夺宝清单
+			Play.Tap(D + "/fragmentUi/fragmentItemUi/fc2/p0");
+			Assert.Equal("该碎片正处于保护中, 抢夺将解除保护, 是否继续?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
+			Play.Tap("/UiTransmit(Clone)/Alert/alertItem/grid/item1");
+			Assert.True(Play.Until(() => GameObject.Find(D + "/dobkGrabUi") != null && Cells(D + "/dobkGrabUi/itemContainer") == 2));
 		}
 	}
 

@@ -97,11 +97,12 @@ public class MallTests
 		using (Play play = new Play())
 		{
 			play.ToMain();
-			Play.Tap("/Main/menuUi/objFeature/btnMall");
-			Assert.True(Play.Until(() => GameObject.Find(Mall + "/shopBtn") != null));
-			Play.Tap(Mall + "/shopBtn");
-			// VIP 0 buys one a day; the buy log (storage.get) has two already
-			TapCell("小耐力药");
+			// VIP 0 buys one a day; the buy log (storage.get) has one already: the cell is sold out, the top bar's stamina button still offers one
+			Play.Tap("/Main/profileUi/titleObj/staminaBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Qty + "/lblName") != null));
+			Assert.Equal("小耐力药", Play.Label(Qty + "/lblName"));
+			Assert.True(Cell("小耐力药").Find("selloutObj").gameObject.activeSelf);
+			Assert.Equal("", Cell("小耐力药").GetComponent<MallShopCellUi>().limitTextMesh.text);
 			Play.Tap(Qty + "/btnConfirm");
 			Assert.Equal("已达到VIP购买次数上限", Play.Label(Alert + "/alertItem/contentObj"));
 			Assert.Equal(300, BagManager.msInst.GetIngotNum());
