@@ -38,7 +38,13 @@ static class Program
             {
                 case "run":
                     // frames at the player's pace (60 a second), so the servers' answers arrive as they would
-                    for (int n = w.Length > 1 ? int.Parse(w[1]) : 1; n > 0; n--)
+                    int frames = 1;
+                    if (w.Length > 1 && !int.TryParse(w[1], out frames))
+                    {
+                        Console.WriteLine(Help);
+                        break;
+                    }
+                    for (int n = frames; n > 0; n--)
                     {
                         PlayerLoop.RunFrame(1f / 60f);
                         System.Threading.Thread.Sleep(16);
