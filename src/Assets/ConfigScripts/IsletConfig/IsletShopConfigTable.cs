@@ -28,6 +28,7 @@ public class IsletShopConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				IsletShopConfig elment = ConfigProcess(rowValue) as IsletShopConfig;
+				m_configs[i] = elment;
 			}
 		}
 };
