@@ -797,7 +797,7 @@ public class MSearch
 
             {
 
-                minl = l;
+                minl = l - MaxRing;
 
                 maxl = l + MaxRing;
 
