@@ -55,6 +55,10 @@ public class ChapterPvecondConfigTable
         for (int i = 0; i < count; i++)
         {
             ChapterPvecondConfig config = ConfigProcess(reader.GetRow(i)) as ChapterPvecondConfig;
+            if (config == null)
+            {
+                continue;
+            }
             configs.Add(config.id, config);
         }
     }
