@@ -33,6 +33,10 @@ public class ChapterRefreshConfigTable
         for (int i = 0; i < count; i++)
         {
             ChapterRefreshConfig config = ConfigProcess(reader.GetRow(i)) as ChapterRefreshConfig;
+            if (config == null)
+            {
+                continue;
+            }
             configs.Add(config.times, config);
         }
     }
