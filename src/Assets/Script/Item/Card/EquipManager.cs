@@ -231,6 +231,7 @@ public class EquipManager : MonoBehaviour
 			{
 				EquipItem equipItem = new EquipItem();
 				equipItem.bagItem = items[i];
+				slotItem.equipItem = items[i];
 			}
 			lib.AddItem(slotItem);
 		}
