@@ -598,6 +598,7 @@ public class BagManager : MonoBehaviour
 					mEquipLibrary.CleanAll();
 					mPropLibrary.CleanAll();
 					mOtherLibrary.CleanAll();
+					mFragmentLibrary.CleanAll();
 					for(int i = 0; i < resp.data.others.Length; i ++ )
 					{
 						StorageNP.Get.ItemData item = resp.data.others[i];
@@ -943,7 +944,7 @@ public class BagManager : MonoBehaviour
 			int newBagRuneNum = 0;
 			BagRuneItem bagRune = new BagRuneItem();
 			bagRune.InitWithItemChangeResp(resp);
-			BagItem oldBagRune = GetItemById(bagRune.id);
+			BagItem oldBagRune = GetBagRuneItem((int)bagRune.gid);
 			if(oldBagRune != null)
 			{
 				oldBagRuneNum = oldBagRune.num;
