@@ -5,6 +5,7 @@ public class BaseStrengthItemExp
 {
     protected float progressValue;
     protected int strengthExt;
+    private int levelStrengthExt;
     protected int targetStrengthExt;
     protected int minStrengthValue;
     protected int maxStrengthValue;
@@ -84,9 +85,9 @@ public class BaseStrengthItemExp
             _strengthExt -= strengthCountList[i];
             if (_strengthExt <= 0)
             {
-                strengthExt = (_strengthExt + strengthCountList[i]);
+                levelStrengthExt = (_strengthExt + strengthCountList[i]);
                 targetStrengthExt = strengthCountList[i];
-                progressValue = (strengthExt == 0 || targetStrengthExt == 0) ? 0f : ((float)strengthExt / (float)targetStrengthExt);
+                progressValue = (levelStrengthExt == 0 || targetStrengthExt == 0) ? 0f : ((float)levelStrengthExt / (float)targetStrengthExt);
                 break;
             }
         }
@@ -108,7 +109,7 @@ public class BaseStrengthItemExp
 
     public int GetStrengthExt()
     {
-        return strengthExt >= targetStrengthExt ? targetStrengthExt : strengthExt;
+        return GetStrengthFull() || levelStrengthExt >= targetStrengthExt ? targetStrengthExt : levelStrengthExt;
     }
 
     public int GetTargetStrengthExt()
