@@ -68,9 +68,9 @@ public class StrengthItemExp
 
         addStrengthExt += _strengthExtValue;
 
-        if (addStrengthExt >= maxStrengthValue)
+        if (addStrengthExt + minStrengthValue >= maxStrengthValue)
         {
-            differenceValue = (addStrengthExt - maxStrengthValue);
+            differenceValue = (addStrengthExt + minStrengthValue - maxStrengthValue);
         }
 
         return true;
@@ -95,7 +95,7 @@ public class StrengthItemExp
 
         addStrengthExt -= _strengthExtValue;
 
-        if (addStrengthExt < maxStrengthValue)
+        if (addStrengthExt + minStrengthValue < maxStrengthValue)
         {
             differenceValue = 0;
         }
