@@ -37,7 +37,7 @@ public class BagItem
         {
             Utility.LogError("item table error id=" + id);
         }
-        ItemItemConfig itemItemConfig = itemItemConfigs[(int)id];
+        ItemItemConfig itemItemConfig = itemItemConfigs.ContainsKey((int)id) ? itemItemConfigs[(int)id] : null;
 
         this.ItemConfig = itemItemConfig;
         this.id = id;
