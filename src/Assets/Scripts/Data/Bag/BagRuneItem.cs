@@ -26,7 +26,7 @@ public class BagRuneItem:BagItem
     {
         base.InitWithItemChangeResp(itemData);
         this.adds = itemData.adds;
-        this.exp = itemData.exp;
+        this.Exp = itemData.exp;
         this.mounted = itemData.mounted;
     }
 
