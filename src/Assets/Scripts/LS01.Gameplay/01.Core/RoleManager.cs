@@ -202,7 +202,7 @@ public class RoleInfo
 		{
 			if( mRoleConfig.level > 1 )
 			{
-				return ConfigMgr.Instance.RoleRole.configs[ mRoleConfig.level ].exp;}
+				return ConfigMgr.Instance.RoleRole.configs[ mRoleConfig.level - 1 ].exp;}
 			return 0;
 		}
 	}
