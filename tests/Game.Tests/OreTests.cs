@@ -203,6 +203,8 @@ public class OreTests
 			Play.SetTeam();
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/contentObj/dwarf") != null));
 			Assert.Equal("挑战胜利", Play.Label("/BattleResultUi(Clone)/contentObj/dwarf"));
+			// dwarf.finbattle reports every rival dead, the last one killed too
+			Assert.All(PvpManager.msInst.CurrentRankData.oppos, o => Assert.Equal(1, o.dead));
 			Assert.Equal(EDwarfFloorState.End, DwarfManager.msInst.GetFloorState(0));
 			// back from the result: the won floor opens the next one (the box floor)
 			Play.Tap("/BattleResultUi(Clone)/mReturnbtn");

@@ -497,7 +497,7 @@ public class PvpUi : MonoBehaviour
 				if( pcdOppos[i].dead == 0 )
 				{
 					actor = ActorMgr.msInst.GetActor( ActorCamp.AC_OppositeH, pcdOppos[i].entity );
-					if( actor != null )
+					if( (actor != null)&&(actor.IsDead() == false))
 					{
 						ptyLeader = actor.GetProperty();
 						pcdOppos[i].mp = (int)ptyLeader.mfMpCur;
