@@ -277,7 +277,7 @@ public class MailManager: MonoBehaviour{
 						break;
 					}
 				}
-				foreach(MailFriendItem m_item in mMailFriend_ItemLibrary.mMailFriendList){
+				foreach(MailFriendItem m_item in MailFriend_ItemLibray.mMailFriendList){
 					if(m_item.id == mSystemRecvId){
 						m_item.isRead = true;
 					}
@@ -288,7 +288,7 @@ public class MailManager: MonoBehaviour{
 					}
 				}
 				mMailSystem_ItemLibrary.Sort();
-				mMailFriend_ItemLibrary.Sort();
+				MailFriend_ItemLibray.Sort();
 				mMailBattle_ItemLibrary.Sort();
 				Events.msInst.DispatchEvent(enumGameEvent.GE_Mail_System_Get,null);
 				Events.msInst.DispatchEvent(enumGameEvent.GE_Mail_Friend_Get,null);
@@ -350,7 +350,7 @@ public class MailManager: MonoBehaviour{
 
 	void RequestMail_FriendCancelCallback(object msg){
 		Events.msInst.DispatchEvent(enumGameEvent.GE_Loading,false);
-		Network.msInst.RemoveMsgListener(this,"friends.confirm");
+		Network.msInst.RemoveMsgListener(this,"friends.refuse");
 		Refuse.Response response = (Refuse.Response)msg;
 		
 		if(response != null){
@@ -717,7 +717,7 @@ public class SortMailSystemItem : IComparer<MailSystemItem>{
 		}
 		if(a1.time > a2.time){
 			scoreA++;
-		}else{
+		}else if(a1.time < a2.time){
 			scoreB++;
 		}
 		if(scoreA > scoreB)
