@@ -229,10 +229,12 @@ public abstract class Connect
                     //2.服务器有问题发送了一个非正常的cmd字段导致unpack失败
                     mTcpSocket.mRecvBuff.ReadMove(4 + packLen + 12);
                     Utility.LogError("Unpack msg exception: " + ex.ToString());
+                    continue;
                 }
 
                 if (cmdResult == null)
                 {
+                    mTcpSocket.mRecvBuff.ReadMove(4 + packLen + 12);
                     Utility.LogError("Unpack failed, Cmd is null");
                 }
                 else
@@ -253,7 +255,17 @@ public abstract class Connect
                     if (objType != null)
                     {
                         Utility.Log("Connect RecvMsg SecurityUtility.GetReceiveBuffer2 : " + dealedBytes.Length + ",umcompress_len = " + umcompress_len);
-                        object objMsg = mNetwork.mPacker.Unpack(objType as System.Type, dealedBytes, 0, dealedBytes.Length);
+                        object objMsg = null;
+                        try
+                        {
+                            objMsg = mNetwork.mPacker.Unpack(objType as System.Type, dealedBytes, 0, dealedBytes.Length);
+                        }
+                        catch (Exception ex)
+                        {
+                            mTcpSocket.mRecvBuff.ReadMove(4 + packLen + 12);
+                            Utility.LogError("Unpack msg body exception: " + cmdResult.cmd + " Exception : " + ex);
+                            continue;
+                        }
                         Utility.LogWarning(">>>>>>>>>>>>>Cmd2 ===" + cmdResult.cmd);
                         Network.msInst.OnRecvMsgRes(cmdResult, objMsg);
                         objMsg = null;
