@@ -99,6 +99,7 @@ public class TcpSocket
         if (mSocket != null)
         {
             Shutdown();
+            mNetStateCb = nscb;
         }
 
         ConnectFromIp(msIp);
@@ -368,7 +369,7 @@ public class TcpSocket
                     return;
 
                 //开始接收 回调OnRecv
-                mSocket.BeginReceive(buff, nPos, nLength, SocketFlags.None, new AsyncCallback(OnRecv), this);
+                mSocket.BeginReceive(buff, nPos, nLength, SocketFlags.None, new AsyncCallback(OnRecv), new object[] { this, mSocket });
             }
 
             //断链
@@ -391,7 +392,9 @@ public class TcpSocket
     /// <param name="asyn"></param>
     static void OnRecv(IAsyncResult asyn)
     {
-        TcpSocket client = asyn.AsyncState as TcpSocket;
+        object[] recvState = asyn.AsyncState as object[];
+        TcpSocket client = recvState[0] as TcpSocket;
+        Socket recvSocket = recvState[1] as Socket;
 
         if (client.mSocket == null)
             return;
@@ -402,7 +405,7 @@ public class TcpSocket
         {
             lock (thisLock)
             {
-                if (client.mSocket == null)
+                if (client.mSocket == null || client.mSocket != recvSocket)
                 {
                     return;
                 }
@@ -454,7 +457,7 @@ public class TcpSocket
                         return;
 
                     Utility.Log("receive from index : " + nPos + " size : " + nRealLength + "  thread = " + Thread.CurrentThread.ManagedThreadId);
-                    client.mSocket.BeginReceive(buff, nPos, nRealLength, SocketFlags.None, new AsyncCallback(OnRecv), client);
+                    client.mSocket.BeginReceive(buff, nPos, nRealLength, SocketFlags.None, new AsyncCallback(OnRecv), new object[] { client, client.mSocket });
                 }
             }
             catch (Exception e)
