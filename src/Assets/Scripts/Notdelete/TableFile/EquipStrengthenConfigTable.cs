@@ -56,6 +56,8 @@ public class EquipStrengthenConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as EquipStrengthenConfig;
+            if (config == null)
+                continue;
             configs.Add(config.quality, config);
         }
     }
