@@ -62,6 +62,8 @@ public class EquipSuitConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as EquipSuitConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }
