@@ -73,6 +73,8 @@ public class GiftGiftConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as GiftGiftConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }
