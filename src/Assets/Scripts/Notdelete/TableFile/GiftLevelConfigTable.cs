@@ -59,6 +59,8 @@ public class GiftLevelConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as GiftLevelConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }
