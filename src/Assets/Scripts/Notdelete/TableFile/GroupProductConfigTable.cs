@@ -39,6 +39,8 @@ public class GroupProductConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as GroupProductConfig;
+            if (config == null)
+                continue;
             configs.Add(config.group, config);
         }
     }
