@@ -39,6 +39,8 @@ public class GroupPubnetConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as GroupPubnetConfig;
+            if (config == null)
+                continue;
             configs.Add(config.group, config);
         }
     }
