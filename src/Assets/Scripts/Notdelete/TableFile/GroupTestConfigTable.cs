@@ -39,6 +39,8 @@ public class GroupTestConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as GroupTestConfig;
+            if (config == null)
+                continue;
             configs.Add(config.group, config);
         }
     }
