@@ -39,6 +39,8 @@ public class HeroBorderConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as HeroBorderConfig;
+            if (config == null)
+                continue;
             configs.Add(config.stage, config);
         }
     }
