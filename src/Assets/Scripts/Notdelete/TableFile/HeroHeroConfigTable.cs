@@ -84,6 +84,8 @@ public class HeroHeroConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as HeroHeroConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }
