@@ -48,6 +48,8 @@ public class HeroSkillConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as HeroSkillConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }
