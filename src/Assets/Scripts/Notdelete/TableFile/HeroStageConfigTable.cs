@@ -71,6 +71,8 @@ public class HeroStageConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as HeroStageConfig;
+            if (config == null)
+                continue;
             configs.Add(config.idx, config);
         }
     }
