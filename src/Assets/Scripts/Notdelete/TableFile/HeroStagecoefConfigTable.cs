@@ -39,6 +39,8 @@ public class HeroStagecoefConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as HeroStagecoefConfig;
+            if (config == null)
+                continue;
             configs.Add(config.stage, config);
         }
     }
