@@ -42,6 +42,8 @@ public class HeroStarConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as HeroStarConfig;
+            if (config == null)
+                continue;
             configs.Add(config.star, config);
         }
     }
