@@ -39,6 +39,8 @@ public class HeroStrengthenConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as HeroStrengthenConfig;
+            if (config == null)
+                continue;
             configs.Add(config.level, config);
         }
     }
