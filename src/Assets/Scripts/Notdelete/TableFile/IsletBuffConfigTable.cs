@@ -48,6 +48,8 @@ public class IsletBuffConfigTable
         {
             var row = cvs.GetRow(i);
             var config = ConfigProcess(row) as IsletBuffConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }
