@@ -177,7 +177,7 @@ public class ResPool: MonoBehaviour
             IResObject resobj = null;
             if (dic.TryGetValue(path, out resobj))
             {
-                if (obj.transform.parent != null) obj.transform.parent.DetachChildren();
+                if (obj.transform.parent != null) obj.transform.SetParent(null);
                 obj.SetActive(false);
                 resobj.Release(obj);
                 obj = null;
