@@ -355,7 +355,7 @@ public class VerUpdate: MonoBehaviour
         else if (mnTextType == 0)
         {
             StopAllCoroutines();
-            mnSrvVer = 0;
+            mnSrvVer = mnUptVer;
             NotifyNeedUpt();
         }
         else
