@@ -140,6 +140,10 @@ public class PveUi : MonoBehaviour
 		mbPassOver = false;
 		mfPassAccum = 0.0f;
 		mfRestAccum = 0.0f;
+		mbTos = false;
+		mnTos = 0;
+		mbFirstTos = true;
+		InitWaveTip();
 
 		Battle.msInst.UnActiveOps();
 
