@@ -642,7 +642,7 @@ public class StageAttack_FlashOut : IAttackStage{
 
     protected override void OnAttack(bool bWait, bool bLast){
         pSkill.Hit(mAttacker, mAttacker.GetPosition(), pSkill.GetCastSkillStagePtr().FetchSkillTargets(mAttacker), mnCount, bWait||bLast); 
-        if(bLast){  //切换结束，瞬移回起始点
+        if(bLast && mSkillDB.process != 2 && mSkillDB.chananim > 0){  //切换结束，瞬移回起始点
             Scene.msInst.UptPos(mAttacker, mOriPos);
         }
     }
