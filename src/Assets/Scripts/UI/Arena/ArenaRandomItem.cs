@@ -180,6 +180,7 @@ public class RankRewardItem
     {
         get
         {
+            bagItem.Clear();
             foreach (var type in ConfigMgr.Instance.PvpRankaward.configs.Values)
             {
                 if (rank >= type.start && rank <= type.stop)
