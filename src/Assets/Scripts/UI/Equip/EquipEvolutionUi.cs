@@ -47,6 +47,7 @@ public class EquipEvolutionUi : MonoBehaviour
             cardItem.nextValue = nextList[i].value;
             attri.Add(cardItem);
         }
+        attriList.SetData(attri.ToArray());
         evoObj.text = mItem.equipRatio.ToString();
         float temp = (float)Math.Round(mItem.equipRatio + 0.03f, 2);
         evoObj1.text = temp.ToString();
