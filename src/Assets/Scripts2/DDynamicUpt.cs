@@ -131,6 +131,10 @@ public class DDynamicUpt : MonoBehaviour
 					}else{
 						mVerUpdate.mNeedUpt -= IsNeedUpt;
 						mVerUpdate.mProgress -= UptProgress;
+						msCfgPath = mVerUpdate.ToPath(4);
+						mnCurVersion = mVerUpdate.GetVersion();
+						RefreshUI (3, 0);
+						Finish ();
 					}
 				}));
 			}else{
