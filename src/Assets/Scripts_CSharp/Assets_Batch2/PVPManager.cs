@@ -208,6 +208,7 @@ public class PvpManager : MonoBehaviour {
             if (result.errno == 0) {
                 battle_id = result.data.battle_id;
                 otherUid = result.data.rival.u_id;
+                mUID = otherUid;
                 SetCurrentPvpBattleData(result.data);
 				PvpResultManager.Instance.mRivalName = result.data.rival.name;
                 RoleManager.msInst.RoleStaminaChange(-(CreditsManager.msInst.CreditsData.costStamina));
