@@ -122,7 +122,7 @@ public class SortMailBattleItem : IComparer<MailBattleItem>
         {
             _scoreA = _scoreA + 1;
         }
-        else
+        else if (a1.time < a2.time)
         {
             _scoreB = _scoreB + 1;
         }
