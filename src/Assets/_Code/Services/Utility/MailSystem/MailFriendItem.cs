@@ -136,7 +136,7 @@ public class SortMailFriendItem : IComparer<MailFriendItem>
         {
             _scoreA = _scoreA + 10;
         }
-        else
+        else if (a1.time < a2.time)
         {
             _scoreB = _scoreB + 10;
         }
