@@ -152,6 +152,7 @@ public class FragmentItemUi : MonoBehaviour
         List<BagItem> icons = new List<BagItem>();
         BagItem item = new BagItem();
         item.id = (uint)mComposeId;
+        mComposeId = -1;
         item.ItemConfig = ConfigMgr.Instance.ItemItem.configs[(int)item.id];
         item.num = 1;
         icons.Add(item);
