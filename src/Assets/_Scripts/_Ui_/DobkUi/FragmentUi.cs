@@ -24,6 +24,7 @@ public class FragmentUi : MonoBehaviour
 
              }
          }
+         mItem = item;
 		fragmentItemUi.ShowItem(mItem);
 		
 	}
