@@ -98,7 +98,7 @@ public class Utility : MonoBehaviour
         {
             if (silent)
             {
-                sun.transform.parent = parent;
+                sun.transform.parent = node;
             }
             else
             {
