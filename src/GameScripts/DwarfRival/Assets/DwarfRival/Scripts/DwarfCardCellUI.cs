@@ -65,7 +65,7 @@ public class DwarfCardCellUI : BaseItem
         if (dwarfCardInfo.type == EDwarfType.E)
         {
             SetSpawnStar(false);
-            string Name = ConfigMgr.Instance.IsletBuff.configs[dwarfCardInfo.id].head;
+            string Name = ConfigMgr.Instance.DwarfBuffs.configs[dwarfCardInfo.id].head;
             UIUtility.SetHeadSpriteName(cardsSprite, Name, EItemPrimaryType.Prop);
             return;
         }
@@ -138,7 +138,7 @@ public class DwarfCardCellUI : BaseItem
             }
             else if (dwarfCardInfo.type == EDwarfType.E)
             {
-                if (ConfigMgr.Instance.IsletBuff.configs.ContainsKey(dwarfCardInfo.id))
+                if (ConfigMgr.Instance.DwarfBuffs.configs.ContainsKey(dwarfCardInfo.id))
                 {
                     _head = ConfigMgr.Instance.DwarfBuffs.configs[dwarfCardInfo.id].head;
                     _name = ConfigMgr.Instance.DwarfBuffs.configs[dwarfCardInfo.id].name;
