@@ -157,7 +157,7 @@ public class SpawnStar : MonoBehaviour {
 			p_result.x = cellWidth * p_instance;
 			break;
 		case Axes.YAxis:
-			p_instance = (_iMax - 1)*1F/2F + _index;
+			p_instance = (_iMax - 1)*1F/2F - _index;
 			p_result.y = cellHeight * p_instance;
 			break;
 		}
