@@ -140,7 +140,7 @@ public class ChapterLibrary
 	{
 		for (int index=0; index<mChapterList.Count; ++index) {
 			ChapterItem item = mChapterList[index];
-			if (item.chapterConfig.prechap != chapterid && item.chapterConfig.difficult == 2) {
+			if (item.chapterConfig != null && item.chapterConfig.prechap == chapterid && item.chapterConfig.difficult == 2) {
 				return item;
 			}
 		}
