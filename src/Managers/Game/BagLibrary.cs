@@ -216,7 +216,7 @@ public class BagLibrary
     public List<BagItem> FilterEvoItemsExcept(uint gid, List<uint> gids)
     {
         BagItem sourcesItem = GetItemByGid(gid);
-        return FilterEvoItemsExcept(gid, sourcesItem.id, gids);
+        return FilterEvoItemsExcept(gid, sourcesItem != null ? sourcesItem.id : 0, gids);
     }
 
     public List<BagItem> FilterEvoItemsExcept(uint gid, uint evoId, List<uint> gids)
