@@ -128,11 +128,16 @@ public class SliderItemContainer : ItemContainer
 
             item.SetData(itemData, mPageIndex);
 
-            item.SetData(obj, mPageIndex, mItemDatas != null ? mItemDatas.Length : 0);
+            item.SetData(itemData, mPageIndex, mItemDatas != null ? mItemDatas.Length : 0);
             return mItemsType[mPageIndex].obj;
         }
         else
         {
+            if (mItemsType != null && mItemsType.Length > mPageIndex)
+            {
+                mItemsType[mPageIndex].obj.SetActive(false);
+                GameObject.Destroy(mItemsType[mPageIndex].obj);
+            }
             obj = GameObject.Instantiate(templateObjs[index]) as GameObject;
         }
 
