@@ -102,7 +102,7 @@ public class OreCellUI : BaseItem {
 
             if (RoleManager.msInst.current_time + tempTime >= caves.fin)
             {
-                oreMoney += Mathf.RoundToInt((productValue * (caves.fin - RoleManager.msInst.current_time)));
+                oreMoney += Mathf.RoundToInt((productValue * (caves.fin - RoleManager.msInst.current_time + tempTime)));
                 SetSpawnLabel(oreMoney.ToString());
 
                 yield break;
