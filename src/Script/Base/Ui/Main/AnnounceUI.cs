@@ -75,7 +75,7 @@ public class AnnounceUI : MonoBehaviour
             AnnounceInfo ai = new AnnounceInfo();
             ai.msg = bc.msg;
             ai.fin = bc.fin;
-            announceMsg.Insert(0, ai);
+            announceMsg.Insert(announceMsg.Count > 0 ? 1 : 0, ai);
         }
         else
         {
@@ -96,7 +96,7 @@ public class AnnounceUI : MonoBehaviour
         AnnounceInfo ai = new AnnounceInfo();
         ai.msg = _content;
         ai.fin = 0;
-        announceMsg.Insert(0, ai);
+        announceMsg.Insert(announceMsg.Count > 0 ? 1 : 0, ai);
         if (announceMsg.Count == 1)
         {
             StartCoroutine(YieldAnnounce(announceMsg[0]));
@@ -129,10 +129,10 @@ public class AnnounceUI : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(5f);
-            announceLabel.gameObject.SetActive(false);
             tempFin -= 5;
             if (tempFin <= 0)
             {
+                announceLabel.gameObject.SetActive(false);
                 announceMsg.RemoveAt(0);
                 if (announceMsg.Count >= 1)
                 {
