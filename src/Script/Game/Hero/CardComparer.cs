@@ -28,7 +28,7 @@ public class HeroComparer : IComparer<BagCardItem>
         hero1 = _hero1;
         hero2 = _hero2;
 
-        int sortValue = -1;
+        int sortValue = CompareKeys();
 
         // force
         if (heroSortType == HeroSortType.force)
@@ -89,5 +89,13 @@ public class HeroComparer : IComparer<BagCardItem>
     private bool IsLevelEquals()
     {
         return hero2.level == hero1.level;
+    }
+
+    private int CompareKeys()
+    {
+        if (!IsForceValueEquals()) return hero2.power.CompareTo(hero1.power);
+        if (!IsStarEquals()) return hero2.star.CompareTo(hero1.star);
+        if (!IsEvoEquals()) return hero2.Evo.CompareTo(hero1.Evo);
+        return hero2.level.CompareTo(hero1.level);
     }
 }
