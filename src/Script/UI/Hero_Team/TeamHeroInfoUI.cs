@@ -18,6 +18,7 @@ public class TeamHeroInfoUI : BaseItem
 		TeamInfo info = (TeamInfo)data;
 
 		Utility.SetSpriteGray (bgSprite, null == info);
+		unlockObj.SetActive(false);
 
 		if(null == info)
 		{
