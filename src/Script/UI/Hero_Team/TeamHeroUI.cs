@@ -51,7 +51,6 @@ public class TeamHeroUI : MonoBehaviour
 			if(itemList[i].showState == EBagTeamHeroState.UseHero)
 			{
 				AddHero(itemList[i]);
-				TeamManager.msInst.AddCard(itemList[i].id);
 			}
 		}
 		UpdateTeamList();
