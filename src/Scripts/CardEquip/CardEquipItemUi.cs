@@ -93,7 +93,7 @@ public partial class CardEquipItemUi : MonoBehaviour {
     private void CleanUpRes(object param) {
         if (mSlotEquipItem != null) {
             BagItem item = BagManager.msInst.GetItemById((uint)mSlotEquipItem.equipid);
-            if (item.num != 0) {
+            if (item != null && item.num != 0) {
                 SetData(mSlotEquipItem, mIndex);
             }
         }
