@@ -119,7 +119,7 @@ public class Effect : Entity
     protected override void OnResObjectLoadCompleted(Object obj)
     {
         base.OnResObjectLoadCompleted(obj);
-        mAnim = mDisplayGO.GetComponent<SkeletonAnimation>();
+        mAnim = mDisplayGO != null ? mDisplayGO.GetComponent<SkeletonAnimation>() : null;
         if (mAnim != null)
         {
             scale = mAnim.timeScale;
