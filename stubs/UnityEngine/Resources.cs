@@ -95,6 +95,34 @@ namespace UnityEngine
     {
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+        // Packs the textures in rows into this atlas, at most maximumAtlasSize on a side (scaled down to fit, as Unity does),
+        // sizes the atlas to them and returns each one's rect in it (0..1). Placeholders have no pixels to copy.
+        public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)
+        {
+            Rect[] rects = new Rect[textures.Length];
+            int w = 0, h = 0;
+            for (float scale = 1f; ; scale *= 0.9f)
+            {
+                int x = 0, y = 0, row = 0;
+                w = 0; h = 0;
+                for (int i = 0; i < textures.Length; i++)
+                {
+                    int tw = Mathf.Max(1, (int)(textures[i].width * scale)), th = Mathf.Max(1, (int)(textures[i].height * scale));
+                    if (x > 0 && x + tw > maximumAtlasSize) { x = 0; y += row + padding; row = 0; }
+                    rects[i] = new Rect(x, y, tw, th);
+                    x += tw + padding;
+                    row = Mathf.Max(row, th);
+                    w = Mathf.Max(w, x - padding);
+                    h = Mathf.Max(h, y + row);
+                }
+                if ((w <= maximumAtlasSize && h <= maximumAtlasSize) || scale < 0.01f) break;
+            }
+            width = Mathf.Max(1, w); height = Mathf.Max(1, h);
+            for (int i = 0; i < rects.Length; i++)
+                rects[i] = new Rect(rects[i].x / width, rects[i].y / height, rects[i].width / width, rects[i].height / height);
+            return rects;
+        }
     }
     public class Sprite : Object { }
     public class AudioClip : Object

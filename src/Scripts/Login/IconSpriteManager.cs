@@ -48,6 +48,7 @@ public class IconSpriteManager : MonoBehaviour
             Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, true);
         }
         List<string> names = new List<string>();
+        List<Texture2D> texs = new List<Texture2D>();
         int pixels = 0;
         for (int i = 0; i < heads.Length; ++i)
         {
@@ -55,6 +56,7 @@ public class IconSpriteManager : MonoBehaviour
             if (tex != null)
             {
                 names.Add(heads[i].Substring(heads[i].LastIndexOf('/') + 1));
+                texs.Add(tex);
                 pixels += tex.width * tex.height;
             }
             if (i % 20 == 19)
@@ -64,7 +66,9 @@ public class IconSpriteManager : MonoBehaviour
         }
         int side = Mathf.CeilToInt(Mathf.Sqrt(pixels) * mfScale);
         Material mat = new Material(Shader.Find("tk2d/BlendVertexColor"));
-        mat.mainTexture = new Texture2D(side, side);
+        Texture2D atlas = new Texture2D(side, side);
+        atlas.PackTextures(texs.ToArray(), 0, side);
+        mat.mainTexture = atlas;
         mCollection.materialInsts[0] = mat;
         mCollection.spriteNames = names;
         Utility.Log("IconSpriteManager atlas " + names.Count + " icons, " + side + "x" + side);
