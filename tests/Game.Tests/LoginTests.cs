@@ -15,6 +15,10 @@ public class LoginTests
 			Play.Tap("/Login/noticeBtn"); // 登录界面的另一个公告按钮, 同一公告
 			Assert.Equal("更新后的公告", Play.Label("/Login/loginNoticeUi/scrollArea/contentContainer/noticeItemUi(Clone)/titleObj"));
 			Play.Tap("/Login/loginNoticeUi/closeBtn");
+			// 帐号不是数字: 不登录, 载入界面不挂着
+			Play.Type("/Login/userObj/loginObj/loginInputObj", "abc");
+			Play.Tap("/Login/userObj/loginObj/loginBtn");
+			Assert.Null(GameObject.Find("/UiTransmit(Clone)/Loading/uiObj"));
 			play.ToMain();
 			Assert.Equal(1ul, LoginManager.msInst.UserId);
 			Assert.Equal("晨风", Play.Label("/Main/profileUi/titleObj/lblName"));

@@ -201,12 +201,13 @@ public class LoginSrvUi : MonoBehaviour
         string user = loginInputObj.Text;
         string password = SystemInfo.deviceUniqueIdentifier;
         Utility.Log(">>>>>>>OnUserConfirmClick" + user);
-        if (CheckUserPwdValid(user, password) == true)
+        ulong userId;
+        if (CheckUserPwdValid(user, password) == true && ulong.TryParse(user, out userId))
         {
             Events.msInst.DispatchEvent(enumGameEvent.GE_Loading, true);
             Utility.Log(">>>>>>>CheckUserPwdValid");
-            LoginManager.msInst.Account = (System.Convert.ToUInt64(user) + 100000).ToString();
-            LoginManager.msInst.uin = (System.Convert.ToUInt64(user) + 100000).ToString();
+            LoginManager.msInst.Account = (userId + 100000).ToString();
+            LoginManager.msInst.uin = (userId + 100000).ToString();
             LoginManager.msInst.ConnectLoginServer();
         }
     }
