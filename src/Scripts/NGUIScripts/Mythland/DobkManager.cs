@@ -711,6 +711,10 @@ public class FragmentItem
     {
         if (ConfigMgr.Instance.ItemItem.configs[item1.itemId].type == (int)EItemType.Equipment)
         {
+            if (ConfigMgr.Instance.ItemItem.configs[item2.itemId].type != (int)EItemType.Equipment)
+            {
+                return true;
+            }
             if (ConfigMgr.Instance.EquipEquip.configs[item1.itemId].quality
                 >= ConfigMgr.Instance.EquipEquip.configs[item2.itemId].quality)
             {
