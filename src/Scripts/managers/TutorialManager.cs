@@ -806,7 +806,7 @@ public class TutorialManager : MonoBehaviour
 				TutorialGuide tutorial1 = new TutorialGuide(tempguideid);
 				mTriggeredLibrary.AddGuideItem(tutorial1);
 			}
-			mNowTutotrialGuide = mTriggeredLibrary.GetFirstGuide();
+			mNowTutotrialGuide = mTriggeredLibrary.GetGuideById(tempguideid);
 			mNowTutotrialGuide.SetNowStep(step);
 		}
 	}
