@@ -258,10 +258,10 @@ public class SortFragmentShowItem : IComparer<FragmentShowItem> {
                 return 1;
             }
         } else if (!a2.canFuse && !a1.canFuse) {
-            if (a1.isHasCard){
+            if (a1.isHasCard && !a2.isHasCard){
                 return 1;
             }
-            if (a2.isHasCard){
+            if (a2.isHasCard && !a1.isHasCard){
                 return -1;
             }
             if (a1.num == a2.num) {
