@@ -970,6 +970,10 @@ public class UiTransmit : MonoBehaviour
     public void OnTutorialState(enumGameStatePhase gamestatephase, enumGameState gamestate)
     {
         OnUpdateObjectState(ref mTutorial, "Tutorial", gamestatephase, gamestate);
+        if (gamestatephase == enumGameStatePhase.Exit && null != mTutorial)
+        {
+            mTutorial.parent = this.transform;
+        }
     }
 
     // Fragment界面
