@@ -373,7 +373,7 @@ public class ActorMgr : MonoBehaviour {
 			}
 			project = Vector3.Project(actors[i].GetPositionIgnoreY() - begin, dVec);
 			projectDist = Vector3.SqrMagnitude(project);
-			if(dSqr > projectDist) {
+			if(dSqr > projectDist && Vector3.Dot(project, dVec) >= 0) {
 				project -= actors[i].GetPositionIgnoreY() - begin;
 				if(Vector3.SqrMagnitude(project) < radiusSqr) {
 					mTemps3.Add(actors[i]);	
