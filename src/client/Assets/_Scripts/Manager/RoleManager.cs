@@ -126,11 +126,11 @@ public class RoleManager : MonoBehaviour
 
     bool OverOneDay(System.DateTime last, System.DateTime now)
     {
-        return (now - last).Days > 1;
+        return (now - last).Days >= 1;
     }
     bool Through2NextDay(System.DateTime last, System.DateTime now)
     {
-        if((now - last).Hours > (24 - last.Hour))
+        if(now.Date > last.Date)
         {
             return true;
         }
