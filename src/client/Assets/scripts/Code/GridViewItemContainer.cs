@@ -118,7 +118,7 @@ public class GridViewItemContainer : ItemContainer {
     /// 场景顶部
     /// </summary>
     public void GridViewTop() {
-        gridView.SetCurrentPage(1, true);
+        gridView.SetCurrentPage(0, true);
     }
 
     /// <summary>
