@@ -203,11 +203,13 @@ public class MissionManager : MonoBehaviour {
     private void DayLsn()
     {
         Dictionary<int, MissionMissionConfig> mMissionConfigs = ConfigMgr.Instance.MissionMission.configs;
-        mAcceptLibrary.ClearAll();
-        mFinishLibrary.ClearAll();
 
         foreach (MissionMissionConfig config in mMissionConfigs.Values)
         {
+            if (config.mtype != 1)
+                continue;
+            mAcceptLibrary.RemoveMission(config.id);
+            mFinishLibrary.RemoveMission(config.id);
             MissionItem item = new MissionItem();
             item.state = MissionState.Accepted;
             item.num = new int[1];
