@@ -210,6 +210,14 @@ public class PveTests
 		using (Play play = new Play())
 		{
 			ToFirstInstance(play, "10");
+			// 先开关一次探索再关掉章节 (ChapterUi 销毁), 重进: 旧的探索界面不再收探索令的事件
+			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/exploreObj");
+			Play.Tap(Explore + "/closeBtn");
+			Play.Tap(Chapter + "/closeBtn");
+			Assert.True(Play.Until(() => GameObject.Find(Chapter) == null));
+			Play.Tap("/Main/sclContent/content/btnPve");
+			Assert.True(Play.Until(() => GameObject.Find(Chapter) != null));
+			Play.Tap(Chapter + "/curChapterItemUi/instanceContainer" + Cell + "/bgBtn");
 			Play.Tap(Chapter + "/instanceDetailUi/instanceJumpUI/exploreObj");
 			Assert.Equal("探索 林间小道", Play.Label(Explore + "/nameObj"));
 			Assert.Equal("3", Play.Label(Explore + "/powerObj"));

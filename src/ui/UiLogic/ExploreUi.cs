@@ -72,6 +72,8 @@ public class ExploreUi : MonoBehaviour {
     void OnDestroy()
     {
         Events.msInst.RemoveEventListener(enumGameEvent.GE_PveDiscovery,mRetn);
+        Events.msInst.RemoveEventListener(enumGameEvent.GE_UseExploreToken, useExploreTokenRes);
+        Events.msInst.RemoveEventListener(enumGameEvent.GE_BAG_BUY, buyExploreTokenRes);
     }
 
     private void closeBtnClick()
