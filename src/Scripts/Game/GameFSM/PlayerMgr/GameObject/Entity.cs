@@ -68,7 +68,7 @@ public class Entity : MonoBehaviour
         {
             if (mDisplayGO.transform.parent != null)
             {
-                mDisplayGO.transform.parent.DetachChildren();
+                mDisplayGO.transform.parent = null;
             }
             mDisplayGO.SetActive(false);
         }
