@@ -55,6 +55,8 @@ public class UcAnnouncementConfigTable
         {
             string[] row = reader.GetRow(i);
             UcAnnouncementConfig c = ConfigProcess(row) as UcAnnouncementConfig;
+            if (c == null)
+                continue;
             configs.Add(c.idx, c);
         }
     }

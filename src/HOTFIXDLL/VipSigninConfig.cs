@@ -103,6 +103,8 @@ public class VipSigninConfigTable
         {
             string[] row = reader.GetRow(i);
             VipSigninConfig c = ConfigProcess(row) as VipSigninConfig;
+            if (c == null)
+                continue;
             configs.Add(c.month, c);
         }
     }

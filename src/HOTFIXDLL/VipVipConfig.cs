@@ -93,6 +93,8 @@ public class VipVipConfigTable
         {
             string[] row = reader.GetRow(i);
             VipVipConfig c = ConfigProcess(row) as VipVipConfig;
+            if (c == null)
+                continue;
             configs.Add(c.level, c);
         }
     }

@@ -159,6 +159,8 @@ public class SkillSkillConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			SkillSkillConfig template = ConfigProcess(row) as SkillSkillConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

@@ -49,6 +49,8 @@ public class SkillStriggerConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			SkillStriggerConfig template = ConfigProcess(row) as SkillStriggerConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

@@ -61,6 +61,8 @@ public class SnatchSnatchConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			SnatchSnatchConfig template = ConfigProcess(row) as SnatchSnatchConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

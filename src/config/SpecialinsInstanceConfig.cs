@@ -50,6 +50,8 @@ public class SpecialinsInstanceConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			SpecialinsInstanceConfig template = ConfigProcess(row) as SpecialinsInstanceConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

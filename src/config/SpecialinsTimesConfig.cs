@@ -55,6 +55,8 @@ public class SpecialinsTimesConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			SpecialinsTimesConfig template = ConfigProcess(row) as SpecialinsTimesConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

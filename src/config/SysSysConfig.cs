@@ -56,6 +56,8 @@ public class SysSysConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			SysSysConfig template = ConfigProcess(row) as SysSysConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.idx, template);
 		}
 	}

@@ -44,6 +44,8 @@ public class TextMaskConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			TextMaskConfig template = ConfigProcess(row) as TextMaskConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.idx, template);
 		}
 	}

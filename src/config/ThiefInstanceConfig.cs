@@ -103,6 +103,8 @@ public class ThiefInstanceConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			ThiefInstanceConfig template = ConfigProcess(row) as ThiefInstanceConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

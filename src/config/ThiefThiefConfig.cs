@@ -54,6 +54,8 @@ public class ThiefThiefConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			ThiefThiefConfig template = ConfigProcess(row) as ThiefThiefConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.type, template);
 		}
 	}

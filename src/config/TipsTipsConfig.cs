@@ -44,6 +44,8 @@ public class TipsTipsConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			TipsTipsConfig template = ConfigProcess(row) as TipsTipsConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

@@ -56,6 +56,8 @@ public class TreasuresExchangeConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			TreasuresExchangeConfig template = ConfigProcess(row) as TreasuresExchangeConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

@@ -46,6 +46,8 @@ public class TreasuresItemsConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			TreasuresItemsConfig template = ConfigProcess(row) as TreasuresItemsConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.idx, template);
 		}
 	}

@@ -44,6 +44,8 @@ public class TreasuresRefreshConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			TreasuresRefreshConfig template = ConfigProcess(row) as TreasuresRefreshConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.times, template);
 		}
 	}

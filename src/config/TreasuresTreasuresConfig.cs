@@ -58,6 +58,8 @@ public class TreasuresTreasuresConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			TreasuresTreasuresConfig template = ConfigProcess(row) as TreasuresTreasuresConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

@@ -64,6 +64,8 @@ public class TutorialGuideConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			TutorialGuideConfig template = ConfigProcess(row) as TutorialGuideConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

@@ -68,6 +68,8 @@ public class TutorialStepConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			TutorialStepConfig template = ConfigProcess(row) as TutorialStepConfig;
+			if (template == null)
+				continue;
 			configs.Add(template.id, template);
 		}
 	}

@@ -36,9 +36,10 @@ public class ConfigTests
     }
 
     [Fact]
-    public void ShortRowStopsTheLoad()
+    public void ShortRowIsSkipped()
     {
-        // ConfigProcess answers null for a row with too few columns, and Load adds that row by its id.
-        Assert.Throws<NullReferenceException>(() => Load("1\t5\t3\n"));
+        // ConfigProcess answers null for a row with too few columns; Load skips it and keeps the rest.
+        RoleSystipConfigTable table = Load("1\t5\t3\n2\t10\t8\t\tArena\n");
+        Assert.Equal(new[] { 2 }, table.configs.Keys);
     }
 }

@@ -45,6 +45,8 @@ public class PvpRankawardConfigTable
         {
             string[] row = reader.GetRow(i);
             PvpRankawardConfig v = ConfigProcess(row) as PvpRankawardConfig;
+            if (v == null)
+                continue;
             configs.Add(v.idx, v);
         }
 

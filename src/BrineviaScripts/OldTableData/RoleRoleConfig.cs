@@ -47,6 +47,8 @@ public class RoleRoleConfigTable
         {
             string[] row = reader.GetRow(i);
             RoleRoleConfig v = ConfigProcess(row) as RoleRoleConfig;
+            if (v == null)
+                continue;
             configs.Add(v.level, v);
         }
 

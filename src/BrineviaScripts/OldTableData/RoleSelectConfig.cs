@@ -41,6 +41,8 @@ public class RoleSelectConfigTable
         {
             string[] row = reader.GetRow(i);
             RoleSelectConfig v = ConfigProcess(row) as RoleSelectConfig;
+            if (v == null)
+                continue;
             configs.Add(v.idx, v);
         }
 

@@ -45,6 +45,8 @@ public class RoleSystemConfigTable
         {
             string[] row = reader.GetRow(i);
             RoleSystemConfig v = ConfigProcess(row) as RoleSystemConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

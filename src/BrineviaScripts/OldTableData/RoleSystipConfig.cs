@@ -47,6 +47,8 @@ public class RoleSystipConfigTable
         {
             string[] row = reader.GetRow(i);
             RoleSystipConfig v = ConfigProcess(row) as RoleSystipConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

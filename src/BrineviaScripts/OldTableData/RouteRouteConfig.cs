@@ -98,6 +98,8 @@ public class RouteRouteConfigTable
         {
             string[] row = reader.GetRow(i);
             RouteRouteConfig v = ConfigProcess(row) as RouteRouteConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

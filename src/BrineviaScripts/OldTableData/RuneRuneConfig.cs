@@ -103,6 +103,8 @@ public class RuneRuneConfigTable
         {
             string[] row = reader.GetRow(i);
             RuneRuneConfig v = ConfigProcess(row) as RuneRuneConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

@@ -41,6 +41,8 @@ public class RuneRunesetConfigTable
         {
             string[] row = reader.GetRow(i);
             RuneRunesetConfig v = ConfigProcess(row) as RuneRunesetConfig;
+            if (v == null)
+                continue;
             configs.Add(v.set, v);
         }
 

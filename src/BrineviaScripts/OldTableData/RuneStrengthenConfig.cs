@@ -59,6 +59,8 @@ public class RuneStrengthenConfigTable
         {
             string[] row = reader.GetRow(i);
             RuneStrengthenConfig v = ConfigProcess(row) as RuneStrengthenConfig;
+            if (v == null)
+                continue;
             configs.Add(v.quality, v);
         }
 

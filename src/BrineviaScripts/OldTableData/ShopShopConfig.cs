@@ -86,6 +86,8 @@ public class ShopShopConfigTable
         {
             string[] row = reader.GetRow(i);
             ShopShopConfig v = ConfigProcess(row) as ShopShopConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

@@ -118,6 +118,8 @@ public class SigninSigninConfigTable
         {
             string[] row = reader.GetRow(i);
             SigninSigninConfig v = ConfigProcess(row) as SigninSigninConfig;
+            if (v == null)
+                continue;
             configs.Add(v.month, v);
         }
 

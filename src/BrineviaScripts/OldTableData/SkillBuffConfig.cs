@@ -68,6 +68,8 @@ public class SkillBuffConfigTable
         {
             string[] row = reader.GetRow(i);
             SkillBuffConfig v = ConfigProcess(row) as SkillBuffConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

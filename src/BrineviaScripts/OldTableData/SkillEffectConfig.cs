@@ -49,6 +49,8 @@ public class SkillEffectConfigTable
         {
             string[] row = reader.GetRow(i);
             SkillEffectConfig v = ConfigProcess(row) as SkillEffectConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

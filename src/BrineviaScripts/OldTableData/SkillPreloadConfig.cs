@@ -47,6 +47,8 @@ public class SkillPreloadConfigTable
         {
             string[] row = reader.GetRow(i);
             SkillPreloadConfig v = ConfigProcess(row) as SkillPreloadConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

@@ -56,6 +56,8 @@ public class SkillShakeConfigTable
         {
             string[] row = reader.GetRow(i);
             SkillShakeConfig v = ConfigProcess(row) as SkillShakeConfig;
+            if (v == null)
+                continue;
             configs.Add(v.id, v);
         }
 

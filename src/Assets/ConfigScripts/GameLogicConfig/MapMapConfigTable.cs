@@ -55,6 +55,8 @@ public class MapMapConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				MapMapConfig elment = ConfigProcess(rowValue) as MapMapConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.instance, elment);
 			}
 		}

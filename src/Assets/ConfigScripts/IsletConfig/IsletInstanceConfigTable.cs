@@ -93,6 +93,8 @@ public class IsletInstanceConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				IsletInstanceConfig elment = ConfigProcess(rowValue) as IsletInstanceConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

@@ -38,6 +38,8 @@ public class IsletIsletConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				IsletIsletConfig elment = ConfigProcess(rowValue) as IsletIsletConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.difficulty, elment);
 			}
 		}

@@ -30,6 +30,8 @@ public class IsletVipConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				IsletVipConfig elment = ConfigProcess(rowValue) as IsletVipConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.vip, elment);
 			}
 		}

@@ -73,6 +73,8 @@ public class IsletWaveConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				IsletWaveConfig elment = ConfigProcess(rowValue) as IsletWaveConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

@@ -50,6 +50,8 @@ public class ItemEquipboxConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemEquipboxConfig elment = ConfigProcess(rowValue) as ItemEquipboxConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.box, elment);
 			}
 		}

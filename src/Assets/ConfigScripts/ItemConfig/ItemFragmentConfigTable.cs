@@ -44,6 +44,8 @@ public class ItemFragmentConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemFragmentConfig elment = ConfigProcess(rowValue) as ItemFragmentConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

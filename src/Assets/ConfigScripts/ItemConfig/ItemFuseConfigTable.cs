@@ -34,6 +34,8 @@ public class ItemFuseConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemFuseConfig elment = ConfigProcess(rowValue) as ItemFuseConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

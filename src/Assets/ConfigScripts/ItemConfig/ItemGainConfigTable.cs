@@ -32,6 +32,8 @@ public class ItemGainConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemGainConfig elment = ConfigProcess(rowValue) as ItemGainConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

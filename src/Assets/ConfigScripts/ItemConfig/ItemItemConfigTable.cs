@@ -71,6 +71,8 @@ public class ItemItemConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemItemConfig elment = ConfigProcess(rowValue) as ItemItemConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

@@ -38,6 +38,8 @@ public class ItemPvpshopConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemPvpshopConfig elment = ConfigProcess(rowValue) as ItemPvpshopConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

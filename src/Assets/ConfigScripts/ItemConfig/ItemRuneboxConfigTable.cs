@@ -50,6 +50,8 @@ public class ItemRuneboxConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemRuneboxConfig elment = ConfigProcess(rowValue) as ItemRuneboxConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.box, elment);
 			}
 		}

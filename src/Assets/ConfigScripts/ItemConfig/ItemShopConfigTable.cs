@@ -72,6 +72,8 @@ public class ItemShopConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemShopConfig elment = ConfigProcess(rowValue) as ItemShopConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

@@ -30,6 +30,8 @@ public class ItemSortConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				ItemSortConfig elment = ConfigProcess(rowValue) as ItemSortConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

@@ -42,6 +42,8 @@ public class JumpJumpConfigTable
 			{
 				string[] rowValue = reader.GetRow(i);
 				JumpJumpConfig elment = ConfigProcess(rowValue) as JumpJumpConfig;
+				if (elment == null)
+					continue;
 				configs.Add(elment.id, elment);
 			}
 		}

@@ -45,6 +45,8 @@ public class ActivityAnnouncementConfigTable
         for (int i = 0; i < count; i++)
         {
             ActivityAnnouncementConfig config = ConfigProcess(reader.GetRow(i)) as ActivityAnnouncementConfig;
+            if (config == null)
+                continue;
             configs.Add(config.idx, config);
         }
     }

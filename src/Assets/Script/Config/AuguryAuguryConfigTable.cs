@@ -29,6 +29,8 @@ public class AuguryAuguryConfigTable
         for (int i = 0; i < count; i++)
         {
             AuguryAuguryConfig config = ConfigProcess(reader.GetRow(i)) as AuguryAuguryConfig;
+            if (config == null)
+                continue;
             configs.Add(config.stage, config);
         }
     }

@@ -44,6 +44,8 @@ public class CapsulePriceConfigTable
         for (int i = 0; i < count; i++)
         {
             CapsulePriceConfig config = ConfigProcess(reader.GetRow(i)) as CapsulePriceConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }

@@ -45,6 +45,8 @@ public class ChapterAwardConfigTable
         for (int i = 0; i < count; i++)
         {
             ChapterAwardConfig config = ConfigProcess(reader.GetRow(i)) as ChapterAwardConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }

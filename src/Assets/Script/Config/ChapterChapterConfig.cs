@@ -57,6 +57,8 @@ public class ChapterChapterConfigTable
         for (int i = 0; i < count; i++)
         {
             ChapterChapterConfig config = ConfigProcess(reader.GetRow(i)) as ChapterChapterConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }

@@ -55,6 +55,8 @@ public class ChapterInstanceConfigTable
         for (int i = 0; i < count; i++)
         {
             ChapterInstanceConfig config = ConfigProcess(reader.GetRow(i)) as ChapterInstanceConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }

@@ -50,6 +50,8 @@ public class ConversationConversationConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             ConversationConversationConfig item = ConfigProcess(row) as ConversationConversationConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.idx, item);
         }
     }

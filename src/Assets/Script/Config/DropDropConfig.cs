@@ -131,6 +131,8 @@ public class DropDropConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             DropDropConfig item = ConfigProcess(row) as DropDropConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.id, item);
         }
     }

@@ -45,6 +45,8 @@ public class DwarfBoxConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             DwarfBoxConfig item = ConfigProcess(row) as DwarfBoxConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.idx, item);
         }
     }

@@ -55,6 +55,8 @@ public class DwarfBuffsConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             DwarfBuffsConfig item = ConfigProcess(row) as DwarfBuffsConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.id, item);
         }
     }

@@ -45,6 +45,8 @@ public class DwarfFloorConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             DwarfFloorConfig item = ConfigProcess(row) as DwarfFloorConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.floor, item);
         }
     }

@@ -47,6 +47,8 @@ public class EffectdestructEffectdestructConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             EffectdestructEffectdestructConfig item = ConfigProcess(row) as EffectdestructEffectdestructConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.idx, item);
         }
     }

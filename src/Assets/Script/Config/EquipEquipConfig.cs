@@ -109,6 +109,8 @@ public class EquipEquipConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             EquipEquipConfig item = ConfigProcess(row) as EquipEquipConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.id, item);
         }
     }

@@ -51,6 +51,8 @@ public class EquipEvolutionConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             EquipEvolutionConfig item = ConfigProcess(row) as EquipEvolutionConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.ext, item);
         }
     }

@@ -51,6 +51,8 @@ public class EquipFuseConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             EquipFuseConfig item = ConfigProcess(row) as EquipFuseConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.id, item);
         }
     }

@@ -47,6 +47,8 @@ public class EquipPositionConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             EquipPositionConfig item = ConfigProcess(row) as EquipPositionConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.position, item);
         }
     }

@@ -45,6 +45,8 @@ public class EquipQualityratioConfigTable
         {
             string[] row = cvsReader.GetRow(i);
             EquipQualityratioConfig item = ConfigProcess(row) as EquipQualityratioConfig;
+            if (item == null)
+                continue;
             this.configs.Add(item.quality, item);
         }
     }

@@ -122,6 +122,8 @@ public class ActivityInstanceConfigTable
         {
             string[] row = reader.GetRow(i);
             ActivityInstanceConfig config = ConfigProcess(row) as ActivityInstanceConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }
@@ -160,6 +162,8 @@ public class ActivityMcardConfigTable
         {
             string[] row = reader.GetRow(i);
             ActivityMcardConfig config = ConfigProcess(row) as ActivityMcardConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }
@@ -217,6 +221,8 @@ public class ActivitySevendayConfigTable
         {
             string[] row = reader.GetRow(i);
             ActivitySevendayConfig config = ConfigProcess(row) as ActivitySevendayConfig;
+            if (config == null)
+                continue;
             configs.Add(config.day, config);
         }
     }
@@ -277,6 +283,8 @@ public class ActivityShopConfigTable
         {
             string[] row = reader.GetRow(i);
             ActivityShopConfig config = ConfigProcess(row) as ActivityShopConfig;
+            if (config == null)
+                continue;
             configs.Add(config.id, config);
         }
     }

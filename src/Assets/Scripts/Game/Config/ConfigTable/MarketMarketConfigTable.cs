@@ -35,6 +35,8 @@ public class MarketMarketConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MarketMarketConfig config = ConfigProcess(row) as MarketMarketConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.market, config);
 		}
 	}

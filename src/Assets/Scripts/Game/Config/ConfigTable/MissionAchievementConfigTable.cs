@@ -41,6 +41,8 @@ public class MissionAchievementConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MissionAchievementConfig config = ConfigProcess(row) as MissionAchievementConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

@@ -41,6 +41,8 @@ public class MissionDailyConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MissionDailyConfig config = ConfigProcess(row) as MissionDailyConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

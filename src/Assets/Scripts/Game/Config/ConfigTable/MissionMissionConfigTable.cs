@@ -58,6 +58,8 @@ public class MissionMissionConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MissionMissionConfig config = ConfigProcess(row) as MissionMissionConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

@@ -30,6 +30,8 @@ public class MonsterCategoryConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MonsterCategoryConfig config = ConfigProcess(row) as MonsterCategoryConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

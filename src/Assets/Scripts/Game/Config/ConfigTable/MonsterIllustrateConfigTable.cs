@@ -33,6 +33,8 @@ public class MonsterIllustrateConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MonsterIllustrateConfig config = ConfigProcess(row) as MonsterIllustrateConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

@@ -85,6 +85,8 @@ public class MonsterMonsterConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MonsterMonsterConfig config = ConfigProcess(row) as MonsterMonsterConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

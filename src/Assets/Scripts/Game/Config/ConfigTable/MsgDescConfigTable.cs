@@ -30,6 +30,8 @@ public class MsgDescConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MsgDescConfig config = ConfigProcess(row) as MsgDescConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

@@ -31,6 +31,8 @@ public class MsgErrcodeConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MsgErrcodeConfig config = ConfigProcess(row) as MsgErrcodeConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.errcode, config);
 		}
 	}

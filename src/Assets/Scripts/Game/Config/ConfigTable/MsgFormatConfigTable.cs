@@ -30,6 +30,8 @@ public class MsgFormatConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MsgFormatConfig config = ConfigProcess(row) as MsgFormatConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

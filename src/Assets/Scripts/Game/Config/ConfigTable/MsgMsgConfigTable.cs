@@ -31,6 +31,8 @@ public class MsgMsgConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			MsgMsgConfig config = ConfigProcess(row) as MsgMsgConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

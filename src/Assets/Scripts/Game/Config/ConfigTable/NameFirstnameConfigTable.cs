@@ -30,6 +30,8 @@ public class NameFirstnameConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			NameFirstnameConfig config = ConfigProcess(row) as NameFirstnameConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

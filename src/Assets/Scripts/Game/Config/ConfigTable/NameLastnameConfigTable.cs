@@ -30,6 +30,8 @@ public class NameLastnameConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			NameLastnameConfig config = ConfigProcess(row) as NameLastnameConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

@@ -30,6 +30,8 @@ public class OreNpcConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			OreNpcConfig config = ConfigProcess(row) as OreNpcConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

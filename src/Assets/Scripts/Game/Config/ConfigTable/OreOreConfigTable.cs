@@ -33,6 +33,8 @@ public class OreOreConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			OreOreConfig config = ConfigProcess(row) as OreOreConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.oretype, config);
 		}
 	}

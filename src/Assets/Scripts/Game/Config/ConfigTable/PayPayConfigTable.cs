@@ -39,6 +39,8 @@ public class PayPayConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			PayPayConfig config = ConfigProcess(row) as PayPayConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.id, config);
 		}
 	}

@@ -33,6 +33,8 @@ public class PushPushConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			PushPushConfig config = ConfigProcess(row) as PushPushConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.idx, config);
 		}
 	}

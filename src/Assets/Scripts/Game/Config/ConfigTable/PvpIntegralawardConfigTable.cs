@@ -44,6 +44,8 @@ public class PvpIntegralawardConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			PvpIntegralawardConfig config = ConfigProcess(row) as PvpIntegralawardConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.idx, config);
 		}
 	}

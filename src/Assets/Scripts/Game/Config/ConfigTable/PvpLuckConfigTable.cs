@@ -31,6 +31,8 @@ public class PvpLuckConfigTable
 		{
 			string[] row = reader.GetRow(i);
 			PvpLuckConfig config = ConfigProcess(row) as PvpLuckConfig;
+			if (config == null)
+				continue;
 			configs.Add(config.rank, config);
 		}
 	}
