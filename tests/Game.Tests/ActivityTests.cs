@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Missions and the activity screen (jobs 14, 15) from the main screen through the stand-in
+// Missions and the activity screen from the main screen through the stand-in
 public class ActivityTests
 {
 	const string Act = "/UiTransmit(Clone)/parentObject/Activity(Clone)/";

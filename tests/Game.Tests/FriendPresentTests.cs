@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Friends (job 11): presents, a mail, accept, find and invite; activity (job 14): day check-in, power out of its hours
+// Friends: presents, a mail, accept, find and invite; activity: day check-in, power out of its hours
 public class FriendPresentTests
 {
 	const string Fr = "/UiTransmit(Clone)/parentObject/Friend(Clone)/";

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Friends (job 11) from the main screen's friend button through the stand-in
+// Friends from the main screen's friend button through the stand-in
 public class FriendTests
 {
 	const string Fr = "/UiTransmit(Clone)/parentObject/Friend(Clone)/";

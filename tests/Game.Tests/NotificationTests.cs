@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.iOS;
 using Xunit;
 
-// Notifications (job 28): quitting the game hands the local notifications it works out to the device
+// Notifications: quitting the game hands the local notifications it works out to the device
 public class NotificationTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Friends, mail, chat, activity, missions, notifications (jobs 11-15, 28) from the main screen through the stand-in
+// Friends, mail, chat, activity, missions, notifications from the main screen through the stand-in
 public class SocialTests
 {
 	const string Screens = "/UiTransmit(Clone)/parentObject/";
