@@ -229,8 +229,6 @@ public class EquipManager : MonoBehaviour
 			SlotEquipItem slotItem = new SlotEquipItem();
 			if (items != null && i < items.Length && items[i] != null)
 			{
-				EquipItem equipItem = new EquipItem();
-				equipItem.bagItem = items[i];
 				slotItem.equipItem = items[i];
 			}
 			lib.AddItem(slotItem);
