@@ -210,7 +210,7 @@ public class ThiefManager : MonoBehaviour {
                         ThiefItem item = mThief_ItemLibrary.GetItemAtIndex(i);
                         if (item.id == mItem.id)
                         {
-                            mThief_ItemLibrary.removeAfterIndex(i);
+                            mThief_ItemLibrary.mThiefList.RemoveAt(i);
                             break;
                         }
                     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -177,6 +178,30 @@ public class ArenaTests
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 
+		}
+	}
+
+	[Fact]
+	public void AThiefGoneMeanwhileLeavesOnlyItselfOffTheList()
+	{
+		const string T = "/UiTransmit(Clone)/parentObject/Thief(Clone)";
+		using (Play play = new Play())
+		{
+			// account 8: pve.attackThief@8 answers 12017, the thief is gone
+			play.ToMain("8");
+			Play.Tap("/Main/sclContent/content/btnThief");
+			Assert.True(Play.Until(() => GameObject.Find(T) != null && Cells(T + "/itemContainer") == 3));
+			Transform content = GameObject.Find(T + "/itemContainer/gridView/content").transform;
+			Transform other = null;
+			for (int i = 0; i < content.childCount; i++)
+				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "阿青") other = content.GetChild(i);
+			PlayerLoop.RunFrames(2, 0.05f);
+			Assert.True(other.Find("battleBtn").GetComponent<tk2dUIItem>().SimulateClick());
+			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/passCondition/confirmBtn") != null));
+			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
+			Play.SetTeam();
+			Assert.True(Play.Until(() => ThiefManager.msInst.Thief_ItemLibray.GetItemCount() < 3));
+			Assert.Equal(new[] { 2, 3 }, ThiefManager.msInst.Thief_ItemLibray.mThiefList.ConvertAll(t => t.id).OrderBy(id => id));
 		}
 	}
 
