@@ -596,14 +596,14 @@ public class Utility : MonoBehaviour
     public static uint getTimeFromString(string time)
     {
         DateTime tim1 = DateTime.Parse(time);
-        DateTime tim2 = DateTime.Parse("1970-01-01 00:00:00") - new TimeSpan(0, 0, 28800);
+        DateTime tim2 = DateTime.Parse("1970-01-01 00:00:00") + new TimeSpan(0, 0, 28800);
         return (uint)(tim1 - tim2).TotalSeconds;
     }
 
     //判断服务器时间是否在startTime和endTime之间
     public static bool isBetweenTime(string startTime, string endTime)
     {
-        if (RoleManager.msInst.current_time + 57600 < Utility.getTimeFromString(startTime) || RoleManager.msInst.current_time + 57600 >= Utility.getTimeFromString(endTime))
+        if (RoleManager.msInst.current_time < Utility.getTimeFromString(startTime) || RoleManager.msInst.current_time >= Utility.getTimeFromString(endTime))
         {
             return false;
         }

@@ -148,6 +148,8 @@ public class MallTests
 			Assert.Single(gifts);
 			Assert.Equal("超值礼包", gifts[0].nameTextMesh.text);
 			Assert.Equal("50", gifts[0].priceTextMesh.text);
+			// 截止 2037-01-01 00:00 (北京时间), 服务器时间 2026-12-23 12:26:40
+			Assert.StartsWith("还可购买1次\n剩余时间87875:33:", gifts[0].limitTextMesh.text);
 			Assert.True(gifts[0].btnBuy.SimulateClick());
 			Assert.True(Play.Until(() => BagManager.msInst.GetIngotNum() == 250));
 			Assert.Empty(Play.At<Transform>(strip).GetComponentsInChildren<MallGiftCellUi>());
