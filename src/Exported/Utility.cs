@@ -702,14 +702,14 @@ public class Utility : MonoBehaviour
         DateTime date = Utility.GetDateTime(timestamp.ToString());
         DateTime now = System.DateTime.Now;
 
-        TimeSpan timeSpan = date - now;
+        TimeSpan timeSpan = now - date;
 
         if (timeSpan.TotalSeconds > 0) 
         {
             int dayOfDate = Utility.DayOfYear(date.Year, date.Month, date.Day);
             int dayOfNow = Utility.DayOfYear(now.Year, now.Month, now.Day);
 
-            daySpace = dayOfDate - dayOfNow;
+            daySpace = dayOfNow - dayOfDate;
         }
 
         string result = null;

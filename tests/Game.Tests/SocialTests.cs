@@ -100,9 +100,9 @@ public class SocialTests
 			Assert.Equal("聊天内容不能超过120个字", Play.Label(Alert));
 			Play.Type("/Chat(Clone)/txtInput", "晚上八点集合");
 			Play.Tap("/Chat(Clone)/sendBtn");
-			// 星河把打的字说回来 (chat.post 之后 chat.newmsg, chat.get), 时间在前两条之后
+			// 星河把打的字说回来 (chat.post 之后 chat.newmsg, chat.get), 时间在前两条之后; 不是今天的消息显示日期
 			Assert.True(Play.Until(() => Play.Cells(list).Length == 4));
-			Assert.Equal("[00AAE7]星河[-][5F453A]:晚上八点集合[-][987C70](06:15)[-]", Text(Play.Cells(list)[2], "lblMessage"));
+			Assert.Equal("[00AAE7]星河[-][5F453A]:晚上八点集合[-][987C70](2020:12:31)[-]", Text(Play.Cells(list)[2], "lblMessage"));
 
 			Assert.True(Play.Cells(list)[0].GetComponent<tk2dUIItem>().SimulateClick());
 			Assert.Equal("加星河为好友?", Play.Label("/UiTransmit(Clone)/Alert/alertItem/contentObj"));
