@@ -295,7 +295,7 @@ public class BagEquipItem : BagItem
     // 力量
     public float forceValue
     {
-        get { return EquipConfig.forceinit + manaLv*EquipConfig.forceinit;}
+        get { return EquipConfig.forceinit + manaLv*EquipConfig.forcegrad;}
     }
 
     // 物理攻击力
@@ -339,7 +339,7 @@ public class BagEquipItem : BagItem
                 CardAddAttriItem addItem = new CardAddAttriItem();
                 addItem.type = AttriType.Force;
                 addItem.value = forceValue;
-                addItem.levelupValue = manaLv * EquipConfig.forceinit;
+                addItem.levelupValue = manaLv * EquipConfig.forcegrad;
                 mAddAttriList1.Add(addItem);
             }
 
