@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class BattleSnatchResultUI : BaseBattleResultUI
+public class BattlePlunderResultUI : BaseBattleResultUI
 {
     public tk2dUILabel battleInfo;
     public tk2dUILabel moneyLabel;
