@@ -157,7 +157,7 @@ public class SliderItemContainer : ItemContainer
         item1.mItemCount = mItemDatas != null ? mItemDatas.Length : 0;
         item1.SetData(itemData);
         item1.SetData(itemData, mPageIndex);
-        item1.SetData(obj, mPageIndex, mItemDatas != null ? mItemDatas.Length : 0);
+        item1.SetData(itemData, mPageIndex, mItemDatas != null ? mItemDatas.Length : 0);
         return obj;
     }
 
