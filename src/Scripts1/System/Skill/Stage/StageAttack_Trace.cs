@@ -62,7 +62,7 @@ public class StageAttack_Trace : IAttackStage, IThrower
         {
             mEndPos = mAttackPos + mAttacker.GetDirectionVec() * mSkillDB.scope;
         }
-        else if (mSkillDB.dir == 7)
+        else if (mSkillDB.dir >= 5 && mSkillDB.dir <= 8)
         {
            
             Grid g = mAttacker.GetGrid();
