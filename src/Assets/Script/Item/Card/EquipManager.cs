@@ -272,8 +272,8 @@ public class EquipManager : MonoBehaviour
 		List<BagEquipItem> list = new List<BagEquipItem>();
 		// test whether update
 		bool update = false;
-		for (int i = 0; i < 6; ++i)
-			if (list[i] != curItems[i])
+		for (int i = 0; i < list.Count; ++i)
+			if (list[i] != (curItems != null && i < curItems.Length ? curItems[i] : null))
 			{
 				update = true;
 				break;
