@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Linq;
 
 public class DayCheckinLibrary {
     
@@ -87,7 +88,7 @@ public class DayCheckinLibrary {
     {
         get
         {
-            if (isAdd == false || RoleManager.msInst.RoleInfo.signdays.Count != mRecvData.Count)
+            if (isAdd == false || !RoleManager.msInst.RoleInfo.signdays.SequenceEqual(mRecvData))
             {
                 isAdd = true;
                 mRecvData.Clear();
