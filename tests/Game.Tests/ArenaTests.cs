@@ -150,31 +150,40 @@ public class ArenaTests
 		}
 	}
 
+	const string Thief = "/UiTransmit(Clone)/parentObject/Thief(Clone)";
+
+	// 盗贼列表里 finder 发现的那个
+	static Transform FoundBy(string finder)
+	{
+		Transform content = GameObject.Find(Thief + "/itemContainer/gridView/content").transform;
+		for (int i = 0; i < content.childCount; i++)
+			if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == finder) return content.GetChild(i);
+		return null;
+	}
+
+	// 打这个盗贼: 组队, 出战
+	static void Battle(Transform thief)
+	{
+		PlayerLoop.RunFrames(2, 0.05f);
+		Assert.True(thief.Find("battleBtn").GetComponent<tk2dUIItem>().SimulateClick());
+		Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/passCondition/confirmBtn") != null));
+		Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
+		Play.SetTeam();
+	}
+
 	[Fact]
 	public void ThiefListsFoundThievesAndABattleReachesItsResult()
 	{
-		const string T = "/UiTransmit(Clone)/parentObject/Thief(Clone)";
 		using (Play play = new Play())
 		{
 			play.ToMain();
 			Play.Tap("/Main/sclContent/content/btnThief");
-			Assert.True(Play.Until(() => GameObject.Find(T) != null && Cells(T + "/itemContainer") == 3));
-			Assert.False(GameObject.Find(T + "/noThiefObj") != null);
-			Transform mine = null;
-			Transform content = GameObject.Find(T + "/itemContainer/gridView/content").transform;
-			for (int i = 0; i < content.childCount; i++)
-				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "晨风") mine = content.GetChild(i);
-			Assert.Equal("999", mine.Find("powerObj").GetComponent<tk2dUILabel>().text);
+			Assert.True(Play.Until(() => GameObject.Find(Thief) != null && Cells(Thief + "/itemContainer") == 3));
+			Assert.False(GameObject.Find(Thief + "/noThiefObj") != null);
+			Assert.Equal("999", FoundBy("晨风").Find("powerObj").GetComponent<tk2dUILabel>().text);
 
 			// 阿青发现的山贼: 组队, 战斗, 结果
-			Transform other = null;
-			for (int i = 0; i < content.childCount; i++)
-				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "阿青") other = content.GetChild(i);
-			PlayerLoop.RunFrames(2, 0.05f);
-			Assert.True(other.Find("battleBtn").GetComponent<tk2dUIItem>().SimulateClick());
-			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/passCondition/confirmBtn") != null));
-			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
-			Play.SetTeam();
+			Battle(FoundBy("阿青"));
 			Assert.True(Play.Until(() => State.msInst.GetGameState() == enumGameState.GS_PVE));
 			Assert.True(Play.Until(() => GameObject.Find("/BattleResultUi(Clone)/mReturnbtn") != null));
 
@@ -184,22 +193,13 @@ public class ArenaTests
 	[Fact]
 	public void AThiefGoneMeanwhileLeavesOnlyItselfOffTheList()
 	{
-		const string T = "/UiTransmit(Clone)/parentObject/Thief(Clone)";
 		using (Play play = new Play())
 		{
 			// account 8: pve.attackThief@8 answers 12017, the thief is gone
 			play.ToMain("8");
 			Play.Tap("/Main/sclContent/content/btnThief");
-			Assert.True(Play.Until(() => GameObject.Find(T) != null && Cells(T + "/itemContainer") == 3));
-			Transform content = GameObject.Find(T + "/itemContainer/gridView/content").transform;
-			Transform other = null;
-			for (int i = 0; i < content.childCount; i++)
-				if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == "阿青") other = content.GetChild(i);
-			PlayerLoop.RunFrames(2, 0.05f);
-			Assert.True(other.Find("battleBtn").GetComponent<tk2dUIItem>().SimulateClick());
-			Assert.True(Play.Until(() => GameObject.Find("/TeamMainUI(Clone)/passCondition/confirmBtn") != null));
-			Play.Tap("/TeamMainUI(Clone)/passCondition/confirmBtn");
-			Play.SetTeam();
+			Assert.True(Play.Until(() => GameObject.Find(Thief) != null && Cells(Thief + "/itemContainer") == 3));
+			Battle(FoundBy("阿青"));
 			Assert.True(Play.Until(() => ThiefManager.msInst.Thief_ItemLibray.GetItemCount() < 3));
 			Assert.Equal(new[] { 2, 3 }, ThiefManager.msInst.Thief_ItemLibray.mThiefList.ConvertAll(t => t.id).OrderBy(id => id));
 		}
