@@ -17,12 +17,12 @@ public class ArenaTests
 		return n;
 	}
 
-	// 网格里名字为 name 的格子
-	static Transform Named(string grid, string name)
+	// 网格里名字 (label 子物体) 为 name 的格子
+	static Transform Named(string grid, string name, string label = "nameObj")
 	{
 		Transform content = GameObject.Find(grid + "/gridView/content").transform;
 		for (int i = 0; i < content.childCount; i++)
-			if (content.GetChild(i).gameObject.activeSelf && content.GetChild(i).Find("nameObj").GetComponent<tk2dUILabel>().text == name) return content.GetChild(i);
+			if (content.GetChild(i).gameObject.activeSelf && content.GetChild(i).Find(label).GetComponent<tk2dUILabel>().text == name) return content.GetChild(i);
 		return null;
 	}
 
@@ -155,10 +155,7 @@ public class ArenaTests
 	// 盗贼列表里 finder 发现的那个
 	static Transform FoundBy(string finder)
 	{
-		Transform content = GameObject.Find(Thief + "/itemContainer/gridView/content").transform;
-		for (int i = 0; i < content.childCount; i++)
-			if (content.GetChild(i).Find("friendNameObj").GetComponent<tk2dUILabel>().text == finder) return content.GetChild(i);
-		return null;
+		return Named(Thief + "/itemContainer", finder, "friendNameObj");
 	}
 
 	// 打这个盗贼: 组队, 出战
